@@ -1,0 +1,6 @@
+namespace LIFEcad
+{
+    class ComboItems
+    {
+    }
+}
