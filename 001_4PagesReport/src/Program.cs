@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using _4PagesReport.ElementaryObjects;
 using _4PagesReport.PageObjects;
 using iTextSharp.text;
+using DataStructure;
 
 namespace _4PagesReport
 {
@@ -16,10 +17,11 @@ namespace _4PagesReport
         static void Main(string[] args)
         {
 
-            // This is an absolute path on drive C, while chart.png and CE.png below are loaded
-            // relative to the working directory. If the file is missing, Image.GetInstance throws
-            // and no report is written, so the program only runs where this exact file exists.
-            Image logo = Image.GetInstance(@"c:\rentavio.png");
+            // The images ship beside the program: the logo, header and footer in Image, the chart
+            // and CE mark in Images. If a file is missing, Image.GetInstance throws and no report
+            // is written.
+            configData.Load();
+            Image logo = Image.GetInstance(configData.GetImagePath("rentavio.png"));
            
 
 
@@ -244,10 +246,7 @@ namespace _4PagesReport
 
             #region CalculationProtocol data
 
-            // This relative path is resolved against the process's current directory, not the
-            // executable's folder. Starting the program from another directory makes the load
-            // fail.
-            Image chart = Image.GetInstance(@"Images\chart.png");
+            Image chart = Image.GetInstance(configData.appPath + @"\Images\chart.png");
             
           
             // Width 705, height 900 and depth 140 are plain numbers with no unit in the code; the
@@ -331,7 +330,7 @@ namespace _4PagesReport
             // Scaling to 120 by 100 points sets a fixed size whatever the source image's pixel
             // size is. The aspect ratio is not kept, so a logo with another shape will be
             // stretched.
-            Image _CE = Image.GetInstance(@"Images\CE.png");
+            Image _CE = Image.GetInstance(configData.appPath + @"\Images\CE.png");
             _CE.ScaleAbsolute(120f, 100f);
             _CE.Alignment = Element.ALIGN_RIGHT;
            
@@ -683,9 +682,14 @@ namespace _4PagesReport
 
 
  
-            // Passing null as the second argument is the only call shown; what saveToPDF does with
-            // it, and where the file lands, is decided inside ReportGenerator.
-            rg.saveToPDF(report, null);
+            // The project data block of the report shows the sample project. The file lands in
+            // configData.GetProjectPDFTempFile().
+            rg.saveToPDF(report, new ProjectData()
+            {
+                Name = projektInterstedItem.ProjectDetails.ShortDescription,
+                Description = projektInterstedItem.ProjectDetails.Description,
+                Comments = comment.Description
+            });
         }
     }
 

@@ -11,7 +11,7 @@ using Translator;
 namespace _4PagesReport
 {
     /// <summary>
-    /// Writes the report to Report.pdf under the roaming application data folder in two passes. The
+    /// Writes the report to configData.GetProjectPDFTempFile() in two passes. The
     /// first pass runs without footers and counts the pages; the second pass rewrites the file with
     /// "page/total" footers.
     /// </summary>
@@ -71,8 +71,9 @@ namespace _4PagesReport
                 Environment.GetFolderPath(Environment.SpecialFolder.Fonts) +
                 "\\arial.ttf", BaseFont.IDENTITY_H, true);
 
-            //Create Your PDF Path     PDFs saved in C/User/{user}/AppData/Roaming/RentaVio/
-            String path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\RentaVio", "Report.pdf");
+            //Create Your PDF Path     PDFs saved in C/User/{user}/AppData/Roaming/LifeCAD/
+            String path = configData.GetProjectPDFTempFile();
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
 
             try
             {
@@ -90,7 +91,7 @@ namespace _4PagesReport
                 Font font15Normal = FontFactory.GetFont("Helvetica", "CP1250", 15, iTextSharp.text.Font.NORMAL);
                 Font font15Bold = FontFactory.GetFont("Helvetica", "CP1250", 15, iTextSharp.text.Font.BOLD);
                 Font font15BigUnderlineBold = FontFactory.GetFont("Helvetica", "CP1250", 15, iTextSharp.text.Font.BOLD | iTextSharp.text.Font.UNDERLINE);
-                Font font15BigUnderlineBoldBlue = FontFactory.GetFont("Helvetica", "CP1250", 15, iTextSharp.text.Font.BOLD, new iTextSharp.text.Color(31, 70, 109));
+                Font font15BigUnderlineBoldBlue = FontFactory.GetFont("Helvetica", "CP1250", 15, iTextSharp.text.Font.BOLD, new iTextSharp.text.BaseColor(31, 70, 109));
 
                 // The 102pt bottom margin leaves room for the footer table, which PDFFooter draws
                 // at document.Bottom.
@@ -267,16 +268,20 @@ namespace _4PagesReport
     /// </summary>
     public class PDFFooter : PdfPageEventHelper
     {
+        /// <summary>
+        /// A fresh generator is enough here, because the values it reads are static and were set
+        /// by the generator before the document was opened. PDFFooterCalc reads its own generator.
+        /// </summary>
+        protected virtual string AppNameOnFooter => new ReportGenerator().AppNameOnFooter;
+        protected virtual string NumberOfPages => new ReportGenerator().NumberOfPages;
+
         public override void OnEndPage(PdfWriter writer, Document document)
         {
-            // A fresh instance is enough here, because the values it reads are static and were set
-            // by the generator before the document was opened.
-            ReportGenerator rg = new ReportGenerator();
             //Loading the footer image
             iTextSharp.text.Image image_footer =
                 iTextSharp.text.Image.GetInstance(DataStructure.configData.GetImagePath("foot.png"));
 
-            iTextSharp.text.Color gray = new iTextSharp.text.Color(85, 85, 85);
+            iTextSharp.text.BaseColor gray = new iTextSharp.text.BaseColor(85, 85, 85);
             iTextSharp.text.Font fNormal = FontFactory.GetFont("Helvetica", "CP1250", 8, iTextSharp.text.Font.NORMAL, gray);
 
             base.OnEndPage(writer, document);
@@ -295,10 +300,10 @@ namespace _4PagesReport
             PdfPTable footer = new PdfPTable(3) { TotalWidth = 500 };
 
             footer.AddCell(new PdfPCell(new Phrase(Translator.Trans.T("Data:") + " " + DateTime.Today.ToShortDateString(), fNormal)) { BorderWidthBottom = 0, BorderWidthLeft = 0, BorderWidthRight = 0, BorderColor = gray, HorizontalAlignment = PdfPCell.ALIGN_LEFT });
-            footer.AddCell(new PdfPCell(new Phrase(rg.AppNameOnFooter, fNormal)) { BorderWidthBottom = 0, BorderWidthLeft = 0, BorderWidthRight = 0, BorderColor = gray, HorizontalAlignment = PdfPCell.ALIGN_CENTER });
+            footer.AddCell(new PdfPCell(new Phrase(AppNameOnFooter, fNormal)) { BorderWidthBottom = 0, BorderWidthLeft = 0, BorderWidthRight = 0, BorderColor = gray, HorizontalAlignment = PdfPCell.ALIGN_CENTER });
             // writer.PageNumber is the page that is just ending. On the second pass NumberOfPages
             // holds the total, for example "2/3".
-            footer.AddCell(new PdfPCell(new Phrase(writer.PageNumber + "/" + rg.NumberOfPages, fNormal)) { BorderWidthBottom = 0, BorderWidthLeft = 0, BorderWidthRight = 0, BorderColor = gray, HorizontalAlignment = PdfPCell.ALIGN_RIGHT });
+            footer.AddCell(new PdfPCell(new Phrase(writer.PageNumber + "/" + NumberOfPages, fNormal)) { BorderWidthBottom = 0, BorderWidthLeft = 0, BorderWidthRight = 0, BorderColor = gray, HorizontalAlignment = PdfPCell.ALIGN_RIGHT });
 
             // Rows 0 to -1 mean all rows are written. The table's top edge sits on
             // document.Bottom, which is 102pt for this A4 layout, so it hangs into the bottom

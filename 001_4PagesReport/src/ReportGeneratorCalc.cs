@@ -169,7 +169,8 @@ namespace _4PagesReport
 
             // The output path is fixed, so each run overwrites the previous report. The second
             // pass writes over the file that the first pass counted.
-            string pdfPathName=Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)+"\\RentaVio", "ReportCalc.pdf");
+            string pdfPathName=configData.GetCalcPDFTempFile();
+            Directory.CreateDirectory(Path.GetDirectoryName(pdfPathName));
             try
             {
                 // FileMode.Create truncates any existing file. If an exception is thrown before
@@ -190,7 +191,7 @@ namespace _4PagesReport
                 Font headerFontTextHugeBlack=FontFactory.GetFont(FontFactory.HELVETICA, "CP1250", 15, Font.NORMAL);
                 Font headerFontTextHugeBlackBoldUnderline=FontFactory.GetFont(FontFactory.HELVETICA, "CP1250", 15, Font.BOLD);
                 Font headerFontTextHugeBlackUnderline=FontFactory.GetFont(FontFactory.HELVETICA, "CP1250", 15, Font.BOLD|Font.UNDERLINE);
-                Font headerFontTextHugeBlue=FontFactory.GetFont(FontFactory.HELVETICA, "CP1250", 15, Font.BOLD, new iTextSharp.text.Color(31, 70, 109));
+                Font headerFontTextHugeBlue=FontFactory.GetFont(FontFactory.HELVETICA, "CP1250", 15, Font.BOLD, new iTextSharp.text.BaseColor(31, 70, 109));
 
 
                 // The bottom margin of 102 pt is much larger than the others. It keeps body
@@ -709,10 +710,9 @@ namespace _4PagesReport
                     );
 
                 PdfPTable pRurociągi1NestedLeftPsawValue=tableRurociągi1Nested;
-                // The cell labelled as suction pipe flow shows the value parsed from the maximum
-                // water speed argument. The label and the source must be changed together.
+                // The suction pipe carries the pump's flow Q.
                 pRurociągi1NestedLeftPsawValue.AddCell(
-                        new PdfPCell(new Paragraph(maximumWaterSpeedInDistributionPipelinesVal.ToString(), titileFontTextNormalBlackBold2))
+                        new PdfPCell(new Paragraph(Q.ToString(), titileFontTextNormalBlackBold2))
                         {
                             BorderWidth=0f
                         }
@@ -1525,7 +1525,7 @@ namespace _4PagesReport
                 tableReport2Left5.LockedWidth=true;
                 tableReport2Left5.SetWidths(new float[] { 1f, 2f, 1f, 2f, 2f, 2f, 2f, 2f, 2f });
                 tableReport2Left5.SpacingBefore=10f;
-                iTextSharp.text.Color lastColor=iTextSharp.text.Color.LIGHT_GRAY;
+                iTextSharp.text.BaseColor lastColor=iTextSharp.text.BaseColor.LightGray;
                 PdfPTable tableReportTable=tableReport2Left5;
                 tableReportTable.AddCell(
                         new PdfPCell(new Paragraph("Numer węzła", titileFontTextNormalBlackBold))
@@ -1822,13 +1822,13 @@ namespace _4PagesReport
                         // The background alternates per segment, not per table row, so all three
                         // rows of one segment share a colour. The header uses LIGHT_GRAY, so the
                         // first segment is always white.
-                        if(lastColor==iTextSharp.text.Color.LIGHT_GRAY)
+                        if(lastColor==iTextSharp.text.BaseColor.LightGray)
                         {
-                            lastColor=iTextSharp.text.Color.WHITE;
+                            lastColor=iTextSharp.text.BaseColor.White;
                         }
                         else
                         {
-                            lastColor=iTextSharp.text.Color.LIGHT_GRAY;
+                            lastColor=iTextSharp.text.BaseColor.LightGray;
                         }
 
                         // A "-" marks a segment with no sprinkler. The flow defaults to 0, so such
@@ -1870,9 +1870,9 @@ namespace _4PagesReport
                             tps="Pompa";
                         }
 
-                        // This check comes after the pump check, so a cross fitting label replaces
+                        // This check comes after the pump check, so a bend (uskok) label replaces
                         // the pump label when both apply.
-                        if(cal.ElemetType==ElemetType.CrossFitting)
+                        if(cal.ElemetType==ElemetType.Bend)
                         {
                             tps="Uskok";
                         }
