@@ -109,12 +109,14 @@ namespace Tests.Reports
             Globals.CalculationData.Add(new CalcData(2, 0, 0) { StartNumber = 1, EndNumber = 2, TotalQ = 250 });
             Globals.CalculationData.Add(new CalcData(3, 0, 0) { StartNumber = 2, EndNumber = 3, ElemetType = ElemetType.Bend, TotalQ = 250 });
 
-            string page = Pages(SaveCalc("250"))[0];
+            List<string> pages = Pages(SaveCalc("250"));
 
-            Assert.Matches(@"ssawnym Q\)Tj[^(]*\(\[l/min\]:\)Tj[^(]*\(250\)", page);
-            string calcPage = Pages(configData.GetCalcPDFTempFile())[2];
-            Assert.Contains("(Pompa)", calcPage);
-            Assert.Contains("(Uskok)", calcPage);
+            Assert.Equal(4, pages.Count);
+            Assert.Contains("(1/4)", pages[0]);
+            Assert.Contains("(4/4)", pages[3]);
+            Assert.Matches(@"ssawnym Q\)Tj[^(]*\(\[l/min\]:\)Tj[^(]*\(250\)", pages[0]);
+            Assert.Contains("(Pompa)", pages[2]);
+            Assert.Contains("(Uskok)", pages[2]);
         }
     }
 }
