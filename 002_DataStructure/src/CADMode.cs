@@ -1,10 +1,9 @@
 namespace DataStructure
 {
     /// <summary>
-    /// The CAD host and version the program is attached to; not public, so only usable inside this
-    /// assembly.
+    /// The CAD host and version the program is attached to.
     /// </summary>
-    enum CADMode
+    public enum CADMode
     {
         LifeCADBricscad17x64,
         LifeCADBricscad16x64,
@@ -20,7 +19,16 @@ namespace DataStructure
         LifeCADAutocad2014,
         LifeCADAutocad2014en,
         LifeCADAutocad2010_2013,
-        LifeCADAutocadLT
+        LifeCADAutocadLT,
+        LifeCADAutocad2022,
+        LifeCADAutocad2023,
+        LifeCADAutocad2025,
+        TallaRio,
+        LifeCADgscad21x64,
+        LifeCADgscad22x64,
+        LifeCADgscad23x64,
+        LifeCADgscad24x64,
+        SynoTro
     }
 
 }

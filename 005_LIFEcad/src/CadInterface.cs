@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Collections;
 using Bridge;
+using DataStructure;
 using NLog;
 
 namespace LIFEcad
@@ -42,14 +43,14 @@ namespace LIFEcad
                 // On pass 0 this branch runs only for the configured mode. On pass 1 it runs
                 // regardless of config.mode, so the configured bridge is probed a second time if
                 // it failed on pass 0.
-                if (mode == 1 || config.mode == CADMode.LifeCADBricscad17x64)
+                if (mode == 1 || config.mode == CADMode.LifeCADAutocad2022)
                 {
                     try
                     {
                         // Building the bridge object can itself throw when that CAD program's
                         // assemblies cannot load. The try around it covers this as well as the
                         // TestComm call.
-                        Bridge.IBridgeCAD comm = new LifeCADBricscad17x64.commCAD();
+                        Bridge.IBridgeCAD comm = new TallaRio.commCAD();
                         // A bridge counts as usable only when TestComm returns without throwing.
                         // Its result is not checked.
                         comm.TestComm(mode == 2);
@@ -62,91 +63,11 @@ namespace LIFEcad
                         logger.Error(exc);
                     }
                 }
-                if (mode == 1 || config.mode == CADMode.LifeCADBricscad20x64)
-                {
-                    try
-                    {
-                        Bridge.IBridgeCAD comm = new LifeCADBricscad20x64.commCAD();
-                        comm.TestComm(mode == 2);
-                        return comm;
-                    }
-                    catch (System.Exception exc)
-                    {
-                        logger.Error(exc);
-                    }
-                }
-                if (mode == 1 || config.mode == CADMode.LifeCADBricscad21x64)
-                {
-                    try
-                    {
-                        Bridge.IBridgeCAD comm = new LifeCADBricscad21x64.commCAD();
-                        comm.TestComm(mode == 2);
-                        return comm;
-                    }
-                    catch (System.Exception exc)
-                    {
-                        logger.Error(exc);
-                    }
-                }
-                if (mode == 1 || config.mode == CADMode.LifeCADBricscad22x64)
-                {
-                    try
-                    {
-                        Bridge.IBridgeCAD comm = new LifeCADBricscad22x64.commCAD();
-                        comm.TestComm(mode == 2);
-                        return comm;
-                    }
-                    catch (System.Exception exc)
-                    {
-                        logger.Error(exc);
-                    }
-                }
-                if (mode == 1 || config.mode == CADMode.LifeCADBricscad23x64)
-                {
-                    try
-                    {
-                        Bridge.IBridgeCAD comm = new LifeCADBricscad23x64.commCAD();
-                        comm.TestComm(mode == 2);
-                        return comm;
-                    }
-                    catch (System.Exception exc)
-                    {
-                        logger.Error(exc);
-                    }
-                }
-                if (mode == 1 || config.mode == CADMode.LifeCADBricscad24x64)
-                {
-                    try
-                    {
-                        Bridge.IBridgeCAD comm = new LifeCADBricscad24x64.commCAD();
-                        comm.TestComm(mode == 2);
-                        return comm;
-                    }
-                    catch (System.Exception exc)
-                    {
-                        logger.Error(exc);
-                    }
-                }
-                // The AutoCAD bridges are probed after every Bricscad one. On the fallback pass, a
-                // machine with both installed connects to Bricscad first.
-                if (mode == 1 || config.mode == CADMode.LifeCADAutocad2022)
-                {
-                    try
-                    {
-                        Bridge.IBridgeCAD comm = new LifeCADAutocad2022.commCAD();
-                        comm.TestComm(mode == 2);
-                        return comm;
-                    }
-                    catch (System.Exception exc)
-                    {
-                        logger.Error(exc);
-                    }
-                }
                 if (mode == 1 || config.mode == CADMode.LifeCADAutocad2023)
                 {
                     try
                     {
-                        Bridge.IBridgeCAD comm = new LifeCADAutocad2023.commCAD();
+                        Bridge.IBridgeCAD comm = new TallaRio.commCAD();
                         comm.TestComm(mode == 2);
                         return comm;
                     }
@@ -159,7 +80,7 @@ namespace LIFEcad
                 {
                     try
                     {
-                        Bridge.IBridgeCAD comm = new LifeCADAutocad2025.commCAD();
+                        Bridge.IBridgeCAD comm = new TallaRio.commCAD();
                         comm.TestComm(mode == 2);
                         return comm;
                     }
@@ -183,50 +104,11 @@ namespace LIFEcad
                         logger.Error(exc);
                     }
                 }
-                if (mode == 1 || config.mode == CADMode.JalvaTra)
-                {
-                    try
-                    {
-                        Bridge.IBridgeCAD comm = new JalvaTra.commCAD();
-                        comm.TestComm(mode == 2);
-                        return comm;
-                    }
-                    catch (System.Exception exc)
-                    {
-                        logger.Error(exc);
-                    }
-                }
-                if (mode == 1 || config.mode == CADMode.LifeCADzwcad22x64)
-                {
-                    try
-                    {
-                        Bridge.IBridgeCAD comm = new LifeCADzwcad22x64.commCAD();
-                        comm.TestComm(mode == 2);
-                        return comm;
-                    }
-                    catch (System.Exception exc)
-                    {
-                        logger.Error(exc);
-                    }
-                }
-                if (mode == 1 || config.mode == CADMode.LifeCADzwcad25x64)
-                {
-                    try
-                    {
-                        Bridge.IBridgeCAD comm = new LifeCADzwcad25x64.commCAD();
-                        comm.TestComm(mode == 2);
-                        return comm;
-                    }
-                    catch (System.Exception exc)
-                    {
-                        logger.Error(exc);
-                    }
-                }
                 if (mode == 1 || config.mode == CADMode.LifeCADgscad22x64)
                 {
                     try
                     {
-                        Bridge.IBridgeCAD comm = new LifeCADgscad22x64.commCAD();
+                        Bridge.IBridgeCAD comm = new SynoTro.commCAD();
                         comm.TestComm(mode == 2);
                         return comm;
                     }
@@ -239,7 +121,7 @@ namespace LIFEcad
                 {
                     try
                     {
-                        Bridge.IBridgeCAD comm = new LifeCADgscad23x64.commCAD();
+                        Bridge.IBridgeCAD comm = new SynoTro.commCAD();
                         comm.TestComm(mode == 2);
                         return comm;
                     }
@@ -252,7 +134,7 @@ namespace LIFEcad
                 {
                     try
                     {
-                        Bridge.IBridgeCAD comm = new LifeCADgscad24x64.commCAD();
+                        Bridge.IBridgeCAD comm = new SynoTro.commCAD();
                         comm.TestComm(mode == 2);
                         return comm;
                     }
@@ -267,7 +149,7 @@ namespace LIFEcad
                 {
                     try
                     {
-                        Bridge.IBridgeCAD comm = new LifeCADgscad21x64.commCAD();
+                        Bridge.IBridgeCAD comm = new SynoTro.commCAD();
                         comm.TestComm(mode == 2);
                         return comm;
                     }

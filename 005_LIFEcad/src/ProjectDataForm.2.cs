@@ -870,7 +870,7 @@ namespace LIFEcad
         private void numericUpDownMaximumWaterSpeedInCollectorsPipelines_ValueChanged(object sender, EventArgs e)
         {
             projectData.MaximumWaterSpeedInCollectorsPipelines = (double)numericUpDownMaximumWaterSpeedInCollectorsPipelines.Value;
-            Globals.MaximumWaterSpeedInDistributionPipelines = projectData.MaximumWaterSpeedInCollectorsPipelines;
+            Globals.MaximumWaterSpeedInCollectorsPipelines = projectData.MaximumWaterSpeedInCollectorsPipelines;
         }
 
         #endregion
@@ -891,7 +891,7 @@ namespace LIFEcad
             try
             {
                 ItemTypeOfInstallation item = (ItemTypeOfInstallation)comboBoxTypeOfInstallation.SelectedItem;
-                projectData.SectionItems.SectionList[listBoxSections.SelectedIndex].TypeInstallation = item.GetValue();
+                projectData.SectionItems.SectionList[listBoxSections.SelectedIndex].InstallationType = item.ToString();
             }
             catch (Exception exc)
             {
@@ -1000,6 +1000,94 @@ namespace LIFEcad
             labelCalculateData.BackColor = Color.FromArgb(31, 31, 31);
             // Refreshes the pipe settings each time the calculation tab is opened.
             SetPipes();
+        }
+        #endregion
+
+        #region Method setButtonPanelColor
+
+        /// <summary>
+        /// Shows every side label as an unselected tab; the click handler then highlights its own.
+        /// </summary>
+        private void setButtonPanelColor()
+        {
+            foreach (System.Windows.Forms.Label label in new[] { labelProjectInfo, labelBuildingStructure, labelCalculateData, labelSections, labelAppearanceOfElements, labelStorage })
+            {
+                label.ForeColor = Color.FromArgb(96, 96, 96);
+                label.BackColor = panelButtonsTab.BackColor;
+            }
+        }
+        #endregion
+
+        #region Method SetPipes
+
+        /// <summary>
+        /// Writes the pipe choices of the calculation tab into the section chosen there, then
+        /// refills the joint lists for the chosen materials. A list with nothing chosen leaves the
+        /// stored value as it is.
+        /// </summary>
+        private void SetPipes()
+        {
+            if (comboBoxSection.SelectedIndex >= 0)
+            {
+                Section section = projectData.SectionItems.SectionList[comboBoxSection.SelectedIndex];
+                section.DistributionPipesMaterial = Chosen(comboBoxTypeOfPipeline, section.DistributionPipesMaterial);
+                section.TypeOfPipelineJoin = Chosen(comboBoxTypeOfPipelineJoin, section.TypeOfPipelineJoin);
+                section.MaxDN = Chosen(comboBoxMaximumDiameterForSelectedType, section.MaxDN);
+                section.NextTypeOfPipelineMaterial = Chosen(comboBoxNextTypeOfPipeline, section.NextTypeOfPipelineMaterial);
+                section.NextTypeOfPipelineJoin = Chosen(comboBoxNextTypeOfPipelineJoin, section.NextTypeOfPipelineJoin);
+                section.CollectorsPipesMaterial = Chosen(comboBoxTypeOfPipelineColectors, section.CollectorsPipesMaterial);
+                section.TypeOfPipelineColectorsJoin = Chosen(comboBoxTypeOfPipelineColectorsJoin, section.TypeOfPipelineColectorsJoin);
+            }
+            LoadComboBoxJoin(dvPipeList);
+        }
+
+        private static string Chosen(ComboBox comboBox, string stored)
+        {
+            return comboBox.Text.Length > 0 ? comboBox.Text : stored;
+        }
+        #endregion
+
+        #region Method LoadComboPipe
+
+        /// <summary>
+        /// Shows the stored pipe choices of the section chosen on the calculation tab, the joint
+        /// lists being filled for its materials first.
+        /// </summary>
+        private void LoadComboPipe()
+        {
+            if (comboBoxSection.SelectedIndex < 0) return;
+            Section section = projectData.SectionItems.SectionList[comboBoxSection.SelectedIndex];
+            comboBoxTypeOfPipeline.Text = section.DistributionPipesMaterial;
+            comboBoxNextTypeOfPipeline.Text = section.NextTypeOfPipelineMaterial;
+            comboBoxTypeOfPipelineColectors.Text = section.CollectorsPipesMaterial;
+            LoadComboBoxJoin(dvPipeList);
+            comboBoxTypeOfPipelineJoin.Text = section.TypeOfPipelineJoin;
+            comboBoxNextTypeOfPipelineJoin.Text = section.NextTypeOfPipelineJoin;
+            comboBoxTypeOfPipelineColectorsJoin.Text = section.TypeOfPipelineColectorsJoin;
+            comboBoxMaximumDiameterForSelectedType.Text = section.MaxDN;
+        }
+        #endregion
+
+        #region Method SetTheSameMaterialForAllSections
+
+        /// <summary>
+        /// With "the same for all sections" ticked, every section takes the pipe choices of the
+        /// section chosen on the calculation tab.
+        /// </summary>
+        private void SetTheSameMaterialForAllSections()
+        {
+            if (!checkBoxTheSameForAllSections.Checked || comboBoxSection.SelectedIndex < 0) return;
+            Section source = projectData.SectionItems.SectionList[comboBoxSection.SelectedIndex];
+            foreach (Section section in projectData.SectionItems.SectionList)
+            {
+                section.DistributionPipesMaterial = source.DistributionPipesMaterial;
+                section.TypeOfPipelineJoin = source.TypeOfPipelineJoin;
+                section.MaxDN = source.MaxDN;
+                section.NextTypeOfPipelineMaterial = source.NextTypeOfPipelineMaterial;
+                section.NextTypeOfPipelineJoin = source.NextTypeOfPipelineJoin;
+                section.CollectorsPipesMaterial = source.CollectorsPipesMaterial;
+                section.TypeOfPipelineColectorsJoin = source.TypeOfPipelineColectorsJoin;
+            }
         }
         #endregion
     }

@@ -1,4 +1,3 @@
-using CRUD;
 using NLog;
 using System.Windows.Forms;
 

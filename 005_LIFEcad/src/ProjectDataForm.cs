@@ -367,9 +367,9 @@ namespace LIFEcad
         private void InitializeComboBoxStandard()
         {
             comboBoxStandard.Items.Clear();
-            comboBoxStandard.Items.Add(new ItemSprinklerStandard("PN-EN 12845", SprinklerStandard.en_12845));
-            comboBoxStandard.Items.Add(new ItemSprinklerStandard("NFPA-13", SprinklerStandard.nfpa_13));
-            comboBoxStandard.Items.Add(new ItemSprinklerStandard("VdS CEA 4001pl", SprinklerStandard.vds_cea_4001pl));
+            comboBoxStandard.Items.Add(new ItemSprinklerStandard("PN-EN 12845", SprinklerStandard.PN_EN_12845));
+            comboBoxStandard.Items.Add(new ItemSprinklerStandard("NFPA-13", SprinklerStandard.NFPA_13));
+            comboBoxStandard.Items.Add(new ItemSprinklerStandard("VdS CEA 4001pl", SprinklerStandard.VdS));
 
             try
             {
@@ -414,9 +414,9 @@ namespace LIFEcad
         /// </summary>
         private void InitializecomboBoxScale()
         {
-            comboBoxScale.Items.Add(new ItemScale("1:100", DWGScale.Scale_One_To_Hundread));
-            comboBoxScale.Items.Add(new ItemScale("1:50", DWGScale.Scale_One_To_Fivety));
-            comboBoxScale.Items.Add(new ItemScale("1:200", DWGScale.Scale_One_To_Two_Hundred));
+            comboBoxScale.Items.Add(new ItemScale("1:100", DWGScale._100));
+            comboBoxScale.Items.Add(new ItemScale("1:50", DWGScale._50));
+            comboBoxScale.Items.Add(new ItemScale("1:200", DWGScale._200));
 
             try
             {
@@ -434,8 +434,8 @@ namespace LIFEcad
 
         private void InitializecomboBoxTypeOfInstallation()
         {
-            comboBoxTypeOfInstallation.Items.Add(new ItemTypeOfInstallation("Sucha", TypeOfInstallation.drySystem));
-            comboBoxTypeOfInstallation.Items.Add(new ItemTypeOfInstallation("Mokra", TypeOfInstallation.wetSystem));
+            comboBoxTypeOfInstallation.Items.Add(new ItemTypeOfInstallation("Sucha", TypeOfInstallation.Dry));
+            comboBoxTypeOfInstallation.Items.Add(new ItemTypeOfInstallation("Mokra", TypeOfInstallation.Wet));
             // The installation type is not read from projectData here, so the list always opens on
             // the first entry ("Sucha") until something else sets it.
             comboBoxTypeOfInstallation.SelectedIndex = 0;
@@ -443,9 +443,9 @@ namespace LIFEcad
 
         private void InitializeComboBoxUnits()
         {
-            comboBoxUnits.Items.Add(new ItemUnits("Centymetry", Units.Centimeters));
-            comboBoxUnits.Items.Add(new ItemUnits("Milimetry", Units.Millimeters));
-            comboBoxUnits.Items.Add(new ItemUnits("Metry", Units.Meters));
+            comboBoxUnits.Items.Add(new ItemUnits("Centymetry", Units.cm));
+            comboBoxUnits.Items.Add(new ItemUnits("Milimetry", Units.mm));
+            comboBoxUnits.Items.Add(new ItemUnits("Metry", Units.m));
             // The units list always starts at the first entry ("Centymetry"); the project's stored
             // units are not selected here.
             comboBoxUnits.SelectedIndex = 0;

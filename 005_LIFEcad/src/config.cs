@@ -49,7 +49,7 @@ namespace LIFEcad
                     }
                     catch
                     {
-                        throw new System.Exception(String.Format("Niepoprawna konfiguracja: Mode. Nieznany tryb: '{0}'", item));
+                        throw new System.Exception(String.Format("Niepoprawna konfiguracja: Mode. Nieznany tryb: '{0}'", item.Value));
                     }
                 }
                 else
