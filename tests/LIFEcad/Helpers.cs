@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DataStructure;
+using global::LIFEcad;
 
 namespace Tests.LIFEcad
 {
@@ -20,6 +22,26 @@ namespace Tests.LIFEcad
         {
             Directory.CreateDirectory(Root);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Root);
+        }
+
+        public string AppFolder { get { return Path.Combine(Root, "LIFEcad"); } }
+
+        /// <summary>
+        /// What the start does past the licence check, but for reading its own configuration (the
+        /// test host has another): the app data folders, the shipped catalogues copied into them,
+        /// the catalogues loaded and the project data dialog made on a new project.
+        /// </summary>
+        public ProjectDataForm OpenNewProject()
+        {
+            Directory.CreateDirectory(Path.Combine(AppFolder, "Data"));
+            Directory.CreateDirectory(Path.Combine(AppFolder, "Projects"));
+            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data");
+            foreach (string file in Directory.GetFiles(shipped, "*.xml"))
+                File.Copy(file, Path.Combine(AppFolder, "Data", Path.GetFileName(file)));
+            configData.Load();
+            LIFEcadDatabase.LoadData();
+            ProjectData projectData = new ProjectData();
+            return new ProjectDataForm(ref projectData, true);
         }
 
         public void Dispose()
@@ -46,13 +68,30 @@ namespace Tests.LIFEcad
                 {
                     if (before.Contains(form) || seen.Contains(form) || !form.Visible) continue;
                     seen.Add(form);
-                    answer(form);
+                    form.BeginInvoke(answer, form);
                 }
             };
             timer.Start();
             try { action(); }
             finally { timer.Dispose(); }
             return seen;
+        }
+
+        /// <summary>
+        /// Clicks a control of a form as the user would, through its Click event, whether or not
+        /// its tab is shown.
+        /// </summary>
+        public static void Click(Form form, string control)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Get<Control>(form, control), new object[] { EventArgs.Empty });
+        }
+
+        public static T Get<T>(object target, string field)
+        {
+            Type type = target as Type ?? target.GetType();
+            return (T)type.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .GetValue(target is Type ? null : target);
         }
 
         public static object Call(object target, string method, params object[] args)
