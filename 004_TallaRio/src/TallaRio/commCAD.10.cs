@@ -12,6 +12,7 @@ using Cursor = System.Windows.Forms.Cursor;
 using MessageBox = System.Windows.Forms.MessageBox;
 
 using DataStructure;
+using Globals = DataStructure.Globals;
 using Translator;
 using Bridge;
 
@@ -99,7 +100,7 @@ namespace TallaRio
 						bool flag6 = this.GetAttribFromHashtable("BLOCK_TYPE", allAttribs) == "Sprinkler";
 						if (flag6)
 						{
-							vertices.EType = ElemetType.pt_sprinkler;
+							vertices.EType = ElemetType.Sprinkler;
 							Sprinkler sprinkler = new Sprinkler();
 							sprinkler.Name = this.GetAttribFromHashtable("NAME", allAttribs);
 							sprinkler.OccupancyHazard = this.GetAttribFromHashtable("OCCUPANCY_HAZARD", allAttribs);
@@ -153,7 +154,7 @@ namespace TallaRio
 								{
 									double x = Math.Round(ent.InsertionPoint[0], 2);
 									double y = Math.Round(ent.InsertionPoint[1], 2);
-									this.errorList.Add(string.Concat(new string[]
+									errorList.Add(string.Concat(new string[]
 									{
 										"Błąd parametru K-FACTOR w tryskaczu. X=",
 										x.ToString(),
@@ -192,7 +193,7 @@ namespace TallaRio
 								{
 									double x2 = Math.Round(ent.InsertionPoint[0], 2);
 									double y2 = Math.Round(ent.InsertionPoint[1], 2);
-									this.errorList.Add("Błąd parametru MIN_PRESSURE_AT_SPRINKLER w tryskaczu. X=" + x2.ToString() + " Y=" + y2.ToString());
+									errorList.Add("Błąd parametru MIN_PRESSURE_AT_SPRINKLER w tryskaczu. X=" + x2.ToString() + " Y=" + y2.ToString());
 								}
 								sprinkler.MinimumPressureAtSprinkler = 0.0;
 							}
@@ -210,9 +211,9 @@ namespace TallaRio
 							else
 							{
 								pointList[this.GetPointID(pointList, vertices)].Type = 1;
-								pointList[this.GetPointID(pointList, vertices)].EType = ElemetType.pt_sprinkler;
+								pointList[this.GetPointID(pointList, vertices)].EType = ElemetType.Sprinkler;
 								pointList[this.GetPointID(pointList, vertices)].sSprinkler = sprinkler;
-								pointList[this.GetPointID(pointList, vertices)].PType = PipeType.pt_round_metal;
+								pointList[this.GetPointID(pointList, vertices)].PType = PipeType.Other;
 								pointList[this.GetPointID(pointList, vertices)].BlockName = vertices.BlockName;
 								bool flag13 = name.Contains(configData.GetSourceBlockName());
 								if (flag13)
@@ -249,7 +250,7 @@ namespace TallaRio
 										num5 = bend2.Dn;
 									}
 								}
-								vertices.EType = ElemetType.pt_bend;
+								vertices.EType = ElemetType.Bend;
 								vertices.IsBend = true;
 							}
 							else
@@ -257,14 +258,14 @@ namespace TallaRio
 								bool flag18 = name.Contains("spr_riser_up_");
 								if (flag18)
 								{
-									vertices.EType = ElemetType.pt_p_riser_up;
+									vertices.EType = ElemetType.Riser_UP;
 								}
 								else
 								{
 									bool flag19 = name.Contains("spr_riser_down_");
 									if (flag19)
 									{
-										vertices.EType = ElemetType.pt_p_riser_down;
+										vertices.EType = ElemetType.Riser_DOWN;
 									}
 									else
 									{
@@ -274,18 +275,18 @@ namespace TallaRio
 										bool flag20 = name.Contains("spr_riser_");
 										if (flag20)
 										{
-											vertices.EType = ElemetType.pt_p_riser;
+											vertices.EType = ElemetType.Riser_UP_DOWN;
 										}
 										else
 										{
 											bool flag21 = name.Contains("spr_pump_");
 											if (flag21)
 											{
-												vertices.EType = ElemetType.pt_pump;
+												vertices.EType = ElemetType.Pump;
 											}
 											else
 											{
-												vertices.EType = ElemetType.pt_pipe;
+												vertices.EType = ElemetType.Other;
 											}
 										}
 									}
@@ -315,13 +316,13 @@ namespace TallaRio
 									pointList[this.GetPointID(pointList, vertices)].Type = 3;
 									// A plain pipe block does not overwrite a more specific
 									// element type already stored on the point.
-									bool flag24 = vertices.EType != ElemetType.pt_pipe;
+									bool flag24 = vertices.EType != ElemetType.Other;
 									if (flag24)
 									{
 										pointList[this.GetPointID(pointList, vertices)].EType = vertices.EType;
 									}
 									pointList[this.GetPointID(pointList, vertices)].sSprinkler = null;
-									pointList[this.GetPointID(pointList, vertices)].PType = PipeType.pt_round_metal;
+									pointList[this.GetPointID(pointList, vertices)].PType = PipeType.Other;
 									pointList[this.GetPointID(pointList, vertices)].BlockName = vertices.BlockName;
 									// num5 is reset to 0 for every block, so this stores 0 unless
 									// a bend matched this block's position.
@@ -355,7 +356,7 @@ namespace TallaRio
 								{
 									// If updating the existing point fails, the error is logged
 									// and the loop moves on to the next block.
-									this.logger.Error(ex.Message);
+									logger.Error(ex.Message);
 								}
 							}
 						}

@@ -40,9 +40,9 @@ namespace TallaRio
             bool isSource = false;
 
             //sprawdzamy jednostkÄ™ rysunku
-            if (Globals.DwgUnits == Units.Milimeters)
+            if (Globals.DwgUnits == Units.mm)
                 scale = 10;
-            if (Globals.DwgUnits == Units.Meters)
+            if (Globals.DwgUnits == Units.m)
                 scale = 0.01;
 
             // Loop detection has to run before the IsLoop flags are read below and inside
@@ -152,7 +152,7 @@ namespace TallaRio
                             atri["LENGHT"] = Math.Round(ConvertLengthByUnit(GetDistance3D(wpoint, wpoint2)), 0);
 
                             //jeÅ›li nie jest loopiciem
-                            if (gr.GetPipeType(gr.slistEl[j][i].X, gr.slistEl[j][i].Y, gr.PointList[j].X, gr.PointList[j].Y) == PipeType.Pion)
+                            if (gr.GetPipeType(gr.slistEl[j][i].X, gr.slistEl[j][i].Y, gr.PointList[j].X, gr.PointList[j].Y) == PipeType.Collectors)
                             {
                                 double totalFlow = 0;       //zsumowany przepÅ‚yw wody przez pion
                                 double totalPressure = 0;
@@ -160,7 +160,7 @@ namespace TallaRio
                                 string sprinklerTypeOnLine = string.Empty;
 
                                 //v5.04
-                                int liczbasp1 = CountSprinklerByLine(gr.slistEl[j][i].ID, gr, ref totalFlow, out totalPressure, out occupancyHazardOnLine, out sprinklerTypeOnLine);
+                                int liczbasp1 = CountSprinklerByLine(gr.slistEl[j][i].ID, gr, ref totalFlow, ref totalPressure, ref occupancyHazardOnLine, ref sprinklerTypeOnLine);
                                 // With no sprinklers on the line this divides by zero and gives
                                 // NaN or infinity instead of throwing. The NaN check below only
                                 // logs it and does not stop the sizing.
@@ -188,8 +188,8 @@ namespace TallaRio
                                     // int.Parse, so the value must carry a three-character prefix.
                                     // If the parse fails, the catch falls back to the sprinkler
                                     // type's minimum DN.
-                                    tempPier1DN = Math.Max(int.Parse(CalculateDiameter(gr, j, i, liczbasp1, s.SectionList[Globals.CurrentSectionID].MaxDN, s.SectionList[Globals.CurrentSectionID].DistributionPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineMaterial, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].CollectorsPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineColectorsJoin, true, totalFlow, minimumPressureAtSprinkler).Remove(0, 3)), Globals.GetMinDN(stempSprinkler.SprinklerType));
-                                    int tempDN = Math.Max(tempPier1DN, Globals.GetMinDN(stempSprinkler.SprinklerType));
+                                    tempPier1DN = Math.Max(int.Parse(CalculateDiameter(gr, j, i, liczbasp1, s.SectionList[Globals.CurrentSectionID].MaxDN, s.SectionList[Globals.CurrentSectionID].DistributionPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineMaterial, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].CollectorsPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineColectorsJoin, true, totalFlow, minimumPressureAtSprinkler).Remove(0, 3)), Globals.GetMinDN(stempSprinkler.SprinklerType, false, true));
+                                    int tempDN = Math.Max(tempPier1DN, Globals.GetMinDN(stempSprinkler.SprinklerType, false, true));
                                     // DNloop only grows, so each riser gets at least the largest
                                     // DN seen so far on the loop.
                                     if (tempDN > DNloop)
@@ -210,7 +210,7 @@ namespace TallaRio
                                 {
                                     logger.Error(exp.Message);
                                     Print("DN - error (pk)");
-                                    atri["PIPE_SIZE"] = "DN" + Globals.GetMinDN(stempSprinkler.SprinklerType).ToString();
+                                    atri["PIPE_SIZE"] = "DN" + Globals.GetMinDN(stempSprinkler.SprinklerType, false, true).ToString();
                                 }
                             }
                             else
@@ -253,7 +253,7 @@ namespace TallaRio
                                     int DN;
                                     try
                                     {
-                                        DN = Math.Max(int.Parse(CalculateDiameter(gr, j, i, LicznikSpr, s.SectionList[Globals.CurrentSectionID].MaxDN, s.SectionList[Globals.CurrentSectionID].DistributionPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineMaterial, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].CollectorsPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineColectorsJoin, false, totalFlow, minimumPressureAtSprinkler).Remove(0, 3)), Globals.GetMinDN(stempSprinkler.SprinklerType));
+                                        DN = Math.Max(int.Parse(CalculateDiameter(gr, j, i, LicznikSpr, s.SectionList[Globals.CurrentSectionID].MaxDN, s.SectionList[Globals.CurrentSectionID].DistributionPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineMaterial, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].CollectorsPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineColectorsJoin, false, totalFlow, minimumPressureAtSprinkler).Remove(0, 3)), Globals.GetMinDN(stempSprinkler.SprinklerType, false, true));
                                         atri["PIPE_SIZE"] = "DN" + DN.ToString();
                                     }
                                     catch (Exception e)
@@ -303,13 +303,13 @@ namespace TallaRio
                             atri["LENGHT"] = Math.Round(ConvertLengthByUnit(GetDistance3D(wpoint, wpoint2)), 0);
 
                             //LifeCAD 1.0 obsługa dla J (start)
-                            if (gr.GetPipeType(gr.slistEl[j][i].X, gr.slistEl[j][i].Y, gr.PointList[j].X, gr.PointList[j].Y) == PipeType.Pion)
+                            if (gr.GetPipeType(gr.slistEl[j][i].X, gr.slistEl[j][i].Y, gr.PointList[j].X, gr.PointList[j].Y) == PipeType.Collectors)
                             {
                                 double totalFlow = 0;       //zsumowany przepływ wody przez pion
-                                double totalPressure;
+                                double totalPressure = 0;
                                 string sOccupancyHazardOnLine = string.Empty;
                                 string sSprinkerType = string.Empty;
-                                int liczbasp = CountSprinklerByLine(gr.slistEl[j][i].ID, gr, ref totalFlow, out totalPressure, out sOccupancyHazardOnLine, out sSprinkerType);                               
+                                int liczbasp = CountSprinklerByLine(gr.slistEl[j][i].ID, gr, ref totalFlow, ref totalPressure, ref sOccupancyHazardOnLine, ref sSprinkerType);                               
                                 // A line with zero sprinklers gives NaN or infinity here. The
                                 // catch below only handles exceptions from the parse.
                                 minimumPressureAtSprinkler = totalPressure / liczbasp;
@@ -317,7 +317,7 @@ namespace TallaRio
                                 int DN;
                                 try
                                 {
-                                    DN = Math.Max(int.Parse(CalculateDiameter(gr, j, i, liczbasp, s.SectionList[Globals.CurrentSectionID].MaxDN, s.SectionList[Globals.CurrentSectionID].DistributionPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineMaterial, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].CollectorsPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineColectorsJoin, true, totalFlow, minimumPressureAtSprinkler).Remove(0, 3)), Globals.GetMinDN(stempSprinkler.SprinklerType));
+                                    DN = Math.Max(int.Parse(CalculateDiameter(gr, j, i, liczbasp, s.SectionList[Globals.CurrentSectionID].MaxDN, s.SectionList[Globals.CurrentSectionID].DistributionPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineMaterial, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].CollectorsPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineColectorsJoin, true, totalFlow, minimumPressureAtSprinkler).Remove(0, 3)), Globals.GetMinDN(stempSprinkler.SprinklerType, false, true));
                                     atri["PIPE_SIZE"] = "DN" + DN.ToString();
                                     //ustawienie najwiÄ™kszej wartoÅ›ci DN dla modelu
                                     if (Globals.MaxDN < DN)
@@ -334,7 +334,7 @@ namespace TallaRio
                                 {
                                     logger.Error(exp.Message);
                                     Print("DN - error (k)" + exp.Message);
-                                    atri["PIPE_SIZE"] = "DN" + Globals.GetMinDN(stempSprinkler.SprinklerType).ToString();
+                                    atri["PIPE_SIZE"] = "DN" + Globals.GetMinDN(stempSprinkler.SprinklerType, false, true).ToString();
                                 }
                             }
                             else
@@ -343,7 +343,7 @@ namespace TallaRio
                                 double totalPressure = 0;
                                 string sOccupancyHazardOnLine = string.Empty;
                                 string sSprinkerType = string.Empty;
-                                int LicznikSpr = CountSprinklerByLine(gr.slistEl[j][i].ID, gr, ref totalFlow, out totalPressure, out sOccupancyHazardOnLine, out sSprinkerType);
+                                int LicznikSpr = CountSprinklerByLine(gr.slistEl[j][i].ID, gr, ref totalFlow, ref totalPressure, ref sOccupancyHazardOnLine, ref sSprinkerType);
 
                                 if (gr.PointList[gr.slistEl[j][i].ID].sSprinkler != null)
                                 {
@@ -385,7 +385,7 @@ namespace TallaRio
                                     {
                                         logger.Error(e.Message);
                                         Print("DN - error (bb)");
-                                        atri["PIPE_SIZE"] = "DN" + Globals.GetMinDN(sSprinkerType).ToString();
+                                        atri["PIPE_SIZE"] = "DN" + Globals.GetMinDN(sSprinkerType, false, true).ToString();
                                     }
                                 }
                             }
@@ -605,13 +605,13 @@ namespace TallaRio
 
                         if (gr.slistEl[j][i].IsLoop && gr.PointList[j].IsLoop)
                         {
-                            if (gr.GetPipeType(gr.slistEl[j][i].X, gr.slistEl[j][i].Y, gr.PointList[j].X, gr.PointList[j].Y) == PipeType.Pion)
+                            if (gr.GetPipeType(gr.slistEl[j][i].X, gr.slistEl[j][i].Y, gr.PointList[j].X, gr.PointList[j].Y) == PipeType.Collectors)
                             {
                                 double totalFlow = 0;       //zsumowany przepływ wody przez pion
                                 double totalPressure = 0;
                                 string sOccupancyHazardOnLine = string.Empty;
                                 string sSprinkerType = string.Empty;
-                                int liczbasp1 = CountSprinklerByLine(gr.slistEl[j][i].ID, gr, ref totalFlow, out totalPressure, out sOccupancyHazardOnLine, out sSprinkerType);
+                                int liczbasp1 = CountSprinklerByLine(gr.slistEl[j][i].ID, gr, ref totalFlow, ref totalPressure, ref sOccupancyHazardOnLine, ref sSprinkerType);
                                 // Double division by zero throws no exception: a line with no
                                 // sprinklers gives NaN when the total pressure is 0, or infinity
                                 // otherwise, and that value goes straight into CalculateDiameter.
@@ -631,7 +631,7 @@ namespace TallaRio
                                 int tempPier1DN = 0;
                                 try
                                 {
-                                    tempPier1DN = Math.Max(int.Parse(CalculateDiameter(gr, j, i, liczbasp1, s.SectionList[Globals.CurrentSectionID].MaxDN, s.SectionList[Globals.CurrentSectionID].DistributionPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineMaterial, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].CollectorsPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineColectorsJoin, true, totalFlow, minPressureAtSprinkler).Remove(0, 3)), Globals.GetMinDN(sSprinkerType));
+                                    tempPier1DN = Math.Max(int.Parse(CalculateDiameter(gr, j, i, liczbasp1, s.SectionList[Globals.CurrentSectionID].MaxDN, s.SectionList[Globals.CurrentSectionID].DistributionPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineMaterial, s.SectionList[Globals.CurrentSectionID].NextTypeOfPipelineJoin, s.SectionList[Globals.CurrentSectionID].CollectorsPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineColectorsJoin, true, totalFlow, minPressureAtSprinkler).Remove(0, 3)), Globals.GetMinDN(sSprinkerType, false, true));
                                     if (tempPier1DN > maxLoopDN)
                                         maxLoopDN = tempPier1DN;   
                                 }
@@ -658,9 +658,9 @@ namespace TallaRio
         /// <returns>Wartość w milimetrach</returns>
         private static double ConvertLengthByUnit(double inValue)
         {
-            if (Globals.DwgUnits == Units.Centymeters)
+            if (Globals.DwgUnits == Units.cm)
                 return inValue * 10.0;
-            else if (Globals.DwgUnits == Units.Meters)
+            else if (Globals.DwgUnits == Units.m)
                 return inValue * 1000.0;
             else
                 return inValue;

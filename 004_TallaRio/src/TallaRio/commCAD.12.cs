@@ -122,7 +122,7 @@ namespace TallaRio
                             endPointY = gr.slistEl[i][j].Y;
 
 
-                            // Passing both drawing names limits GetDN to reducers in this drawing.
+                            // Passing both drawing names limits GetDN to pipe tags in this drawing.
                             // A result of 0 leaves the edge's existing DN in place.
                             double result1 = GetDN(g, blockList, startPointX, startPointY, endPointX, endPointY, gr.PointList[i].DWG, gr.slistEl[i][j].DWG);
 
@@ -142,7 +142,7 @@ namespace TallaRio
                 { logger.Error(ex.Message); }
             }
 
-            // This runs only after reducer sizes have been written onto the edges in the loop
+            // This runs only after pipe tag sizes have been written onto the edges in the loop
             // above.
             gr.BforDiameter(startID, false);
             Print("Proszę czekać...");
@@ -161,7 +161,7 @@ namespace TallaRio
                         startPointY = gr.PointList[i].Y;
                         endPointX = gr.slistEl[i][j].X;
                         endPointY = gr.slistEl[i][j].Y;
-                        // No drawing names are passed here, so reducers from every drawing are
+                        // No drawing names are passed here, so pipe tags from every drawing are
                         // matched.
                         double dn = GetDN(g, blockList, startPointX, startPointY, endPointX, endPointY);
                         if (dn == 0.0)
@@ -179,7 +179,7 @@ namespace TallaRio
                         else
                         {
                             // The material choice uses the DN stored on the edge, while the lookup
-                            // uses dn from the reducer.
+                            // uses dn from the pipe tag.
                             if (gr.slistEl[i][j].DN < maxDn)
                             {
                                 pipeInnerDiameter = GetInsidePipeDiameter("DN " + dn, s.SectionList[Globals.CurrentSectionID].DistributionPipesMaterial, s.SectionList[Globals.CurrentSectionID].TypeOfPipelineJoin) / 2;
@@ -243,14 +243,14 @@ namespace TallaRio
                 {
                     foreach (var item in gr.slistEl[indexOfPoint])
                     {
-                        if (item.PType == PipeType.distributingPipe)
+                        if (item.PType == PipeType.Distribution)
                         {
-                            type = PipeType.distributingPipe;
+                            type = PipeType.Distribution;
                             break;
                         }
-                        else if (gr.slistEl[item.ID].Count > 0 && (gr.slistEl[item.ID][0].PType == PipeType.distributingPipe || gr.GetPipeLayer(b.X, b.Y, gr.slistEl[item.ID][0].X, gr.slistEl[item.ID][0].Y).Contains("_rozdzielcze")))
+                        else if (gr.slistEl[item.ID].Count > 0 && (gr.slistEl[item.ID][0].PType == PipeType.Distribution || gr.GetPipeLayer(b.X, b.Y, gr.slistEl[item.ID][0].X, gr.slistEl[item.ID][0].Y).Contains("_rozdzielcze")))
                         {
-                            type = PipeType.distributingPipe;
+                            type = PipeType.Distribution;
                             break;
                         }
 
@@ -259,7 +259,7 @@ namespace TallaRio
 
                 // Distribution pipes and risers split their material at maxDn. Everything else
                 // uses the collector material.
-                if (type == PipeType.distributingPipe || type == PipeType.riser)
+                if (type == PipeType.Distribution || type == PipeType.Other)
                 {
                     if (dn < maxDn)
                     {
@@ -348,7 +348,7 @@ namespace TallaRio
                 {
 
 
-                    if (blockRef.EType == ElemetType.Red)
+                    if (blockRef.EType == ElemetType.PipeTag)
                     {
                         double[] blockPoints = { blockRef.X, blockRef.Y };
 
@@ -360,7 +360,7 @@ namespace TallaRio
                                 Hashtable attribs = GetAllAttribs(block);
                                 // Substring(2) drops the first two characters of PIPE_SIZE, and
                                 // the rest must parse as a number. If it doesn't, the error is
-                                // logged and the search moves on to the next reducer.
+                                // logged and the search moves on to the next pipe tag.
                                 return Double.Parse(GetAttribFromHashtable("PIPE_SIZE", attribs).Substring(2));
                             }
                             catch (Exception ex) { logger.Error(ex.Message); }
@@ -369,7 +369,7 @@ namespace TallaRio
                     }
                 }
             }
-            // 0 means no reducer lies on the segment.
+            // 0 means no pipe tag lies on the segment.
             return 0;
         }
 
@@ -388,7 +388,7 @@ namespace TallaRio
                 {
 
 
-                    if (blockRef.EType == ElemetType.Red)
+                    if (blockRef.EType == ElemetType.PipeTag)
                     {
                         double[] blockPoints = { blockRef.X, blockRef.Y };
 

@@ -423,11 +423,11 @@ namespace TallaRio
                 double scale = 1.0;
                 // The block is scaled to the drawing units: 10 for centimetres, 0.01 for metres, 1
                 // otherwise.
-                if (DataStructure.Globals.DwgUnits == DataStructure.Units.Centimeter)
+                if (DataStructure.Globals.DwgUnits == DataStructure.Units.cm)
                 {
                     scale = 10.0;
                 }
-                if (DataStructure.Globals.DwgUnits == DataStructure.Units.Meter)
+                if (DataStructure.Globals.DwgUnits == DataStructure.Units.m)
                 {
                     scale = 1.0 / 100.0;
                 }

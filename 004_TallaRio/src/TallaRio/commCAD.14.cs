@@ -371,7 +371,7 @@ namespace TallaRio
                                 {
                                     //check if it is a bend - remove from ss
                                     string cName = GetAllAttribs(blockRef)[DataStructure.configData.GetBlockTypeAttrib()] as string;
-                                    if (cName == null || cName == string.Empty || cName != ElemetType.SPRINKLER.ToString())
+                                    if (cName == null || cName == string.Empty || cName != ElemetType.Sprinkler.ToString())
                                     {
                                         ents[0] = ent1;
                                         ss.RemoveItems(ents);

@@ -7,6 +7,7 @@ using Microsoft.VisualBasic;
 using AutoCAD;
 using Bridge;
 using DataStructure;
+using Globals = DataStructure.Globals;
 using Translator;
 using Microsoft.CSharp.RuntimeBinder;
 namespace TallaRio
@@ -77,7 +78,7 @@ namespace TallaRio
 
                         if (!gr.PointList[pathList[maxID][i]].IsLongArc )
                         {
-                            if ((gr.PointList[pathList[maxID][i]].IsBend || gr.PointList[pathList[maxID][i]].EType == ElemetType.BendoCut || gr.PointList[pathList[maxID][i]].EType == ElemetType.Cross || gr.PointList[pathList[maxID][i]].EType ==ElemetType.Tjoint))
+                            if ((gr.PointList[pathList[maxID][i]].IsBend || gr.PointList[pathList[maxID][i]].EType == ElemetType.Riser_UP_DOWN || gr.PointList[pathList[maxID][i]].EType == ElemetType.Riser_UP || gr.PointList[pathList[maxID][i]].EType ==ElemetType.Riser_DOWN))
                             {
                                 equivalentLength += Globals.GetEquivalentPipeLength(90,Globals.FactorC,"kolano",dN.ToString());
                                 logger.Info("p1 kolano");
@@ -86,7 +87,7 @@ namespace TallaRio
                         }
                         if(gr.PointList[pathList[maxID][i]].IsLongArc)
                         {
-                            if ((gr.PointList[pathList[maxID][i]].IsBend || gr.PointList[pathList[maxID][i]].EType == ElemetType.BendoCut || gr.PointList[pathList[maxID][i]].EType == ElemetType.Cross || gr.PointList[pathList[maxID][i]].EType == ElemetType.Tjoint))
+                            if ((gr.PointList[pathList[maxID][i]].IsBend || gr.PointList[pathList[maxID][i]].EType == ElemetType.Riser_UP_DOWN || gr.PointList[pathList[maxID][i]].EType == ElemetType.Riser_UP || gr.PointList[pathList[maxID][i]].EType == ElemetType.Riser_DOWN))
                             {
                                 equivalentLength += Globals.GetEquivalentPipeLength(90, Globals.FactorC, "kolano długi łuk", dN.ToString());
                                 logger.Info("p2 kolano długi łuk");
@@ -123,7 +124,7 @@ namespace TallaRio
 
 
                         // A tee or cross with one entry counts only when the angle is in (10,180].
-                        if (gr.PointList[pathList[maxID][i]].EType == ElemetType.Cross || gr.PointList[pathList[maxID][i]].EType == ElemetType.Tjoint)
+                        if (gr.PointList[pathList[maxID][i]].EType == ElemetType.Riser_UP || gr.PointList[pathList[maxID][i]].EType == ElemetType.Riser_DOWN)
                         {
                             if (angle > 10 && angle <= 180)
                             {
@@ -134,10 +135,10 @@ namespace TallaRio
 
 
                         }
-                        else if (gr.PointList[pathList[maxID][i]].EType == ElemetType.BendoCut)
+                        else if (gr.PointList[pathList[maxID][i]].EType == ElemetType.Riser_UP_DOWN)
                         {
 
-                            // BendoCut adds two tee allowances whatever the angle.
+                            // Riser_UP_DOWN adds two tee allowances whatever the angle.
                             equivalentLength += 2 * Globals.GetEquivalentPipeLength(0, Globals.FactorC, "trójnik lub czwórnik", dN.ToString());
                             logger.Info("2x trójnik lub czwórnik");
 

@@ -1,6 +1,7 @@
 using AutoCAD;
 using Bridge;
 using DataStructure;
+using Globals = DataStructure.Globals;
 using Microsoft.VisualBasic;
 using NLog;
 using System;
@@ -40,7 +41,7 @@ namespace TallaRio
             AcadApplication CAD = Marshal.GetActiveObject(CAD_COM_LIBRARY) as AcadApplication;
 
             // Recalculate input values to drawing units
-            if (Globals.DwgUnits == Units.Centimeters)
+            if (Globals.DwgUnits == Units.cm)
             {
                 // Inputs are in meters, so in a centimeter drawing D = 3.5 becomes 350. The block
                 // scale stays 1 here because scaleCoff keeps its default.
@@ -48,7 +49,7 @@ namespace TallaRio
                 S *= 100;
                 minDistanceToWall *= 100;
             }
-            else if (Globals.DwgUnits == Units.Millimeters)
+            else if (Globals.DwgUnits == Units.mm)
             {
                 // In a millimeter drawing D = 3.5 becomes 3500, and the symbol is drawn at scale
                 // 10.
@@ -60,7 +61,7 @@ namespace TallaRio
 
             // A meter drawing keeps the distances as they are but shrinks the symbol to 0.01, so a
             // symbol drawn in centimeters comes out at the same size.
-            if (Globals.DwgUnits == Units.Meters)
+            if (Globals.DwgUnits == Units.m)
             {
                 scaleCoff = 0.01;
             }
@@ -112,9 +113,9 @@ namespace TallaRio
                             // corner, so every layout below can add offsets from startArea.
                             RotateArea(startArea, endArea, width, height);
 
-                            if (Globals.InsertAutoMode == InsertAutoMode.Simple)
+                            if (Globals.InsertAutoMode == InsertAutoMode.CompactEvenly)
                             {
-                                // Simple mode splits the room into equal cells and puts one
+                                // This mode splits the room into equal cells and puts one
                                 // sprinkler in each cell center. For example, width 10 and D 3
                                 // give 4 columns, each cell 2.5 wide, and 1.25 to the wall.
                                 var columnNumber = (int)(width / D) + 1;
@@ -181,7 +182,7 @@ namespace TallaRio
                                 }
                             }
 
-                            if (Globals.InsertAutoMode == InsertAutoMode.WidthProportional)
+                            if (Globals.InsertAutoMode == InsertAutoMode.MoveTheWholeGroup)
                             {
 
                                 // Keeps the exact spacing D and S and centers the grid, leaving an
@@ -242,7 +243,7 @@ namespace TallaRio
 
                             // Tighter spacing in two rings next to the walls, with a regular D by
                             // S grid inside.
-                            if (Globals.InsertAutoMode == InsertAutoMode.ProportionalDepending)
+                            if (Globals.InsertAutoMode == InsertAutoMode.CompactTheWallSprinklers)
                             {
                                 //tryskacze roznymi sciezkami odleglosci
                                 double[] point = new double[3];
@@ -251,7 +252,7 @@ namespace TallaRio
                                 // are measured from it, while startArea moves to the grid origin.
                                 point[0] = startArea[0];
                                 point[1] = startArea[1];
-                                // One more column and row than WidthProportional, because the two
+                                // One more column and row than MoveTheWholeGroup, because the two
                                 // outer rings on each side are replaced by the wall rows below.
                                 var columnNumber = (int)Math.Round(width / D) + 1;
                                 var rowNumber = (int)Math.Round(height / S) + 1;
@@ -741,7 +742,7 @@ namespace TallaRio
                                 }
                             }
 
-                            if (Globals.InsertAutoMode == InsertAutoMode.Standard)
+                            if (Globals.InsertAutoMode == InsertAutoMode.MaximumDistanceAccordingToTheNorm)
                             {
 
                                 //4 Wyznaczenie wymiarów i ilości tryskaczy
@@ -749,7 +750,7 @@ namespace TallaRio
                                 height = endArea[1] - startArea[1];
 
                                 double allWidth = width;
-                                // Standard mode uses the rounded counts with the exact spacing,
+                                // This mode uses the rounded counts with the exact spacing,
                                 // placing the first sprinkler half a spacing from the wall. For
                                 // example, width 10 and D 3 give 3 columns at 1.5, 4.5 and 7.5.
                                 moreColumn = (int)Math.Round((allWidth / D), 0);

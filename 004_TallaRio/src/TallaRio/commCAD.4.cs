@@ -123,9 +123,9 @@ namespace TallaRio
             // list index only while duplicates are rejected by CheckPointExist.
             Vertices item2 = new Vertices(list4.Count, acadLine.StartPoint[0], acadLine.StartPoint[1], acadLine.StartPoint[2], Globals.DwgName);
             item2.Handle = acadLine.Handle;
-            // Lines on a layer containing "_kolektory" count as distribution pipes. Only the start
+            // Lines on a layer containing "_kolektory" count as collectors. Only the start
             // vertex is given a type here.
-            item2.PType = ((!acadLine.Layer.Contains("_kolektory")) ? PipeType.INSTALLATION : PipeType.DISTRIBUTION);
+            item2.PType = ((!acadLine.Layer.Contains("_kolektory")) ? PipeType.Distribution : PipeType.Collectors);
             list6.Add(new Line(acadLine.StartPoint[0], acadLine.StartPoint[1], acadLine.EndPoint[0], acadLine.EndPoint[1], acadLine.Layer, acadLine.Handle, Globals.DwgName));
             if (!CheckPointExist(list4, item2))
               list4.Add(item2);
@@ -435,7 +435,7 @@ namespace TallaRio
           gh3.RemoveDuplicatesFromList();
           gh3.BforDiameter(Globals.SourceID);
           gh4.RemoveDuplicatesFromList();
-          gh4.BforDiameter(Globals.SourceID, drawAnimation: true, gh3, pd);
+          gh4.BforDiameter(Globals.SourceID, withNumbering: true, gh3, pd);
           string dWGPath = configData.GetDWGPath("RentaVio_number_s");
           string text2 = Convert.ToString(Globals.DwgScale);
           string text3 = dWGPath + text2 + ".dwg";
@@ -462,10 +462,10 @@ namespace TallaRio
           {
             calculationDatum.StartNumber = gh4.PointList[calculationDatum.StartID].Number;
             PipeType pipeType = gh2.GetPipeType(gh4.PointList[calculationDatum.EndID].X, gh4.PointList[calculationDatum.EndID].Y, gh4.PointList[calculationDatum.StartID].X, gh4.PointList[calculationDatum.StartID].Y, calculationDatum.DWG);
-            // A segment with no pipe type, a positive height and type ENDPOINTEMD is treated as a
-            // distribution pipe.
-            if (pipeType == PipeType.NONE && calculationDatum.H > 0.0 && calculationDatum.ElemetType == ElemetType.ENDPOINTEMD)
-              pipeType = (calculationDatum.PType = PipeType.DISTRIBUTION);
+            // A segment with no pipe type, a positive height and type Riser_DOWN is treated as a
+            // collector.
+            if (pipeType == PipeType.Other && calculationDatum.H > 0.0 && calculationDatum.ElemetType == ElemetType.Riser_DOWN)
+              pipeType = (calculationDatum.PType = PipeType.Collectors);
             calculationDatum.BlockName += calculationDatum.GetBlockShortName(gh4.PointList[calculationDatum.StartID].BlockName);
             if (calculationDatum.BlockName == "")
               calculationDatum.EL = 0.0;
@@ -481,7 +481,7 @@ namespace TallaRio
                 // exist. The catch falls back to this floor's ordinate.
                 if (calculationDatum.EndH > 0.0 && gh4.PointList[calculationDatum.StartID].DWG != gh4.PointList[calculationDatum.EndID].DWG)
                 {
-                  if (calculationDatum.ElemetType != ElemetType.POINT)
+                  if (calculationDatum.ElemetType != ElemetType.Riser_UP_DOWN)
                     calculationDatum.H = pd.FloorItems.FloorList[floorIDByDwg].DefaultPipelineOrdinate;
                   calculationDatum.EndH += pd.FloorItems.FloorList[floorIDByDwg + 1].OrdinateFloor;
                   calculationDatum.BendOrRiserH = calculationDatum.L;
@@ -562,9 +562,9 @@ namespace TallaRio
                 // The number block's scale depends on the drawing units: 8 for MM, 0.007 for M,
                 // and 0.8 otherwise.
                 double num12 = 0.8;
-                if (Globals.DwgUnits == Units.MM)
+                if (Globals.DwgUnits == Units.mm)
                   num12 = 8.0;
-                if (Globals.DwgUnits == Units.M)
+                if (Globals.DwgUnits == Units.m)
                   num12 = 0.007;
                 AcadBlockReference acadBlockReference = InsertBlock(cADApp, text3, new double[3]
                 {
@@ -578,14 +578,14 @@ namespace TallaRio
               }
             }
           }
-          // The totals come from the segment after the last ENDPOINT among indices 1 to Count-2.
+          // The totals come from the segment after the last Pump among indices 1 to Count-2.
           // If there is none, index 2 is used. Count > 2 keeps num13 + 1 within range.
           if (Globals.CalculationData.Count > 2)
           {
             int num13 = 1;
             for (int num14 = 1; num14 < Globals.CalculationData.Count - 1; num14++)
             {
-              if (Globals.CalculationData[num14].ElemetType == ElemetType.ENDPOINT)
+              if (Globals.CalculationData[num14].ElemetType == ElemetType.Pump)
                 num13 = num14;
             }
             Globals.TotalQ = Globals.CalculationData[num13 + 1].TotalQ;

@@ -1,18 +1,9 @@
 using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using Autodesk.AutoCAD.Runtime;
-using Autodesk.AutoCAD.Windows;
-using Autodesk.AutoCAD.ApplicationServices;
-using Autodesk.AutoCAD.GraphicsInterface;
-using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.EditorInput;
-using Autodesk.AutoCAD.Geometry;
-using Autodesk.AutoCAD.Colors;
-using Autodesk.AutoCAD.LayerManager;
-using Autodesk.AutoCAD.PlottingServices;
 using Microsoft.VisualBasic;
 using DataStructure;
+using Globals = DataStructure.Globals;
 using Translator;
 
 namespace TallaRio

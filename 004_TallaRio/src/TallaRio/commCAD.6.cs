@@ -9,6 +9,7 @@ using AutoCAD;
 
 using Bridge;
 using DataStructure;
+using Globals = DataStructure.Globals;
 
 using Translator;
 using Microsoft.VisualBasic;
@@ -196,11 +197,11 @@ namespace TallaRio
                         // Only the start vertex gets a pipe type here.
                         if (en.Layer.Contains("_kolektory"))
                         {
-                            startVertex.PType = PipeType.COLLECTIVE;
+                            startVertex.PType = PipeType.Collectors;
                         }
                         else
                         {
-                            startVertex.PType = PipeType.DISTRIBUTIONAL;
+                            startVertex.PType = PipeType.Distribution;
                         }
 
                         LineList.Add(new DataStructure.Line(en.StartPoint[0], en.StartPoint[1], en.EndPoint[0], en.EndPoint[1], en.Layer, en.Handle, DataStructure.Globals.DwgName));
@@ -264,7 +265,7 @@ namespace TallaRio
                                         if (p != null && p.Length > 1)
                                         {
                                             noI++;
-                                            Vertices v = new Vertices(vlist.Count, p[0], p[1], p[2], Globals.DwgName, ElemetType.VERTEX);
+                                            Vertices v = new Vertices(vlist.Count, p[0], p[1], p[2], Globals.DwgName, ElemetType.Other);
                                             //Sprawdzenie czy punkt należy do bloku
                                             bool inBlock = CheckPointInLoopList(ref blist, v.X, v.Y);
 
@@ -339,7 +340,7 @@ namespace TallaRio
                             if (IntersectWithPoint(p1, p2, p3))
                             {
                                 DataStructure.Vertices vp = null;
-                                vp = new DataStructure.Vertices(v.ID, v.X, v.Y, v.Z, Globals.DwgName, ElemetType.VERTEX)
+                                vp = new DataStructure.Vertices(v.ID, v.X, v.Y, v.Z, Globals.DwgName, ElemetType.Other)
                                 {
                                     Type = v.Type,
                                     W = v.W,
@@ -349,11 +350,11 @@ namespace TallaRio
 
                                 if (en.Layer.Contains("_kolektory"))
                                 {
-                                    vp.PType = PipeType.COLLECTIVE;
+                                    vp.PType = PipeType.Collectors;
                                 }
                                 if (en.Layer.Contains("_rozdzielcze"))
                                 {
-                                    vp.PType = PipeType.COLLECTIVE;
+                                    vp.PType = PipeType.Collectors;
                                 }
                                 vl.Add(vp);
                             }
@@ -406,7 +407,7 @@ namespace TallaRio
                         // The picked point is matched to a graph vertex. If no vertex is there,
                         // pump stays -1.
                         double[] point = GetBlockInsertPoint("Wskaż pompę do której prowadzi przewód ssawny.");
-                        Vertices v = new Vertices(-1, point[0], point[1], point[2], acApp.ActiveDocument.Name, ElemetType.VERTEX);
+                        Vertices v = new Vertices(-1, point[0], point[1], point[2], acApp.ActiveDocument.Name, ElemetType.Other);
 
                         pump = GetPointID(vlist, v);
                         GetSourceCount(blockNames);
@@ -516,7 +517,7 @@ namespace TallaRio
 								int.TryParse(pd.SectionItems.SectionList[sectionID].MaxDN.Replace("DN", ""), out MaxDN);
 
 								DataStructure.PipeType pipeType = gh.GetPipeType(v.X, v.Y, pj.X, pj.Y);
-								if (pipeType == DataStructure.PipeType.DISTRIBUTIONAL)
+								if (pipeType == DataStructure.PipeType.Distribution)
 								{
                                     if(pd.SectionItems.SectionList[sectionID].DistributionPipesMaterial != null && pd.SectionItems.SectionList[sectionID].TypeOfPipelineJoin != null)
                                     {
@@ -682,9 +683,9 @@ namespace TallaRio
 									{
 										{
 											vertices = gh.slistEl[SourceIndex][l];
-											if (vertices.PType == DataStructure.PipeType.DISTRIBUTIONAL)
+											if (vertices.PType == DataStructure.PipeType.Distribution)
 											{
-												pType = DataStructure.PipeType.DISTRIBUTIONAL;
+												pType = DataStructure.PipeType.Distribution;
 												break;
 
 											}
@@ -692,10 +693,10 @@ namespace TallaRio
 
                                         if(gh.slistEl[vertices.ID].Count > 0)
                                         {
-                                            if (gh.slistEl[vertices.ID][0].PType == DataStructure.PipeType.DISTRIBUTIONAL
+                                            if (gh.slistEl[vertices.ID][0].PType == DataStructure.PipeType.Distribution
                                                 || gh.GetPipeLayer(b.X, b.Y, gh.slistEl[vertices.ID][0].X, gh.slistEl[vertices.ID][0].Y).Contains("_rozdzielcze"))
                                             {
-                                                pType = DataStructure.PipeType.DISTRIBUTIONAL;
+                                                pType = DataStructure.PipeType.Distribution;
                                                 break;
                                             }
                                         }
@@ -703,7 +704,7 @@ namespace TallaRio
 								}
 
 
-								if (pType == DataStructure.PipeType.COLLECTIVE)
+								if (pType == DataStructure.PipeType.Collectors)
 								{
                                     csvList1.Add(pd.SectionItems.SectionList[SectionID].CollectorsPipesMaterial);
                                     csvList1.Add(pd.SectionItems.SectionList[SectionID].TypeOfPipelineColectorsJoin);

@@ -6,6 +6,7 @@ using AutoCAD;
 using NLog;
 
 using DataStructure;
+using Globals = DataStructure.Globals;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Microsoft.CSharp;
@@ -138,12 +139,12 @@ namespace TallaRio
                     // the tee booked below.
                     if (!point.IsLongArc)
                     {
-                        if (point.IsBend || point.EType == ElemetType.Elbow1 || point.EType == ElemetType.Elbow2)
+                        if (point.IsBend || point.EType == ElemetType.Riser_UP || point.EType == ElemetType.Riser_DOWN)
                         {
                             AddFitingToBOM(key, "Kolanko 90");
                             logger.Info("p1 kolano");
                         }
-                        if (point.EType == ElemetType.Tee)
+                        if (point.EType == ElemetType.Riser_UP_DOWN)
                         {
                             AddFitingToBOM(key, "Trójnik");
                         }
@@ -151,7 +152,7 @@ namespace TallaRio
                     }
                     if (point.IsLongArc)
                     {
-                        if (point.IsBend || point.EType == ElemetType.Tee || point.EType == ElemetType.Elbow1 || point.EType == ElemetType.Elbow2)
+                        if (point.IsBend || point.EType == ElemetType.Riser_UP_DOWN || point.EType == ElemetType.Riser_UP || point.EType == ElemetType.Riser_DOWN)
                         {
                             AddFitingToBOM(key, "Kolano długi łuk");
                             logger.Info("p2 kolano długi łuk");
@@ -192,10 +193,10 @@ namespace TallaRio
                             dw2 = GetDN(acadApplication, blockList, dw3, dw4, point.X, point.Y);
 
                         }
-                        // Relies on sSprinkler being set for SprinklerItem points. The key is a
+                        // Relies on sSprinkler being set for Sprinkler points. The key is a
                         // reducing tee when the incoming pipe differs from the sprinkler size, for
                         // example "DN32/25".
-                        if (point.EType == ElemetType.SprinklerItem)
+                        if (point.EType == ElemetType.Sprinkler)
                         {
                             var dw5 = Globals.GetSprinklerDN(point.sSprinkler.DNMm);
                             if (dw2 != dw5)
@@ -210,7 +211,7 @@ namespace TallaRio
                         }
                         else
                         {
-                            if (point.EType == ElemetType.Elbow2 || point.EType == ElemetType.Elbow1)
+                            if (point.EType == ElemetType.Riser_DOWN || point.EType == ElemetType.Riser_UP)
                             {
                                 // Any turn strictly between 10 and 180 books both an elbow and a
                                 // tee.
@@ -241,7 +242,7 @@ namespace TallaRio
                             }
                             else
                             {
-                                if (point.EType == ElemetType.Tee)
+                                if (point.EType == ElemetType.Riser_UP_DOWN)
                                 {
                                     // A tee with one outgoing element books two tees.
                                     logger.Info("2x trójnik lub czwórnik ID19-21");
@@ -408,7 +409,7 @@ namespace TallaRio
                         {
                             key += dnList[0].ToString();
                         }
-                        if (point.EType == ElemetType.Elbow2 || point.EType == ElemetType.Elbow1)
+                        if (point.EType == ElemetType.Riser_DOWN || point.EType == ElemetType.Riser_UP)
                         {
                             AddFitingToBOM(key, "Trójnik");
                             AddFitingToBOM(key, "Trójnik");
@@ -419,7 +420,7 @@ namespace TallaRio
                         }
                         else
                         {
-                            if (point.EType == ElemetType.Tee)
+                            if (point.EType == ElemetType.Riser_UP_DOWN)
                             {
                                 AddFitingToBOM(key, "Trójnik");
                                 AddFitingToBOM(key, "Trójnik");

@@ -1,6 +1,7 @@
 using AutoCAD;
 using Bridge;
 using DataStructure;
+using Globals = DataStructure.Globals;
 using Microsoft.VisualBasic;
 using System;
 using System.Collections.Generic;
@@ -162,10 +163,10 @@ namespace TallaRio
                                     {
                                         findP++;
 
-                                        // A crossing becomes a TEEING vertex. If it coincides with
+                                        // A crossing becomes an Other vertex. If it coincides with
                                         // an existing line end, CheckPointExist keeps the earlier
                                         // vertex and its type.
-                                        Vertices P = new Vertices(ListPoint.Count, WSC_XYZ[0], WSC_XYZ[1], WSC_XYZ[2], acadApp.ActiveDocument.Name, ElemetType.TEEING);
+                                        Vertices P = new Vertices(ListPoint.Count, WSC_XYZ[0], WSC_XYZ[1], WSC_XYZ[2], acadApp.ActiveDocument.Name, ElemetType.Other);
 
                                         if (!CheckPointExist(ListPoint, P))
                                         {
@@ -253,7 +254,7 @@ namespace TallaRio
                                 // Each copy keeps the original ID, Type and W but takes this
                                 // segment's handle. The same vertex can therefore appear once per
                                 // segment it lies on.
-                                Vertices p = new Vertices(punkt.ID, punkt.X, punkt.Y, punkt.Z, acadApp.ActiveDocument.Name, ElemetType.TEEING);
+                                Vertices p = new Vertices(punkt.ID, punkt.X, punkt.Y, punkt.Z, acadApp.ActiveDocument.Name, ElemetType.Other);
                                 p.Type = punkt.Type;
                                 p.W = punkt.W;
                                 p.Handle = acadSelSet.Item(i).Handle;

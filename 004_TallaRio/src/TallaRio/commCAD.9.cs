@@ -7,6 +7,7 @@ namespace TallaRio
 
     using Bridge;
     using DataStructure;
+    using Globals = DataStructure.Globals;
     using Microsoft.VisualBasic;
 
     public partial class commCAD:IBridgeCAD

@@ -11,6 +11,7 @@ using Translator;
 using System.Xml.Serialization;
 using AutoCAD;
 using DataStructure;
+using Globals = DataStructure.Globals;
 using System.Runtime.InteropServices;
 
 
@@ -57,8 +58,8 @@ namespace TallaRio
             int vS = 200;
             // The 200 arrowhead size is in millimetre drawing units: metres give 20 and
             // centimetres give 2 under integer division.
-            if (Globals.DwgUnits == DataStructure.Units.Metres) vS = vS / 10;//sprzwdz jednostki plan
-            if (Globals.DwgUnits == DataStructure.Units.Centimetres) vS = vS / 100;
+            if (Globals.DwgUnits == DataStructure.Units.m) vS = vS / 10;//sprzwdz jednostki plan
+            if (Globals.DwgUnits == DataStructure.Units.cm) vS = vS / 100;
 
             for (int i = 0; i < gr.dG.PointList.Count; i++)
             {
@@ -257,7 +258,7 @@ namespace TallaRio
                             // The loop index i becomes the vertex id, so ids follow the order of
                             // the selection set, not the ID attribute.
                             var sprV1 = new Vertices(i, sprinkler.InsertionPoint[0], sprinkler.InsertionPoint[1], sprinkler.InsertionPoint[2],
-                                    oApp.ActiveDocument.Name, ElemetType.sprinkler);
+                                    oApp.ActiveDocument.Name, ElemetType.Sprinkler);
                             sprV1.sSprinkler = attrsprinkler;
                             sprV1.Handle = sprinkler.Handle;
                             sprV1.DWG = oApp.ActiveDocument.Name;
