@@ -43,9 +43,9 @@ namespace AutoCAD
         string Layer { get; set; }
         ACAD_COLOR color { get; set; }
         void Update();
-        dynamic Copy();
+        object Copy();
         void ScaleEntity(object BasePoint, double ScaleFactor);
-        dynamic IntersectWith(object IntersectObject, AcExtendOption option);
+        object IntersectWith(object IntersectObject, AcExtendOption option);
     }
 
     public interface AcadBlockReference : AcadEntity
@@ -55,7 +55,7 @@ namespace AutoCAD
         double XScaleFactor { get; set; }
         double YScaleFactor { get; set; }
         double InsUnitsFactor { get; }
-        dynamic GetAttributes();
+        object GetAttributes();
     }
 
     public interface AcadLine : AcadEntity
@@ -106,7 +106,7 @@ namespace AutoCAD
         IAcadBlock Item(object Index);
     }
 
-    public interface AcadLayer : IAcadObject
+    public interface AcadLayer
     {
         string Name { get; }
         bool LayerOn { get; set; }
