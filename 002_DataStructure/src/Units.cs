@@ -7,6 +7,7 @@ namespace DataStructure
     {
         cm,
         mm,
-        m
+        m,
+        Inches
     }
 }

@@ -7,6 +7,7 @@ using Bridge;
 using System.Windows.Forms;
 using System.Threading;
 using DataStructure;
+using Globals = DataStructure.Globals;
 using NLog;
 
 namespace SynoTro
@@ -31,14 +32,14 @@ namespace SynoTro
             // S, D and minDistanceToWall are multiplied into drawing units before any layout
             // maths, so all three must be in the same unit. maxDistanceToWall is left as passed
             // in.
-            if (Globals.DwgUnits == Units.Meters)
+            if (Globals.DwgUnits == Units.m)
             {
                 D *= 100;
                 S *= 100;
                 minDistanceToWall *= 100;
             }
             else
-                if (Globals.DwgUnits == Units.Milimeters)
+                if (Globals.DwgUnits == Units.mm)
                 {
                     // In millimetre drawings the spacing is multiplied by 1000 and the block is
                     // drawn ten times larger. For example, D = 3 becomes 3000 drawing units.
@@ -107,7 +108,7 @@ namespace SynoTro
 
 
                                 #region //AROUND WALLS
-                                if (Globals.InsertAutoMode == InsertAutoMode.AroundWall)
+                                if (Globals.InsertAutoMode == InsertAutoMode.CompactEvenly)
                                 {
 
 
@@ -185,11 +186,11 @@ namespace SynoTro
                                         }
 
 
-                                } //if (Globals.InsertAutoMode == InsertAutoMode.AroundWall)
+                                } //if (Globals.InsertAutoMode == InsertAutoMode.CompactEvenly)
                                 #endregion AROUND WALL
 
                                 #region //AROUND WALLS STANDARD
-                                if (Globals.InsertAutoMode == InsertAutoMode.AroundWallStd)
+                                if (Globals.InsertAutoMode == InsertAutoMode.MoveTheWholeGroup)
                                 {
 
                                     // Here the spacing is kept at exactly D and S and the count is
@@ -245,7 +246,7 @@ namespace SynoTro
                                                 block1.Copy().Move(first, working);
                                         }
 
-                                } //if (Globals.InsertAutoMode == InsertAutoMode.AroundWallStd)
+                                } //if (Globals.InsertAutoMode == InsertAutoMode.MoveTheWholeGroup)
                                 #endregion AROUND WALL STANDARD
 
                                 #region ALTERNATE FULL
@@ -254,7 +255,7 @@ namespace SynoTro
                                 // the original corner, the top rows mirror them from second[1],
                                 // and the columns in between sit at x2, z2 and their mirror
                                 // positions.
-                                if (Globals.InsertAutoMode == InsertAutoMode.AroundWallFull)
+                                if (Globals.InsertAutoMode == InsertAutoMode.CompactTheWallSprinklers)
                                 {
                                     double[] working_1 = new double[3];
                                     // firstink keeps the room corner from before the wall shift
@@ -868,11 +869,11 @@ namespace SynoTro
 
 
 
-                                } //if (Globals.InsertAutoMode == InsertAutoMode.AroundWallFull)
+                                } //if (Globals.InsertAutoMode == InsertAutoMode.CompactTheWallSprinklers)
                                 #endregion ALTERNATE ALL
 
                                 #region //FILL AREA
-                                if (Globals.InsertAutoMode == InsertAutoMode.FillArea)
+                                if (Globals.InsertAutoMode == InsertAutoMode.MaximumDistanceAccordingToTheNorm)
                                 {
                                     // Signed distances are used here. RotateArea has already put
                                     // first at the lower left, so these match the absolute values
@@ -935,7 +936,7 @@ namespace SynoTro
                                             else
                                                 block1.Copy().Move(first, working);
                                         }
-                                } //if (Globals.InsertAutoMode == InsertAutoMode.FillArea)
+                                } //if (Globals.InsertAutoMode == InsertAutoMode.MaximumDistanceAccordingToTheNorm)
                                 #endregion
 
                                 // This is the normal exit after a layout. Exits caused by an

@@ -199,7 +199,7 @@ namespace SynoTro
                         pointList[GetPointID(pointList, pt)].Type = 1; //sprinkler
                         pointList[GetPointID(pointList, pt)].EType = ElemetType.Sprinkler;
                         pointList[GetPointID(pointList, pt)].sSprinkler = spr;
-                        pointList[GetPointID(pointList, pt)].PType = PipeType.Scalar;
+                        pointList[GetPointID(pointList, pt)].PType = PipeType.Other;
                         pointList[GetPointID(pointList, pt)].BlockName = pt.BlockName;
 
                         if (blName.Contains(configData.GetSourceBlockName()))
@@ -245,15 +245,15 @@ namespace SynoTro
                     }
                     else if (blName.Contains(@"spr_riser_up_"))
                     {
-                        pt.EType = ElemetType.RiserUp;
+                        pt.EType = ElemetType.Riser_UP;
                     }
                     else if (blName.Contains(@"spr_riser_down_"))
                     {
-                        pt.EType = ElemetType.RiserDown;
+                        pt.EType = ElemetType.Riser_DOWN;
                     }
                     else if (blName.Contains(@"spr_riser_"))
                     {
-                        pt.EType = ElemetType.Riser;
+                        pt.EType = ElemetType.Riser_UP_DOWN;
                     }
                     else if (blName.Contains(@"spr_pump_"))
                     {
@@ -261,7 +261,7 @@ namespace SynoTro
                     }
                     else
                     {
-                        pt.EType = ElemetType.UnidentifiedPuntk;
+                        pt.EType = ElemetType.Other;
                     }
                       
                     // Long-arc blocks never create a new point; they only mark an existing point
@@ -286,12 +286,12 @@ namespace SynoTro
                             pointList[GetPointID(pointList, pt)].Type = 3;
                             // An unidentified block keeps the element type the existing point
                             // already has.
-                            if (pt.EType != ElemetType.UnidentifiedPuntk) //485 ustawia punkt bez tryskacza na pozostałe mimo ze to tryskacz
+                            if (pt.EType != ElemetType.Other) //485 ustawia punkt bez tryskacza na pozostałe mimo ze to tryskacz
                             {
                                 pointList[GetPointID(pointList, pt)].EType = pt.EType;
                             }
                             pointList[GetPointID(pointList, pt)].sSprinkler = null;
-                            pointList[GetPointID(pointList, pt)].PType = PipeType.Scalar;
+                            pointList[GetPointID(pointList, pt)].PType = PipeType.Other;
                             pointList[GetPointID(pointList, pt)].BlockName = pt.BlockName;
                             pointList[GetPointID(pointList, pt)].BendDN = Dn;
 

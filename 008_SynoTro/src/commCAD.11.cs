@@ -39,9 +39,9 @@ namespace SynoTro
 
             // Insertion scale for the tag block: 10 in millimetre drawings, 0.01 in metre
             // drawings, 1 otherwise.
-            if (Globals.DwgUnits == Units.Millimeters)
+            if (Globals.DwgUnits == Units.mm)
                 sc = 10;
-            if (Globals.DwgUnits == Units.Metres)
+            if (Globals.DwgUnits == Units.m)
                 sc = 0.01;
 
             // Loop flags must be set before both passes below read IsLoop.
@@ -182,7 +182,7 @@ namespace SynoTro
                             // millimetres, rounded to whole units.
                             ht["LENGHT"] = Math.Round(ConvertLengthByUnit(GetDistance3D(p1, p2)), 0);
 
-                            if (gr.GetPipeType(gr.slistEl[i][j].X, gr.slistEl[i][j].Y, gr.PointList[i].X, gr.PointList[i].Y, null) == PipeType.Steel)
+                            if (gr.GetPipeType(gr.slistEl[i][j].X, gr.slistEl[i][j].Y, gr.PointList[i].X, gr.PointList[i].Y, null) == PipeType.Collectors)
                             {
                                 double pressureAtSprinkler = 0;
                                 double totalPressure = 0;
@@ -360,7 +360,7 @@ namespace SynoTro
 
                             ht["LENGHT"] = Math.Round(ConvertLengthByUnit(GetDistance3D(p1, p2)), 0);
 
-                            if (gr.GetPipeType(gr.slistEl[i][j].X, gr.slistEl[i][j].Y, gr.PointList[i].X, gr.PointList[i].Y, null) == PipeType.Steel)
+                            if (gr.GetPipeType(gr.slistEl[i][j].X, gr.slistEl[i][j].Y, gr.PointList[i].X, gr.PointList[i].Y, null) == PipeType.Collectors)
                             {
                                 double pressureAtSprinkler = 0;
                                 double totalPressure = 0;
@@ -700,7 +700,7 @@ namespace SynoTro
 
                         if (gr.slistEl[i][j].IsLoop && gr.PointList[i].IsLoop)
                         {
-                            if (gr.GetPipeType(gr.slistEl[i][j].X, gr.slistEl[i][j].Y, gr.PointList[i].X, gr.PointList[i].Y, null) == PipeType.Steel)
+                            if (gr.GetPipeType(gr.slistEl[i][j].X, gr.slistEl[i][j].Y, gr.PointList[i].X, gr.PointList[i].Y, null) == PipeType.Collectors)
                             {
                                 double pressureAtSprinkler = 0;
                                 double totalPressure = 0;
@@ -762,9 +762,9 @@ namespace SynoTro
         /// </summary>
         private static double ConvertLengthByUnit(double inValue)
         {
-            if (Globals.DwgUnits == Units.Centimeters)
+            if (Globals.DwgUnits == Units.cm)
                 inValue *= 10;
-            if (Globals.DwgUnits == Units.Metres)
+            if (Globals.DwgUnits == Units.m)
                 inValue *= 1000;
             return inValue;
         }

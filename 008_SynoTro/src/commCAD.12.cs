@@ -45,12 +45,12 @@ namespace SynoTro
 
             // Drawing lengths are scaled toward millimetres before they are multiplied by mm²
             // areas. Volumes in mm³ are divided by 10^9 at the end.
-            if(Globals.DwgUnits == Units.METERS)
+            if(Globals.DwgUnits == Units.m)
             {
                 unitScale = 10;
             }
 
-            if (Globals.DwgUnits == Units.MILIMETERS)
+            if (Globals.DwgUnits == Units.mm)
             {
                 unitScale = 1000;
             }
@@ -274,19 +274,19 @@ namespace SynoTro
                     {
                         foreach (Vertices vert in gr.slistEl[idC])
                         {
-                            if (vert.PType == PipeType.DISTRIBUTIONPIPE)
+                            if (vert.PType == PipeType.Distribution)
                             {
-                                pipeType = PipeType.DISTRIBUTIONPIPE;
+                                pipeType = PipeType.Distribution;
                                 break;
                             }
                             else
                             {
                                 if (gr.slistEl[vert.ID].Count > 0)
                                 {
-                                    if (gr.slistEl[vert.ID][0].PType == PipeType.DISTRIBUTIONPIPE ||
+                                    if (gr.slistEl[vert.ID][0].PType == PipeType.Distribution ||
                                         gr.GetPipeLayer(blc.X, blc.Y, gr.slistEl[vert.ID][0].X, gr.slistEl[vert.ID][0].Y).Contains("_rozdzielcze"))
                                     {
-                                        pipeType = PipeType.DISTRIBUTIONPIPE;
+                                        pipeType = PipeType.Distribution;
                                         break;
                                     }
                                 }
@@ -294,7 +294,7 @@ namespace SynoTro
                         }
                     }
                     
-                    if(pipeType == PipeType.DISTRIBUTIONPIPE || pipeType == PipeType.WEATLBEND)
+                    if(pipeType == PipeType.Distribution || pipeType == PipeType.Other)
                     {
                         if (intDiameter < maximumDN)
                         {
@@ -319,7 +319,7 @@ namespace SynoTro
                 {
                     // Sprinkler risers are skipped because their drops were counted in the first
                     // loop.
-                    if (blc.EType != ElemetType.SPRINKLERTR)
+                    if (blc.EType != ElemetType.Sprinkler)
                     {
                         if (blc.Layer.Contains(Globals.CurrentSectionName))
                         {
@@ -372,7 +372,7 @@ namespace SynoTro
                     // drawing. With both names empty, blocks from all drawings are searched.
                     if ((blc.DwgName == DWG && blc.DwgName == DWG2) || (DWG == "" && DWG2 == ""))
                     {
-                        if (blc.EType == ElemetType.PIPE)
+                        if (blc.EType == ElemetType.PipeTag)
                         {
                             double[] point = { blc.X, blc.Y };
                             if (IntersectWithPoint(startPoint, endPoint, point))
@@ -420,7 +420,7 @@ namespace SynoTro
                 {
                     if ((blc.DwgName == DWG && blc.DwgName == DWG2) || (DWG == "" && DWG2 == ""))
                     {
-                        if (blc.EType == ElemetType.PIPE)
+                        if (blc.EType == ElemetType.PipeTag)
                         {
                             double[] point = { blc.X, blc.Y};
                             if (IntersectWithPoint(startPoint, endPoint, point))
@@ -455,7 +455,7 @@ namespace SynoTro
             {
                 // The first row matching standard, DN text and material wins. A null
                 // ConnectionType in a row matches any requested joint.
-                foreach (Pipe pipes in RentaVioDatabase.PipesDB.PipeList)
+                foreach (Pipe pipes in LIFEcadDatabase.PipesDB.PipeList)
                 {
                     if (pipes.Standard == Globals.CurrentSprinklerStandardString)
                     {
@@ -538,7 +538,7 @@ namespace SynoTro
                 string c1 = "";
                 string m2 = "";
                 string c2 = "";
-                foreach (Pipe pipes in RentaVioDatabase.PipesDB.PipeList)
+                foreach (Pipe pipes in LIFEcadDatabase.PipesDB.PipeList)
                 {
                     if(pipes.Standard == Globals.CurrentSprinklerStandardString)
                     {
@@ -602,7 +602,7 @@ namespace SynoTro
                 // the error is logged with the required diameter.
                 if (id > 0)
                 {
-                    foreach (Pipe pipe in RentaVioDatabase.PipesDB.PipeList)
+                    foreach (Pipe pipe in LIFEcadDatabase.PipesDB.PipeList)
                     {
                         if (pipe.Id == id)
                         {
@@ -661,7 +661,7 @@ namespace SynoTro
                 int vid = v.ID;
                 // The start vertex is handled apart from the queue loop, and here no group cap is
                 // checked.
-                if (v.EType == ElemetType.SPRINKLER)
+                if (v.EType == ElemetType.Sprinkler)
                 {
                     ccount++;
                     if (v.sSprinkler != null)
@@ -718,7 +718,7 @@ namespace SynoTro
                         if (gr.PointList[gr.slistEl[vid][j].ID].Visited == false)
                         {
                             gr.PointList[gr.slistEl[vid][j].ID].Visited = true;
-                            if (gr.PointList[gr.slistEl[vid][j].ID].EType == ElemetType.SPRINKLER)
+                            if (gr.PointList[gr.slistEl[vid][j].ID].EType == ElemetType.Sprinkler)
                             {
                                 ccount++;
                                 if (gr.PointList[gr.slistEl[vid][j].ID].sSprinkler != null)
@@ -839,13 +839,13 @@ namespace SynoTro
                 SetActiveLayer("RentaVio_spr_tmp");
 
                 int lineSize = 20;
-                if (Globals.DwgUnits == Units.METERS)
+                if (Globals.DwgUnits == Units.m)
                 {
                     // Integer division: 20 becomes 2 for metres and 0 for millimetres, so in mm
                     // drawings the lines have zero width.
                     lineSize = lineSize / 10;
                 }
-                if (Globals.DwgUnits == Units.MILIMETERS)
+                if (Globals.DwgUnits == Units.mm)
                 {
                     lineSize = lineSize / 100;
                 }
@@ -885,12 +885,12 @@ namespace SynoTro
             {
                 SetActiveLayer("RentaVio_spr_tmp");
                 int radius = 100;
-                if (Globals.DwgUnits == Units.METERS)
+                if (Globals.DwgUnits == Units.m)
                 {
                     // Integer division gives radius 10 for metres and 1 for millimetres.
                     radius = radius / 10;
                 }
-                if (Globals.DwgUnits == Units.MILIMETERS)
+                if (Globals.DwgUnits == Units.mm)
                 {
                     radius = radius / 100;
                 }

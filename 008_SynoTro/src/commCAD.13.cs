@@ -12,6 +12,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using NLog;
 using DataStructure;
+using Globals = DataStructure.Globals;
 using Translator;
 
 namespace SynoTro
@@ -240,16 +241,16 @@ namespace SynoTro
                                             switch (multileader.GetBlockAttributeValue(typeId))
                                             {
                                                 case "Riser_UP":
-                                                    rr.EType = ElemetType.UPRiser;
+                                                    rr.EType = ElemetType.Riser_UP;
                                                     break;
                                                 case "Riser_DOWN":
-                                                    rr.EType = ElemetType.DOWNRiser;
+                                                    rr.EType = ElemetType.Riser_DOWN;
                                                     break;
                                                 case "Riser_UP_DOWN":
-                                                    rr.EType = ElemetType.UPDOWNRiser;
+                                                    rr.EType = ElemetType.Riser_UP_DOWN;
                                                     break;
                                                 default:
-                                                    rr.EType = ElemetType.UPDOWNRiser;
+                                                    rr.EType = ElemetType.Riser_UP_DOWN;
                                                     break;
 
                                             }

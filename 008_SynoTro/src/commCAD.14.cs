@@ -1,5 +1,6 @@
 using Bridge;
 using DataStructure;
+using Globals = DataStructure.Globals;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -173,7 +174,7 @@ namespace SynoTro
                                 if (cycle == 0)
                                 {
                                     string attrBlockType = GetAllAttribs(branch)[configData.GetBlockTypeAttrib()] as string;
-                                    if (attrBlockType == null || attrBlockType == string.Empty || attrBlockType != ElemetType.el_sprinkler.ToString())
+                                    if (attrBlockType == null || attrBlockType == string.Empty || attrBlockType != ElemetType.Sprinkler.ToString())
                                     {
                                         remove[0] = ent;
                                         ssSelectionSet.RemoveItems(remove);
@@ -329,14 +330,14 @@ namespace SynoTro
                 {
                     if ((gr.slistEl[pathList[maxID][g]].Count == 1 || gr.slistEl[pathList[maxID][g]].Count == 0)
                         && gr.PointList[pathList[maxID][g]].IsLongArc == false
-                        && (gr.PointList[pathList[maxID][g]].IsBend == true || gr.PointList[pathList[maxID][g]].EType == ElemetType.el_pipe || gr.PointList[pathList[maxID][g]].EType == ElemetType.el_fitting || gr.PointList[pathList[maxID][g]].EType == ElemetType.el_trojnik))
+                        && (gr.PointList[pathList[maxID][g]].IsBend == true || gr.PointList[pathList[maxID][g]].EType == ElemetType.Riser_UP_DOWN || gr.PointList[pathList[maxID][g]].EType == ElemetType.Riser_UP || gr.PointList[pathList[maxID][g]].EType == ElemetType.Riser_DOWN))
                     {
                         equivalentLength += Globals.GetEquivalentPipeLength(90,
                                             Globals.FactorC, "kolano", dN.ToString());
                         logger.Info("p1 kolano");
                     }
                     if ((gr.slistEl[pathList[maxID][g]].Count == 1 || gr.slistEl[pathList[maxID][g]].Count == 0)
-                    && gr.PointList[pathList[maxID][g]].IsLongArc == true && (gr.PointList[pathList[maxID][g]].IsBend == true || gr.PointList[pathList[maxID][g]].EType == ElemetType.el_pipe || gr.PointList[pathList[maxID][g]].EType == ElemetType.el_fitting || gr.PointList[pathList[maxID][g]].EType == ElemetType.el_trojnik))
+                    && gr.PointList[pathList[maxID][g]].IsLongArc == true && (gr.PointList[pathList[maxID][g]].IsBend == true || gr.PointList[pathList[maxID][g]].EType == ElemetType.Riser_UP_DOWN || gr.PointList[pathList[maxID][g]].EType == ElemetType.Riser_UP || gr.PointList[pathList[maxID][g]].EType == ElemetType.Riser_DOWN))
                     {
                         equivalentLength += Globals.GetEquivalentPipeLength(90,
                                             Globals.FactorC, "kolano długi łuk", dN.ToString());
@@ -368,8 +369,8 @@ namespace SynoTro
 
                         // A tee or fitting with one element counts one tee when the angle is over
                         // 10. Continue skips the elbow rules for this point.
-                        if (gr.PointList[pathList[maxID][g]].EType == ElemetType.el_trojnik ||
-                            gr.PointList[pathList[maxID][g]].EType == ElemetType.el_fitting)
+                        if (gr.PointList[pathList[maxID][g]].EType == ElemetType.Riser_DOWN ||
+                            gr.PointList[pathList[maxID][g]].EType == ElemetType.Riser_UP)
                         {
                             //trojnik lub czwornik pod kątem
                             
@@ -382,7 +383,7 @@ namespace SynoTro
                             continue;
                         }
                         // A point inside a pipe counts two tees whatever the angle.
-                        if (gr.PointList[pathList[maxID][g]].EType == ElemetType.el_pipe)
+                        if (gr.PointList[pathList[maxID][g]].EType == ElemetType.Riser_UP_DOWN)
                         {
                             //trojnik + trojnik (1 punkty wewnątrz rurociągu - płaskie spotkanie rurociągów)
                             equivalentLength += ((double)2) * Globals.GetEquivalentPipeLength(0,

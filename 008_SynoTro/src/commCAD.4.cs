@@ -1,5 +1,6 @@
 using Bridge;
 using DataStructure;
+using Globals = DataStructure.Globals;
 using GcadVbaLib;
 using Microsoft.VisualBasic;
 using System;
@@ -104,9 +105,9 @@ namespace SynoTro
                             Vertices startVertex = new Vertices(vertList1.Count, gcadLine.StartPoint[0], gcadLine.StartPoint[1], gcadLine.StartPoint[2], Globals.DwgName);
                             startVertex.Handle = gcadLine.Handle;
                             if (gcadLine.Layer.Contains("_kolektory"))
-                                startVertex.PType = PipeType.COLLECTOR;
+                                startVertex.PType = PipeType.Collectors;
                             else
-                                startVertex.PType = PipeType.BRANCH;
+                                startVertex.PType = PipeType.Distribution;
                             lines.Add(new DataStructure.Line(gcadLine.StartPoint[0], gcadLine.StartPoint[1], gcadLine.EndPoint[0], gcadLine.EndPoint[1], gcadLine.Layer, gcadLine.Handle, Globals.DwgName));
                             // End points are added only once, so lines that share an end point
                             // share one vertex. Each new vertex takes the next index
@@ -144,7 +145,7 @@ namespace SynoTro
                                             if (numArray != null && numArray.Length >= 2)
                                             {
                                                 ++maxValue;
-                                                Vertices ver = new Vertices(vertList1.Count, numArray[0], numArray[1], numArray[2], Globals.DwgName, ElemetType.BEND);
+                                                Vertices ver = new Vertices(vertList1.Count, numArray[0], numArray[1], numArray[2], Globals.DwgName, ElemetType.Other);
                                                 bool vertList2 = CheckPointInLoopList(ref verticesList, ver.X, ver.Y);
                                                 if (!CheckPointExist(vertList1, ver) && !vertList2)
                                                     vertList1.Add(ver);
@@ -196,7 +197,7 @@ namespace SynoTro
                                 double[] P1 = { vertices1.X, vertices1.Y, vertices1.Z };
                                 if (IntersectWithPoint(point1, point2, P1))
                                 {
-                                    Vertices vertices2 = new Vertices(vertices1.ID, vertices1.X, vertices1.Y, vertices1.Z, Globals.DwgName, ElemetType.BEND);
+                                    Vertices vertices2 = new Vertices(vertices1.ID, vertices1.X, vertices1.Y, vertices1.Z, Globals.DwgName, ElemetType.Other);
                                     vertices2.Type = vertices1.Type;
                                     vertices2.W = vertices1.W;
                                     vertices2.Handle = gcadLine.Handle;
@@ -240,7 +241,7 @@ namespace SynoTro
                         {
                             int ID = -1;
                             double[] blockInsertPoint = GetBlockInsertPoint("Wskaż pompę do której prowadzi przewód ssawny.");
-                            Vertices ver = new Vertices(-1, blockInsertPoint[0], blockInsertPoint[1], blockInsertPoint[2], obj.ActiveDocument.Name, ElemetType.BEND);
+                            Vertices ver = new Vertices(-1, blockInsertPoint[0], blockInsertPoint[1], blockInsertPoint[2], obj.ActiveDocument.Name, ElemetType.Other);
                             ID = GetPointID(vertList1, ver);
                             GetSourceCount(bl);
                             if (blocksWE < 0)
@@ -411,10 +412,10 @@ namespace SynoTro
                         PipeType pipeType = connectGh.GetPipeType(Gh.PointList[calculationDatum.EndID].X, Gh.PointList[calculationDatum.EndID].Y, Gh.PointList[calculationDatum.StartID].X, Gh.PointList[calculationDatum.StartID].Y, calculationDatum.DWG);
                         // A riser leg with positive height that is typed BENDORRISER is treated as
                         // a collector for type and material.
-                        if (pipeType == PipeType.RISER && calculationDatum.H > 0.0 && calculationDatum.ElemetType == ElemetType.BENDORRISER)
+                        if (pipeType == PipeType.Other && calculationDatum.H > 0.0 && calculationDatum.ElemetType == ElemetType.Bend)
                         {
-                            pipeType = PipeType.COLLECTOR;
-                            calculationDatum.PType = PipeType.COLLECTOR;
+                            pipeType = PipeType.Collectors;
+                            calculationDatum.PType = PipeType.Collectors;
                         }
                         calculationDatum.BlockName += calculationDatum.GetBlockShortName(Gh.PointList[calculationDatum.StartID].BlockName);
                         if (calculationDatum.BlockName == "")
@@ -434,7 +435,7 @@ namespace SynoTro
                                 // own floor ordinate.
                                 if (calculationDatum.EndH > 0.0 && Gh.PointList[calculationDatum.StartID].DWG != Gh.PointList[calculationDatum.EndID].DWG)
                                 {
-                                    if (calculationDatum.ElemetType != ElemetType.RISER)
+                                    if (calculationDatum.ElemetType != ElemetType.Riser_UP_DOWN)
                                         calculationDatum.H = pd.FloorItems.FloorList[floorIdByDwg1].DefaultPipelineOrdinate;
                                     calculationDatum.EndH += pd.FloorItems.FloorList[floorIdByDwg1 + 1].OrdinateFloor;
                                     calculationDatum.BendOrRiserH = calculationDatum.L;
@@ -680,9 +681,9 @@ namespace SynoTro
                                 // Node-number blocks are scaled by drawing units: 0.8 by default,
                                 // 8.0 for metres and 0.007 for millimetres.
                                 double ScaleFactor = 0.8;
-                                if (Globals.DwgUnits == Units.dwgMeters)
+                                if (Globals.DwgUnits == Units.m)
                                     ScaleFactor = 8.0;
-                                if (Globals.DwgUnits == Units.dwgMilimeters)
+                                if (Globals.DwgUnits == Units.mm)
                                     ScaleFactor = 0.007;
                                 GcadBlockReference blockReference = InsertBlock(obj, numberBlockPath, new double[3]
                                 {
@@ -704,7 +705,7 @@ namespace SynoTro
                         // from row 2.
                         for (int i = 1; i < Globals.CalculationData.Count - 1; ++i)
                         {
-                            if (Globals.CalculationData[i].ElemetType == ElemetType.SOURCE)
+                            if (Globals.CalculationData[i].ElemetType == ElemetType.Source)
                                 index = i;
                         }
                         Globals.TotalQ = Globals.CalculationData[index + 1].TotalQ;

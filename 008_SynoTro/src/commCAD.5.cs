@@ -16,7 +16,7 @@ namespace SynoTro
 		/// </summary>
 		static private void SetPipeMaterial(ProjectData pd, int dnVal, CalcData cd, PipeType pt)
 		{
-			if (pt == PipeType.ptPipeline)
+			if (pt == PipeType.Distribution)
 			{
 				// Main material and join apply only when both are set and dnVal is at least cd.DN;
 				// below that threshold the section's next material and join are used.

@@ -10,6 +10,7 @@ using Bridge;
 using Microsoft.VisualBasic;
 
 using DataStructure;
+using Globals = DataStructure.Globals;
 using System.Threading;
 using Translator;
 
@@ -64,7 +65,7 @@ namespace SynoTro
                     // Risers and blocks are read before anything is inserted. The source check
                     // below is therefore based on the drawing as it was found.
                     var risers = GetRisers();
-                    var armatures = GetBlocksList();
+                    var armatures = GetBlocksList(false);
 
                     bool isSourceArmature = false;
                     foreach (var armature in armatures)
@@ -200,11 +201,11 @@ namespace SynoTro
                         // "_kolektory" are collectors, and everything else is distribution.
                         if (ent.Layer.Contains("_kolektory"))
                         {
-                            tmpPointV.PType = PipeType.Collector;
+                            tmpPointV.PType = PipeType.Collectors;
                         }
                         else
                         {
-                            tmpPointV.PType = PipeType.Dist;
+                            tmpPointV.PType = PipeType.Distribution;
                         }
                         
 
@@ -261,7 +262,7 @@ namespace SynoTro
                                     {
                                         l++;
 
-                                        Vertices newPoint = new Vertices(pointList.Count, IP[0], IP[1], IP[2], Globals.DwgName, ElemetType.Corner);
+                                        Vertices newPoint = new Vertices(pointList.Count, IP[0], IP[1], IP[2], Globals.DwgName, ElemetType.Other);
 
                                         // punkt nie istnieje oraz nie jest częścią pętli
                                         bool isInLoop = CheckPointInLoopList(ref loopPoints, newPoint.X, newPoint.Y);
@@ -329,7 +330,7 @@ namespace SynoTro
                             double[] vertex = { p.X, p.Y, p.Z };
                             if (IntersectWithPoint(start, end, vertex))
                             {
-                                Vertices v = new Vertices(p.ID, p.X, p.Y, p.Z, Globals.DwgName, ElemetType.Corner);
+                                Vertices v = new Vertices(p.ID, p.X, p.Y, p.Z, Globals.DwgName, ElemetType.Other);
 
                                 v.Type = p.Type;
                                 v.W = p.W;
@@ -338,11 +339,11 @@ namespace SynoTro
 
                                 if (ent.Layer.Contains("_kolektory"))
                                 {
-                                    v.PType = PipeType.Collector;
+                                    v.PType = PipeType.Collectors;
                                 }
                                 if (ent.Layer.Contains("_rozdzielcze"))
                                 {
-                                    v.PType = PipeType.Collector;
+                                    v.PType = PipeType.Collectors;
                                 }
 
                                 points.Add(v);
@@ -401,7 +402,7 @@ namespace SynoTro
 
                         double[] pump = GetBlockInsertPoint("Wskaż pompę do której prowadzi przewód ssawny.");
 
-                        Vertices p = new Vertices(-1, pump[0], pump[1], pump[2], cad.ActiveDocument.Name, ElemetType.Corner);
+                        Vertices p = new Vertices(-1, pump[0], pump[1], pump[2], cad.ActiveDocument.Name, ElemetType.Other);
                         // A negative ID means the picked pump point does not match any vertex of
                         // the graph.
                         selectedPointID = GetPointID(pointList, p);
@@ -562,7 +563,7 @@ namespace SynoTro
                                     // material and join. Larger ones use the next material and
                                     // join. When the main values are not set, "-Stal" / "-Schedule
                                     // 10" are written.
-                                    if (gh.GetPipeType(v.X, v.Y, p.X, p.Y) == PipeType.Dist)
+                                    if (gh.GetPipeType(v.X, v.Y, p.X, p.Y) == PipeType.Distribution)
                                     {
                                         if (pd.SectionItems.SectionList[sections].DistributionPipesMaterial != null && 
                                             pd.SectionItems.SectionList[sections].TypeOfPipelineJoin != null && 
@@ -719,23 +720,23 @@ namespace SynoTro
                                     {
                                         foreach (var cur in gh.slistEl[point_id])
                                         {
-                                            if (cur.PType == PipeType.Dist)
+                                            if (cur.PType == PipeType.Distribution)
                                             {
-                                                pipeType = PipeType.Dist;
+                                                pipeType = PipeType.Distribution;
                                                 break;
                                             }
                                             else if (gh.slistEl[cur.ID].Count > 0)
                                             {
-                                                if (gh.slistEl[cur.ID][0].PType == PipeType.Dist || gh.GetPipeLayer(block.X, block.Y, gh.slistEl[cur.ID][0].X, gh.slistEl[cur.ID][0].Y).Contains("_rozdzielcze"))
+                                                if (gh.slistEl[cur.ID][0].PType == PipeType.Distribution || gh.GetPipeLayer(block.X, block.Y, gh.slistEl[cur.ID][0].X, gh.slistEl[cur.ID][0].Y).Contains("_rozdzielcze"))
                                                 {
-                                                    pipeType = PipeType.Dist;
+                                                    pipeType = PipeType.Distribution;
                                                     break;
                                                 }
                                             }    
                                         }
                                     }
 
-                                    if (pipeType == PipeType.Collector)
+                                    if (pipeType == PipeType.Collectors)
                                     {
                                         egSub.Add(pd.SectionItems.SectionList[sectionsID].CollectorsPipesMaterial);
                                         egSub.Add(pd.SectionItems.SectionList[sectionsID].TypeOfPipelineColectorsJoin);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GcadVbaLib;
 using DataStructure;
+using Globals = DataStructure.Globals;
 
 using System.Security;
 
@@ -123,12 +124,12 @@ namespace SynoTro
 
                     if (!p0.IsLongArc)
                     {
-                        if (p0.IsBend || p0.EType == ElemetType.Bend_R || p0.EType == ElemetType.Bend_S)
+                        if (p0.IsBend || p0.EType == ElemetType.Riser_UP || p0.EType == ElemetType.Riser_DOWN)
                         {
                             AddFitingToBOM(sDN, "Kolanko 90");
                             logger.Info("p1 kolano");
                         }
-                        if (p0.EType == ElemetType.TUP)
+                        if (p0.EType == ElemetType.Riser_UP_DOWN)
                         {
                             AddFitingToBOM(sDN, "Trójnik");
                         }
@@ -136,7 +137,7 @@ namespace SynoTro
                     // Long-arc vertices use the long-radius elbow and never add a tee here.
                     if (p0.IsLongArc)
                     {
-                        if (p0.IsBend || p0.EType == ElemetType.TUP || p0.EType == ElemetType.Bend_R || p0.EType == ElemetType.Bend_S)
+                        if (p0.IsBend || p0.EType == ElemetType.Riser_UP_DOWN || p0.EType == ElemetType.Riser_UP || p0.EType == ElemetType.Riser_DOWN)
                         {
                             AddFitingToBOM(sDN, "Kolano długi łuk");
                             logger.Info("p2 kolano długi łuk");
@@ -200,8 +201,8 @@ namespace SynoTro
                                     }
                                 }
                                 continue;
-                            case ElemetType.Bend_R:
-                            case ElemetType.Bend_S:
+                            case ElemetType.Riser_UP:
+                            case ElemetType.Riser_DOWN:
                                 // A real change of direction at a riser bend counts as both an
                                 // elbow and a tee.
                                 if (angle > 10 && angle < 180)
@@ -226,7 +227,7 @@ namespace SynoTro
                                         AddFitingToBOM(sDN, "Kolanko 90");
                                 }
                                 continue;
-                            case ElemetType.TUP:
+                            case ElemetType.Riser_UP_DOWN:
                                 logger.Info("2x trójnik lub czwórnik ID19-21");
                                 AddFitingToBOM(sDN, "Trójnik");
                                 AddFitingToBOM(sDN, "Trójnik");
@@ -395,13 +396,13 @@ namespace SynoTro
 
                         // At a riser bend with two children, two tees are counted; at a TUP,
                         // three.
-                        if (p0.EType == ElemetType.Bend_R || p0.EType == ElemetType.Bend_S)
+                        if (p0.EType == ElemetType.Riser_UP || p0.EType == ElemetType.Riser_DOWN)
                         {
                             AddFitingToBOM(sDN, "Trójnik");
                             AddFitingToBOM(sDN, "Trójnik");
                             break;
                         }
-                        if (p0.EType == ElemetType.TUP)
+                        if (p0.EType == ElemetType.Riser_UP_DOWN)
                         {
                             AddFitingToBOM(sDN, "Trójnik");
                             AddFitingToBOM(sDN, "Trójnik");

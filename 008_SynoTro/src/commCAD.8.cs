@@ -7,6 +7,7 @@ using NLog;
 using System.Linq;
 using System.Collections.Generic;
 using DataStructure;
+using Globals = DataStructure.Globals;
 
 namespace SynoTro
 {
@@ -129,7 +130,7 @@ namespace SynoTro
                                     if (pt != null)
                                     {
                                         sum++;
-                                        Vertices pktPrzeciecia = new Vertices(tmpListVertices.Count, pt[0], pt[1], pt[2], acaApp.ActiveDocument.Name, ElemetType.GPD_CrossPoint);
+                                        Vertices pktPrzeciecia = new Vertices(tmpListVertices.Count, pt[0], pt[1], pt[2], acaApp.ActiveDocument.Name, ElemetType.Other);
                                         if (!CheckPointExist(tmpListVertices, pktPrzeciecia))
                                         {
                                             tmpListVertices.Add(pktPrzeciecia);
@@ -195,7 +196,7 @@ namespace SynoTro
                                 // Each vertex on the line is copied with its ID, type and W, so
                                 // the graph gets per-line copies, and LocalDistance can place them
                                 // along that line.
-                                Vertices newPoint = new Vertices(v.ID, v.X, v.Y, v.Z, acaApp.ActiveDocument.Name, ElemetType.GPD_CrossPoint);
+                                Vertices newPoint = new Vertices(v.ID, v.X, v.Y, v.Z, acaApp.ActiveDocument.Name, ElemetType.Other);
                                 newPoint.Type = v.Type;
                                 newPoint.W = v.W;
                                 // gcLine still holds the last line read in the loop above and not

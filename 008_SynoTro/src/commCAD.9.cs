@@ -96,9 +96,9 @@ namespace SynoTro
                 foreach (Line tmpL in gr.LineList)
                 {
                     Vertices tmpP1 = new Vertices(-1, tmpL.StartPointX, tmpL.StartPointY, 0.0,
-                        g.ActiveDocument.Name, ElemetType.pipeline);
+                        g.ActiveDocument.Name, ElemetType.Other);
                     Vertices tmpP2 = new Vertices(-1, tmpL.EndPointX, tmpL.EndPointY, 0.0,
-                        g.ActiveDocument.Name, ElemetType.pipeline);
+                        g.ActiveDocument.Name, ElemetType.Other);
                     // A pipe is flagged only when both ends are missing from the network; a pipe
                     // with one joined end stays on its layer.
                     if (!CheckPointExistInG(gr, tmpP1) && !CheckPointExistInG(gr, tmpP2))

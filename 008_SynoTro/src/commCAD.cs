@@ -56,11 +56,11 @@ namespace SynoTro
             int size = 200;
 
             // zmana jednostki dla rysowania
-            if (Globals.DwgUnits == Units.centymeters)
+            if (Globals.DwgUnits == Units.cm)
                 size = size / 10;
             // Arrowhead size is 200 in millimetres and is scaled to the drawing unit: 20 in
             // centimetres, 2 in metres. Any other unit keeps 200.
-            if (Globals.DwgUnits == Units.meters)
+            if (Globals.DwgUnits == Units.m)
                 size = size / 100;
 
             // rysowanie leadra
