@@ -1823,7 +1823,7 @@ namespace DataStructure
                         // An armature without a table entry is recorded with its DN in
                         // EquivalentArmatureLengthEmpty. The warning box appears only for the
                         // first missing entry of the run.
-                        if (vel == 0)
+                        if (vel < 0)
                         {
                             if (Globals.EquivalentArmatureLengthEmpty.Count == 0)
                             {

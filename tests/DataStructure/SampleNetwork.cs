@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DataStructure;
+
+namespace Tests.DataStructure
+{
+    /// <summary>
+    /// A small made-up network (drawing units cm), fed in the way the AutoCAD bridge's GPDNew reads a
+    /// drawing, then calculated the way its mode 6 does:
+    ///
+    ///   S (0,0) ==== DN 50 collector, 10 m ==== T (1000,0) -- DN 32, 3 m -- B (1300,0) -- DN 32, 3 m -- C (1600,0)
+    ///                                           |
+    ///                                           DN 25, 3 m
+    ///                                           |
+    ///                                           A (1000,300)
+    ///
+    /// S is the source block; A, B and C are K80 sprinklers (min. 0.5 bar, 5 mm/min over 9 m² each).
+    /// Calculate leaves the result in Globals.CalculationData, like the bridge does.
+    /// </summary>
+    public static class SampleNetwork
+    {
+        public const string Dwg = "sample.dwg";
+
+        /// <summary>
+        /// Does what the program's start does (configData.Load, the profile's Data folder), puts the
+        /// shipped catalogues there (the test host is not the program's folder, so LoadData cannot
+        /// seed them itself) and loads them.
+        /// </summary>
+        public static void LoadCatalogues()
+        {
+            configData.Load();
+            string profileData = Path.Combine(configData.GetAppTempPath(), "Data");
+            Directory.CreateDirectory(profileData);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), "*.xml"))
+                File.Copy(file, Path.Combine(profileData, Path.GetFileName(file)), true);
+            LIFEcadDatabase.LoadData();
+        }
+
+        public static ProjectData Project()
+        {
+            ProjectData pd = new ProjectData();
+            pd.FloorItems.FloorList.Add(new Floor("Parter") { DwgFile = Dwg, HeightFloor = 4, DefaultPipelineOrdinate = 3 });
+            pd.SectionItems.SectionList.Add(new Section("A"));
+            return pd;
+        }
+
+        /// <summary>
+        /// The job's entry: sets the globals the program sets before GPDNew, reads the network and
+        /// runs the calculation. Returns the directed calculation graph (gh4 in GPDNew).
+        /// </summary>
+        public static Gh Calculate(ProjectData pd)
+        {
+            Globals.CurrentSprinklerStandard = pd.Norm;
+            Globals.CurrentSprinklerStandardString = pd.Norm.StandardToString();
+            Globals.CurrentSectionID = 0;
+            Globals.CurrentSectionName = pd.SectionItems.SectionList[0].Name;
+            Globals.FloorItems = pd.FloorItems;
+            Globals.DwgUnits = Units.cm;
+            Globals.DwgName = Dwg;
+            Globals.CalculationData = new List<CalcData>();
+            Globals.SprinklersToCalculate = new List<Vertices>();
+            Globals.CalculationPow = 270000; // 27 m² in cm², 9 m² per sprinkler
+            Globals.H = pd.FloorItems.FloorList[0].DefaultPipelineOrdinate;
+
+            // What GPDNew takes from the drawing: lines (with the DN of their pipe tags) and blocks.
+            var lines = new[]
+            {
+                new Line(0, 0, 1000, 0, "LIFEcad_spr_A_kolektory", "1", Dwg) { DN = 50 },
+                new Line(1000, 0, 1600, 0, "LIFEcad_spr_A_rozdzielcze", "2", Dwg) { DN = 32 },
+                new Line(1000, 0, 1000, 300, "LIFEcad_spr_A_rozdzielcze", "3", Dwg) { DN = 25 },
+            };
+            List<Vertices> points = new List<Vertices>();
+            foreach (Line l in lines)
+            {
+                AddPoint(points, l.StartPointX, l.StartPointY);
+                AddPoint(points, l.EndPointX, l.EndPointY);
+            }
+            // AddBlocks: the source and the sprinklers update the point they sit on or add one.
+            Vertices source = AddPoint(points, 0, 0);
+            source.Type = 3;
+            source.BlockName = "LIFEcad_spr_source_100";
+            Globals.SourceID = source.ID;
+            foreach (double[] xy in new[] { new double[] { 1000, 300 }, new double[] { 1300, 0 }, new double[] { 1600, 0 } })
+            {
+                Vertices v = AddPoint(points, xy[0], xy[1]);
+                v.Type = 1;
+                v.EType = ElemetType.Sprinkler;
+                v.BlockName = "LIFEcad_spr_0001_100";
+                v.sSprinkler = new Sprinkler { Name = "K80 OH wiszący", SprinklerType = "rozpryskowy", SprinklerOrientation = "wiszący",
+                    OccupancyHazard = "OH1", KFactor = 80, DNMm = 15, MinimumPressureAtSprinkler = 0.5, MinimumDensity = 5 };
+                Globals.SprinklersToCalculate.Add(new Vertices(-1, v.X, v.Y, 0, Dwg) { sSprinkler = v.sSprinkler });
+            }
+
+            Gh gh2 = new Gh(points);
+            gh2.LineList = lines.ToList();
+            foreach (Line l in lines)
+            {
+                // AddPointsToGh: the points on one line, chained both ways in order along it.
+                List<Vertices> onLine = points.Where(p => Globals.IntersectWithPoint(new[] { l.StartPointX, l.StartPointY },
+                    new[] { l.EndPointX, l.EndPointY }, new[] { p.X, p.Y }))
+                    .OrderBy(p => System.Math.Abs(p.X - l.StartPointX) + System.Math.Abs(p.Y - l.StartPointY))
+                    .Select(p => new Vertices(p.ID, p.X, p.Y, p.Z, Dwg) { Type = p.Type, W = p.W }).ToList();
+                for (int i = 0; i < onLine.Count - 1; i++) gh2.AddElement(onLine[i].ID, onLine[i + 1]);
+                for (int i = onLine.Count - 1; i > 0; i--) gh2.AddElement(onLine[i].ID, onLine[i - 1]);
+            }
+            // Mode 6 records the DN and Z of every edge.
+            for (int i = 0; i < gh2.PointList.Count; i++)
+            {
+                foreach (Vertices e in gh2.slistEl[i])
+                {
+                    Vertices s = gh2.PointList[i];
+                    e.DN = lines.First(l => Globals.IntersectWithPoint(new[] { l.StartPointX, l.StartPointY }, new[] { l.EndPointX, l.EndPointY }, new[] { s.X, s.Y })
+                        && Globals.IntersectWithPoint(new[] { l.StartPointX, l.StartPointY }, new[] { l.EndPointX, l.EndPointY }, new[] { e.X, e.Y })).DN;
+                    gh2.PipeList.Add(new Line(s.X, s.Y, e.X, e.Y, e.DN, Dwg, 0));
+                }
+            }
+
+            // From here on the calls are GPDNew's, mode 6, for one floor (ConnectDWG returns gh2).
+            Gh gh3 = new Gh(gh2.PointList);
+            for (int i = 0; i < gh2.slistEl.Count; i++)
+                gh3.slistEl[i].AddRange(gh2.slistEl[i]);
+            foreach (Vertices sv in Globals.SprinklersToCalculate)
+            {
+                sv.ID = points.First(p => p.Compare(sv)).ID;
+                foreach (List<Vertices> list in gh2.slistEl)
+                    foreach (Vertices e in list)
+                        if (e.ID == sv.ID)
+                            e.W = 2;
+            }
+            foreach (Vertices sv in Globals.SprinklersToCalculate)
+                gh2.SPPointToPoint(Globals.SourceID, sv.ID, false, true);
+            gh2.BforDiameter(Globals.SourceID);
+            gh2.DiGhConvert();
+            gh2.pointListToCheck.Reverse();
+            Gh gh4 = new Gh(gh2.dG.PointList);
+            gh4.slistEl = gh2.dG.slistEl;
+            gh4.LineList = gh2.LineList;
+            gh4.PipeList = gh2.PipeList;
+            gh3.RemoveDuplicatesFromList();
+            gh3.BforDiameter(Globals.SourceID);
+            gh4.RemoveDuplicatesFromList();
+            gh4.BforDiameter(Globals.SourceID, true, gh3, pd);
+            int maxDN = 0;
+            int.TryParse(pd.SectionItems.SectionList[Globals.CurrentSectionID].MaxDN.Replace("DN", ""), out maxDN);
+            foreach (Vertices p in gh4.PointList)
+                if (p.sSprinkler != null && Globals.SprinklersToCalculate.Any(sv => Globals.ComparePoints(p.X, p.Y, sv.X, sv.Y)))
+                    p.sSprinkler.SetDefaultQtAndPressure();
+            foreach (CalcData cd in Globals.CalculationData)
+            {
+                cd.StartNumber = gh4.PointList[cd.StartID].Number;
+                PipeType pipeType = gh2.GetPipeType(gh4.PointList[cd.EndID].X, gh4.PointList[cd.EndID].Y,
+                    gh4.PointList[cd.StartID].X, gh4.PointList[cd.StartID].Y, cd.DWG);
+                cd.BlockName += cd.GetBlockShortName(gh4.PointList[cd.StartID].BlockName);
+                if (cd.BlockName == "")
+                    cd.EL = 0.0;
+                Floor floor = pd.FloorItems.FloorList[pd.GetFloorIDByDwg(cd.DWG)];
+                cd.H += floor.OrdinateFloor;
+                cd.EndH += floor.OrdinateFloor;
+                SetPipeMaterial(pd.SectionItems.SectionList[Globals.CurrentSectionID], maxDN, cd, pipeType);
+                cd.CFactor = Globals.GetCFactor(pd, cd.PType, cd.DN);
+                if (cd.DN > 0.0)
+                    cd.DNin = GetInsidePipeDiameter("DN " + cd.DN, cd.PMaterial, cd.PConnType);
+                cd.PMaterial = cd.GetPipeMaterialShortName(cd.PMaterial);
+                if (cd.Sprinkler != null)
+                    cd.Sprinkler.SetDefaultQtAndPressure();
+            }
+            int[,] paths = gh4.BforPath(Globals.SourceID);
+            gh4.RemoveDuplicatesFromList();
+            Globals.BalanceNode(gh4, paths, true);
+            foreach (CalcData cd in Globals.CalculationData)
+            {
+                if (cd.Sprinkler != null)
+                {
+                    cd.PpEnd = cd.Sprinkler.CalculatedPressureAtSprinkler;
+                    cd.Ps = 0.098 * cd.Sprinkler.Elevation;
+                    cd.PpStart = cd.PpEnd + cd.PpLost + cd.Ps;
+                    cd.TotalQ = cd.Sprinkler.Qt;
+                }
+                cd.CalculateV();
+            }
+            return gh4;
+        }
+
+        static Vertices AddPoint(List<Vertices> points, double x, double y)
+        {
+            Vertices v = points.FirstOrDefault(p => Globals.ComparePoints(p.X, p.Y, x, y));
+            if (v == null)
+            {
+                v = new Vertices(points.Count, x, y, 0, Dwg);
+                points.Add(v);
+            }
+            return v;
+        }
+
+        // The bridge's SetPipeMaterial and GetInsidePipeDiameter (catalogue lookups it keeps private).
+        static void SetPipeMaterial(Section s, int maxDN, CalcData cd, PipeType pt)
+        {
+            bool first = pt != PipeType.Distribution || maxDN >= cd.DN;
+            cd.PMaterial = pt != PipeType.Distribution ? s.CollectorsPipesMaterial : first ? s.DistributionPipesMaterial : s.NextTypeOfPipelineMaterial;
+            cd.PConnType = pt != PipeType.Distribution ? s.TypeOfPipelineColectorsJoin : first ? s.TypeOfPipelineJoin : s.NextTypeOfPipelineJoin;
+        }
+
+        static double GetInsidePipeDiameter(string dn, string material, string connectionType)
+        {
+            Pipe pipe = LIFEcadDatabase.PipesDB.PipeList.FirstOrDefault(p => p.Standard == Globals.CurrentSprinklerStandardString
+                && p.NominalPipeSize == dn && p.TypeOfPipeMaterial == material && (p.ConnectionType == connectionType || p.ConnectionType == null));
+            return pipe == null ? 0 : pipe.InsideDiameter;
+        }
+    }
+}
