@@ -10,7 +10,7 @@ using global::LIFEcad;
 
 namespace Tests.LIFEcad
 {
-    [Collection("LIFEcad globals and files")]
+    [Collection("Globals")]
     public class ProjectDataFormTests
     {
         static ProjectData Project

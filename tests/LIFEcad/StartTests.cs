@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.LIFEcad
 {
-    [Collection("LIFEcad globals and files")]
+    [Collection("Globals")]
     public class StartTests
     {
         [Fact]
