@@ -218,6 +218,7 @@ namespace LIFEcad
         public ProjectDataForm(ref ProjectData pd, bool newProject = false)
         {
             InitializeComponent();
+            TranslateMe();
             this.newProject = newProject;
             projectData = pd;
             // The combo boxes are filled before LoadData, so the loaded values have items to
