@@ -765,17 +765,17 @@ namespace LIFEcad
             this.checkedListBox1.Size = new Size(340, 200);
             this.checkedListBox1.CheckOnClick = true;
             this.checkedListBox1.Items.AddRange(new object[] {
-            "Regały pojedyncze",
-            "Regały podwójne",
-            "Regały wielorzędowe",
-            "Standardowe palety drewniane",
-            "Standardowe palety plastikowe",
-            "Palety pełne",
-            "Składowanie automatyczne",
-            "Półki pełne",
-            "Pólki otwarte",
-            "Składowanie w opakowaniu hermetycznym",
-            "Składowanie w opakowaniu niehermetycznym"});
+                "Regały pojedyncze",
+                "Regały podwójne",
+                "Regały wielorzędowe",
+                "Standardowe palety drewniane",
+                "Standardowe palety plastikowe",
+                "Palety pełne",
+                "Składowanie automatyczne",
+                "Półki pełne",
+                "Półki otwarte",
+                "Składowanie w opakowaniu hermetycznym",
+                "Składowanie w opakowaniu niehermetycznym"});
             this.checkedListBox1.ItemCheck += new ItemCheckEventHandler(this.checkedListBox1_ItemCheck);
             this.checkedListBox1.SelectedIndexChanged += new EventHandler(this.checkedListBox1_SelectedIndexChanged);
             this.label20.Location = new Point(380, 352);
