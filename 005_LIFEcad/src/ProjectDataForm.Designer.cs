@@ -325,35 +325,35 @@ namespace LIFEcad
                 this.textBoxDwgFile,
                 this.buttonSelectDwgFile});
             this.labelFloorName.Location = new Point(10, 27);
-            this.labelFloorName.Size = new Size(250, 20);
-            this.labelFloorNameValue.Location = new Point(270, 25);
-            this.labelFloorNameValue.Size = new Size(190, 20);
+            this.labelFloorName.Size = new Size(280, 20);
+            this.labelFloorNameValue.Location = new Point(300, 25);
+            this.labelFloorNameValue.Size = new Size(160, 20);
             this.labelOrdinateFloor.Location = new Point(10, 57);
-            this.labelOrdinateFloor.Size = new Size(250, 20);
-            this.numericUpDownOrdinateFloor.Location = new Point(270, 55);
+            this.labelOrdinateFloor.Size = new Size(280, 20);
+            this.numericUpDownOrdinateFloor.Location = new Point(300, 55);
             this.numericUpDownOrdinateFloor.Size = new Size(110, 20);
             this.numericUpDownOrdinateFloor.Minimum = -1000;
             this.numericUpDownOrdinateFloor.Maximum = 1000;
             this.numericUpDownOrdinateFloor.DecimalPlaces = 2;
             this.numericUpDownOrdinateFloor.ValueChanged += new EventHandler(this.numericUpDownOrdinateFloor_ValueChanged);
             this.labelHeightFloor.Location = new Point(10, 87);
-            this.labelHeightFloor.Size = new Size(250, 20);
-            this.numericUpDownHeightFloor.Location = new Point(270, 85);
+            this.labelHeightFloor.Size = new Size(280, 20);
+            this.numericUpDownHeightFloor.Location = new Point(300, 85);
             this.numericUpDownHeightFloor.Size = new Size(110, 20);
             this.numericUpDownHeightFloor.Maximum = 1000;
             this.numericUpDownHeightFloor.DecimalPlaces = 2;
             this.numericUpDownHeightFloor.ValueChanged += new EventHandler(this.numericUpDownHeightFloor_ValueChanged);
             this.labelDefaultPipelineOrdinate.Location = new Point(10, 117);
-            this.labelDefaultPipelineOrdinate.Size = new Size(250, 20);
-            this.numericUpDownDefaultPipelineOrdinate.Location = new Point(270, 115);
+            this.labelDefaultPipelineOrdinate.Size = new Size(280, 20);
+            this.numericUpDownDefaultPipelineOrdinate.Location = new Point(300, 115);
             this.numericUpDownDefaultPipelineOrdinate.Size = new Size(110, 20);
             this.numericUpDownDefaultPipelineOrdinate.Minimum = -1000;
             this.numericUpDownDefaultPipelineOrdinate.Maximum = 1000;
             this.numericUpDownDefaultPipelineOrdinate.DecimalPlaces = 2;
             this.numericUpDownDefaultPipelineOrdinate.ValueChanged += new EventHandler(this.numericUpDownDefaultPipelineOrdinate_ValueChanged);
             this.labelThicknessOfTheCeiling.Location = new Point(10, 147);
-            this.labelThicknessOfTheCeiling.Size = new Size(250, 20);
-            this.labelThicknessOfTheCeilingValue.Location = new Point(270, 145);
+            this.labelThicknessOfTheCeiling.Size = new Size(280, 20);
+            this.labelThicknessOfTheCeilingValue.Location = new Point(300, 145);
             this.labelThicknessOfTheCeilingValue.Size = new Size(110, 20);
             this.labelDwgInfo.Location = new Point(10, 180);
             this.labelDwgInfo.Size = new Size(450, 20);
@@ -484,18 +484,18 @@ namespace LIFEcad
                 this.panelBoxDescription,
                 this.panelBoxArmature});
             this.labelSectionsName.Location = new Point(10, 27);
-            this.labelSectionsName.Size = new Size(150, 20);
-            this.labelSectionsNameValue.Location = new Point(170, 25);
-            this.labelSectionsNameValue.Size = new Size(300, 20);
+            this.labelSectionsName.Size = new Size(200, 20);
+            this.labelSectionsNameValue.Location = new Point(220, 25);
+            this.labelSectionsNameValue.Size = new Size(260, 20);
             this.labelTypeOfInstallation.Location = new Point(10, 57);
-            this.labelTypeOfInstallation.Size = new Size(150, 20);
-            this.comboBoxTypeOfInstallation.Location = new Point(170, 55);
+            this.labelTypeOfInstallation.Size = new Size(200, 20);
+            this.comboBoxTypeOfInstallation.Location = new Point(220, 55);
             this.comboBoxTypeOfInstallation.Size = new Size(150, 20);
             this.comboBoxTypeOfInstallation.DropDownStyle = ComboBoxStyle.DropDownList;
             this.comboBoxTypeOfInstallation.SelectedIndexChanged += new EventHandler(this.comboBoxTypeOfInstallation_SelectedIndexChanged);
             this.labelOperatingTime.Location = new Point(10, 87);
-            this.labelOperatingTime.Size = new Size(150, 20);
-            this.comboBoxOperatingTime.Location = new Point(170, 85);
+            this.labelOperatingTime.Size = new Size(200, 20);
+            this.comboBoxOperatingTime.Location = new Point(220, 85);
             this.comboBoxOperatingTime.Size = new Size(150, 20);
             this.panelBoxDistributionPipes.Location = new Point(10, 120);
             this.panelBoxDistributionPipes.Size = new Size(480, 70);
@@ -609,16 +609,16 @@ namespace LIFEcad
             this.labelVisualizationSprinklerData.Location = new Point(0, 0);
             this.labelVisualizationSprinklerData.Size = new Size(400, 20);
             this.checkBoxMaksimumDistanceBetweenSprinkler.Location = new Point(0, 30);
-            this.checkBoxMaksimumDistanceBetweenSprinkler.Size = new Size(440, 20);
+            this.checkBoxMaksimumDistanceBetweenSprinkler.Size = new Size(700, 20);
             this.checkBoxMinimumDistanceBetweenSprinklers.Location = new Point(0, 55);
-            this.checkBoxMinimumDistanceBetweenSprinklers.Size = new Size(440, 20);
+            this.checkBoxMinimumDistanceBetweenSprinklers.Size = new Size(700, 20);
             this.checkBoxAreaBetweenSprinklers.Location = new Point(0, 80);
-            this.checkBoxAreaBetweenSprinklers.Size = new Size(440, 20);
+            this.checkBoxAreaBetweenSprinklers.Size = new Size(700, 20);
             this.checkBoxMinimumDistanceFromWall.Location = new Point(0, 105);
-            this.checkBoxMinimumDistanceFromWall.Size = new Size(440, 20);
+            this.checkBoxMinimumDistanceFromWall.Size = new Size(700, 20);
             this.checkBoxOperatingRange.Location = new Point(0, 130);
-            this.checkBoxOperatingRange.Size = new Size(440, 20);
-            this.pictureBoxAreaBetweenSprinklers_.Location = new Point(450, 0);
+            this.checkBoxOperatingRange.Size = new Size(700, 20);
+            this.pictureBoxAreaBetweenSprinklers_.Location = new Point(0, 160);
             this.pictureBoxAreaBetweenSprinklers_.Size = new Size(270, 270);
             this.pictureBoxAreaBetweenSprinklers_.Click += new EventHandler(this.pictureBoxAreaBetweenSprinklers__Click);
             this.tabPageStorage.Location = new Point(4, 22);
@@ -765,17 +765,17 @@ namespace LIFEcad
             this.checkedListBox1.Size = new Size(340, 200);
             this.checkedListBox1.CheckOnClick = true;
             this.checkedListBox1.Items.AddRange(new object[] {
-            "Regały pojedyncze",
-            "Regały podwójne",
-            "Regały wielorzędowe",
-            "Standardowe palety drewniane",
-            "Standardowe palety plastikowe",
-            "Palety pełne",
-            "Składowanie automatyczne",
-            "Półki pełne",
-            "Pólki otwarte",
-            "Składowanie w opakowaniu hermetycznym",
-            "Składowanie w opakowaniu niehermetycznym"});
+                "Regały pojedyncze",
+                "Regały podwójne",
+                "Regały wielorzędowe",
+                "Standardowe palety drewniane",
+                "Standardowe palety plastikowe",
+                "Palety pełne",
+                "Składowanie automatyczne",
+                "Półki pełne",
+                "Półki otwarte",
+                "Składowanie w opakowaniu hermetycznym",
+                "Składowanie w opakowaniu niehermetycznym"});
             this.checkedListBox1.ItemCheck += new ItemCheckEventHandler(this.checkedListBox1_ItemCheck);
             this.checkedListBox1.SelectedIndexChanged += new EventHandler(this.checkedListBox1_SelectedIndexChanged);
             this.label20.Location = new Point(380, 352);
