@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using Tests.DataStructure;
 using System.Text;
 using _4PagesReport;
 using _4PagesReport.ElementaryObjects;
@@ -18,16 +19,23 @@ namespace Tests.Reports
     {
         public ReportsTests()
         {
-            // Load() roots the images at Application.StartupPath, the test host's folder here; the
-            // program's images are copied beside the tests.
             configData.Load();
-            typeof(configData).GetField("imagePath", BindingFlags.NonPublic | BindingFlags.Static)
-                .SetValue(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Image"));
+            ImagesBesideTests();
             Globals.BomList.Clear();
             Globals.CalculationData.Clear();
             Globals.SprinklersToCalculate.Clear();
             Globals.PumpName = "";
             Globals.CurrentSectionID = 0;
+        }
+
+        /// <summary>
+        /// configData.Load() roots the images at Application.StartupPath, the test host's folder
+        /// here; the program's images are copied beside the tests.
+        /// </summary>
+        static void ImagesBesideTests()
+        {
+            typeof(configData).GetField("imagePath", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Image"));
         }
 
         /// <summary>Page texts as the content streams hold them, in the reports' CP1250.</summary>
@@ -102,6 +110,28 @@ namespace Tests.Reports
         }
 
         [Fact]
+        public void CalculationReport_AfterTheCalculation_WritesEveryPageWithItsFooter()
+        {
+            SampleNetwork.LoadCatalogues();
+            ImagesBesideTests();
+            // As in HydraulicCalculationTests: the run's warning box for a missing fitting has been shown already.
+            Globals.EquivalentArmatureLengthEmpty = new List<Armature> { new Armature() };
+            ProjectData pd = SampleNetwork.Project();
+            SampleNetwork.Calculate(pd);
+            string path = configData.GetCalcPDFTempFile();
+            File.Delete(path);
+
+            new ReportGeneratorCalc().saveToPDF(NewReport(), pd, "170.2", "0.62", "10", "27", "0.01", "1", "80", "Automatyczna", "6");
+
+            List<string> pages = Pages(path);
+            Assert.Equal(4, pages.Count);
+            Assert.Contains("(1/4)", pages[0]);
+            Assert.Contains("(rozpryskowy wiszący - K80;", pages[0]);
+            Assert.Contains("(Maksymalna prędkość wody [m/s] – 1.85, na odcinku pomiędzy węzłami 2-5)", pages[2]);
+            Assert.Contains("(4/4)", pages[3]);
+        }
+
+        [Fact]
         public void CalculationReport_MarksPumpAndBendSegmentsAndShowsPumpFlowOnSuctionPipe()
         {
             // The pump's entry names its node; the segment that starts there is the pump's.
@@ -111,9 +141,6 @@ namespace Tests.Reports
 
             List<string> pages = Pages(SaveCalc("250"));
 
-            Assert.Equal(4, pages.Count);
-            Assert.Contains("(1/4)", pages[0]);
-            Assert.Contains("(4/4)", pages[3]);
             Assert.Matches(@"ssawnym Q\)Tj[^(]*\(\[l/min\]:\)Tj[^(]*\(250\)", pages[0]);
             Assert.Contains("(Pompa)", pages[2]);
             Assert.Contains("(Uskok)", pages[2]);
