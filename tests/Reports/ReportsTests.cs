@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using Tests.DataStructure;
 using System.Text;
 using _4PagesReport;
 using _4PagesReport.ElementaryObjects;
 using _4PagesReport.PageObjects;
 using DataStructure;
 using iTextSharp.text.pdf;
+using Tests.DataStructure;
 using Xunit;
 
 namespace Tests.Reports
@@ -101,14 +101,6 @@ namespace Tests.Reports
             Assert.Contains("(1/1)", pages[0]);
         }
 
-        static string SaveCalc(string q)
-        {
-            string path = configData.GetCalcPDFTempFile();
-            File.Delete(path);
-            new ReportGeneratorCalc().saveToPDF(NewReport(), NewProject(), q, "3.5", "30", "72", "0.1", "40", "80", "Automatyczna", "6");
-            return path;
-        }
-
         [Fact]
         public void CalculationReport_AfterTheCalculation_WritesEveryPageWithItsFooter()
         {
@@ -138,8 +130,12 @@ namespace Tests.Reports
             Globals.CalculationData.Add(new CalcData(1, 0, 0) { StartNumber = 1, EndNumber = 1, ElemetType = ElemetType.Pump });
             Globals.CalculationData.Add(new CalcData(2, 0, 0) { StartNumber = 1, EndNumber = 2, TotalQ = 250 });
             Globals.CalculationData.Add(new CalcData(3, 0, 0) { StartNumber = 2, EndNumber = 3, ElemetType = ElemetType.Bend, TotalQ = 250 });
+            string path = configData.GetCalcPDFTempFile();
+            File.Delete(path);
 
-            List<string> pages = Pages(SaveCalc("250"));
+            new ReportGeneratorCalc().saveToPDF(NewReport(), NewProject(), "250", "3.5", "30", "72", "0.1", "40", "80", "Automatyczna", "6");
+
+            List<string> pages = Pages(path);
 
             Assert.Matches(@"ssawnym Q\)Tj[^(]*\(\[l/min\]:\)Tj[^(]*\(250\)", pages[0]);
             Assert.Contains("(Pompa)", pages[2]);
