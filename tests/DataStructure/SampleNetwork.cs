@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using DataStructure;
 
 namespace Tests.DataStructure
@@ -158,10 +159,10 @@ namespace Tests.DataStructure
                 Floor floor = pd.FloorItems.FloorList[pd.GetFloorIDByDwg(cd.DWG)];
                 cd.H += floor.OrdinateFloor;
                 cd.EndH += floor.OrdinateFloor;
-                SetPipeMaterial(pd.SectionItems.SectionList[Globals.CurrentSectionID], maxDN, cd, pipeType);
+                Bridge("SetPipeMaterial", pd, maxDN, cd, pipeType);
                 cd.CFactor = Globals.GetCFactor(pd, cd.PType, cd.DN);
                 if (cd.DN > 0.0)
-                    cd.DNin = GetInsidePipeDiameter("DN " + cd.DN, cd.PMaterial, cd.PConnType);
+                    cd.DNin = (double)Bridge("GetInsidePipeDiameter", "DN " + cd.DN, cd.PMaterial, cd.PConnType);
                 cd.PMaterial = cd.GetPipeMaterialShortName(cd.PMaterial);
                 if (cd.Sprinkler != null)
                     cd.Sprinkler.SetDefaultQtAndPressure();
@@ -194,19 +195,13 @@ namespace Tests.DataStructure
             return v;
         }
 
-        // The bridge's SetPipeMaterial and GetInsidePipeDiameter (catalogue lookups it keeps private).
-        static void SetPipeMaterial(Section s, int maxDN, CalcData cd, PipeType pt)
-        {
-            bool first = pt != PipeType.Distribution || maxDN >= cd.DN;
-            cd.PMaterial = pt != PipeType.Distribution ? s.CollectorsPipesMaterial : first ? s.DistributionPipesMaterial : s.NextTypeOfPipelineMaterial;
-            cd.PConnType = pt != PipeType.Distribution ? s.TypeOfPipelineColectorsJoin : first ? s.TypeOfPipelineJoin : s.NextTypeOfPipelineJoin;
-        }
+        // The AutoCAD bridge's own catalogue lookups, which it keeps private; they need no drawing.
+        static readonly TallaRio.commCAD bridge = new TallaRio.commCAD();
 
-        static double GetInsidePipeDiameter(string dn, string material, string connectionType)
+        static object Bridge(string method, params object[] args)
         {
-            Pipe pipe = LIFEcadDatabase.PipesDB.PipeList.FirstOrDefault(p => p.Standard == Globals.CurrentSprinklerStandardString
-                && p.NominalPipeSize == dn && p.TypeOfPipeMaterial == material && (p.ConnectionType == connectionType || p.ConnectionType == null));
-            return pipe == null ? 0 : pipe.InsideDiameter;
+            return typeof(TallaRio.commCAD).GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(bridge, args);
         }
     }
 }
