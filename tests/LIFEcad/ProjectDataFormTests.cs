@@ -138,5 +138,26 @@ namespace Tests.LIFEcad
                 Assert.Equal(32, saved.SprinklerDNList[0].DN);
             }
         }
+
+        [Fact]
+        public void PipeSpeedsAndInstallationType_ReachTheirOwnGlobalsOnSave()
+        {
+            using (var appData = new TempAppData())
+            using (var form = appData.OpenNewProject())
+            {
+                Globals.TypeOfInstallation = "";
+                Dialogs.Get<TextBox>(form, "textBoxName").Text = "Predkosci";
+                Dialogs.Get<NumericUpDown>(form, "numericUpDownMaximumWaterSpeedInDistributionPipelines").Value = 3;
+                Dialogs.Get<NumericUpDown>(form, "numericUpDownMaximumWaterSpeedInCollectorsPipelines").Value = 5;
+                Dialogs.Answer(() => Dialogs.Get<ListBox>(form, "listBoxSections").SelectedIndex = 0, dialog => dialog.Close());
+                var chosen = Dialogs.Answer(() => Dialogs.Get<ComboBox>(form, "comboBoxTypeOfInstallation").SelectedIndex = 0, dialog => dialog.Close());
+                Globals.CurrentSectionID = 0;
+                Dialogs.Answer(() => Dialogs.Click(form, "buttonSave"), dialog => dialog.Close());
+
+                Assert.Empty(chosen);
+                Assert.Equal(new[] { 3.0, 5.0 }, new[] { Globals.MaximumWaterSpeedInDistributionPipelines, Globals.MaximumWaterSpeedInCollectorsPipelines });
+                Assert.Equal("Sucha", Globals.TypeOfInstallation);
+            }
+        }
     }
 }
