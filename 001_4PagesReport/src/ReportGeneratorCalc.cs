@@ -171,11 +171,12 @@ namespace _4PagesReport
             // pass writes over the file that the first pass counted.
             string pdfPathName=configData.GetCalcPDFTempFile();
             Directory.CreateDirectory(Path.GetDirectoryName(pdfPathName));
+            FileStream fs=null;
             try
             {
                 // FileMode.Create truncates any existing file. If an exception is thrown before
-                // the closes at the end, the catch returns without closing this stream.
-                FileStream fs=new FileStream(pdfPathName, FileMode.Create);
+                // the closes at the end, the catch closes this stream before returning.
+                fs=new FileStream(pdfPathName, FileMode.Create);
 
                 // Code page CP1250 lets the built-in Helvetica render the Polish characters used
                 // in the labels.
@@ -2449,6 +2450,10 @@ namespace _4PagesReport
             }
             catch(Exception)
             {
+                if(fs!=null)
+                {
+                    fs.Close();
+                }
                 return;
             }
 
