@@ -376,7 +376,7 @@ namespace DataStructure
             // pressure.
             Ps = 0.098 * BendOrRiserH;
 
-            return PpLost;
+            return Ps;
         }
 
 
