@@ -751,8 +751,9 @@ namespace DataStructure
         {
             ClearVisited();
             List<int> nodes = new List<int>();
-            int[,] countPath = new int[500, 2];
-            for (int i = 0; i < 500; i++)
+            int rows = Math.Max(500, PointList.Count);
+            int[,] countPath = new int[rows, 2];
+            for (int i = 0; i < rows; i++)
             {
                 countPath[i, 0] = -1;
                 countPath[i, 1] = -1;
@@ -1028,7 +1029,7 @@ namespace DataStructure
             {
                 s = s + walkList[cTxt] + " -> ";
                 cTxt++;
-                if (cTxt < walkList.Length)
+                if (cTxt < count)
                 {
                     while (RemoveElementFromList(walkList[cTxt], walkList[cTxt - 1]))
                     {
@@ -1379,7 +1380,7 @@ namespace DataStructure
                     // Edges along the most remote route are deleted in both directions from the
                     // undirected adjacency and added to dG pointing from the source toward the
                     // sprinkler. The while loops remove duplicate entries until none are left.
-                    if (cTxt < walkList.Length)
+                    if (cTxt < count)
                     {
                         while (RemoveElementFromList(walkList[cTxt], walkList[cTxt - 1]))
                         {
@@ -1556,10 +1557,10 @@ namespace DataStructure
                 while (cTxt < count)
                 {
                     cTxt++;
-                    RemoveElementFromList(walkList[cTxt], walkList[cTxt - 1]);
-                    RemoveElementFromList(walkList[cTxt - 1], walkList[cTxt]);
                     if (cTxt < count)
                     {
+                        RemoveElementFromList(walkList[cTxt], walkList[cTxt - 1]);
+                        RemoveElementFromList(walkList[cTxt - 1], walkList[cTxt]);
                         dG.AddElement(walkList[cTxt], PointList[walkList[cTxt - 1]]);
                     }
                 }
@@ -1668,7 +1669,7 @@ namespace DataStructure
                     const int vel = 1;
                     //Obliczamy odległość
                     if (!S[slistEl[min][c].ID] && p[slistEl[min][c].ID] >
-                        p[min] + vel * (int)GetDistance3D(PointList[min], slistEl[min][c]))
+                        p[min] + vel * (int)Globals.ConvertLengthByUnit(GetDistance3D(PointList[min], slistEl[min][c])))
                     {
                         if (PointList[min].EType == ElemetType.Bend || PointList[min].IsBend)
                         {
@@ -1790,7 +1791,7 @@ namespace DataStructure
                     // The suffixes "_50", "_100" and "_200" are stripped so that the armature
                     // table is keyed by the bare block name. If a name holds more than one suffix,
                     // only the last matching Replace takes effect.
-                    string filteredDWG = "";
+                    string filteredDWG = PointList[pathList[maxID][i]].BlockName;
                     if (PointList[pathList[maxID][i]].BlockName.Contains("_50"))
                     {
                         filteredDWG =
