@@ -130,7 +130,7 @@ namespace DataStructure
         /// StreamWriter truncates the file before writing, so a failed write would leave a partial
         /// file. That file is deleted instead, and the next Get*File call re-copies the shipped
         /// file, which drops the user's edits. Exceptions are not rethrown, and the message is
-        /// logged only when the delete also fails.
+        /// logged, as is any failure of the delete.
         /// </summary>
         public static void SerializeSprinklers()
         {
@@ -144,13 +144,14 @@ namespace DataStructure
             }
             catch (Exception ex)
             {
+                logger.Error(ex.Message);
                 try
                 {
                     File.Delete(configData.GetSprinklersDatabaseFile());
                 }
                 catch (Exception e)
                 {
-                    logger.Error(ex.Message);
+                    logger.Error(e.Message);
                 }
             }
 
@@ -171,13 +172,14 @@ namespace DataStructure
             }
             catch (Exception ex)
             {
+                logger.Error(ex.Message);
                 try
                 {
                     File.Delete(configData.GetSprinklerDNDatabaseFile());
                 }
                 catch (Exception e)
                 {
-                    logger.Error(ex.Message);
+                    logger.Error(e.Message);
                 }
             }
 
@@ -198,13 +200,14 @@ namespace DataStructure
             }
             catch (Exception ex)
             {
+                logger.Error(ex.Message);
                 try
                 {
                     File.Delete(configData.GetPipesDatabaseFile());
                 }
                 catch (Exception e)
                 {
-                    logger.Error(ex.Message);
+                    logger.Error(e.Message);
                 }
             }
 
@@ -225,13 +228,14 @@ namespace DataStructure
             }
             catch (Exception ex)
             {
+                logger.Error(ex.Message);
                 try
                 {
                     File.Delete(configData.GetEquivalentLengthDatabaseFile());
                 }
                 catch (Exception e)
                 {
-                    logger.Error(ex.Message);
+                    logger.Error(e.Message);
                 }
             }
         }
@@ -251,13 +255,14 @@ namespace DataStructure
             }
             catch (Exception ex)
             {
+                logger.Error(ex.Message);
                 try
                 {
                     File.Delete(configData.GetPumpsDatabaseFile());
                 }
                 catch (Exception e)
                 {
-                    logger.Error(ex.Message);
+                    logger.Error(e.Message);
                 }
             }
         }
