@@ -233,8 +233,8 @@ namespace DataStructure
             double q = (Qt / area);
 
             // Once the loop starts it exits only above MinimumDensity + 0.05, a margin so the
-            // result is not right at the limit. If the pressure or K is 0, the loop never ends.
-            if (q < MinimumDensity)
+            // result is not right at the limit. If the pressure or K is 0, the loop is skipped.
+            if (q < MinimumDensity && KFactor > 0 && MinimumPressureAtSprinkler > 0)
             {
                 while (q < (MinimumDensity + 0.05))
                 {
