@@ -205,6 +205,11 @@ namespace LifeCADgscad22x64
                         }
                     }
 
+                    if (iID == pd.SectionItems.SectionList.Count)
+                    {
+                        iID = 0;
+                    }
+
                     int iIDDwg = 0;
                     
                     // When no floor file matches the drawing, iIDDwg ends equal to the floor
@@ -236,9 +241,12 @@ namespace LifeCADgscad22x64
 
                         if (bl.Name.Contains("riser_up"))
                         {
-                            height = pd.FloorItems.FloorList[iIDDwg].HeightFloor;
+                            if (iIDDwg < pd.FloorItems.FloorList.Count)
+                            {
+                                height = pd.FloorItems.FloorList[iIDDwg].HeightFloor;
 
-                            height = GetRisersH(pd,bl.DwgName,height);
+                                height = GetRisersH(pd,bl.DwgName,height);
+                            }
                             
                             foreach (Riser riser in GetRisers())
                             {
