@@ -37,6 +37,8 @@ namespace LifeCADgscad22x64
                 // Adding a selection set whose name already exists fails in the CAD, so every path
                 // below ends with Clear and Delete to free the name for the next call.
                 GcadSelectionSet set = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionMULTILEADER");
+                try
+                {
                 set.Clear();
                 set.Select(GcSelect.gcSelectionSetAll, null, null, gcType, dataVal);
 
@@ -62,6 +64,7 @@ namespace LifeCADgscad22x64
                                     obj.GetVertexCount(0);
 
                                     double[] insertPoint = GetLeaderInsertPoint(g, obj);
+                                    if (insertPoint.Length == 0) continue;
 
                                     bend.X = insertPoint[0];
                                     bend.Y = insertPoint[1];
@@ -145,8 +148,12 @@ namespace LifeCADgscad22x64
                         }
                     }
                 }
-                set.Clear();
-                set.Delete();
+                }
+                finally
+                {
+                    set.Clear();
+                    set.Delete();
+                }
             }
 
             return bends;
@@ -172,6 +179,8 @@ namespace LifeCADgscad22x64
                 object[] dataVal = new object[] { "MULTILEADER" };
 
                 GcadSelectionSet set = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionRISER");
+                try
+                {
                 set.Clear();
                 set.Select(GcSelect.gcSelectionSetAll, null, null, gcType, dataVal);
 
@@ -191,6 +200,7 @@ namespace LifeCADgscad22x64
                                 Riser riser = new Riser();
 
                                 double[] insertPoint = GetLeaderInsertPoint(g, obj);
+                                if (insertPoint.Length == 0) continue;
 
                                 riser.X = insertPoint[0];
                                 riser.Y = insertPoint[1];
@@ -282,8 +292,12 @@ namespace LifeCADgscad22x64
                         }
                     }
                 }
-                set.Clear();
-                set.Delete();
+                }
+                finally
+                {
+                    set.Clear();
+                    set.Delete();
+                }
             }
 
             return risers;
@@ -307,6 +321,8 @@ namespace LifeCADgscad22x64
                 object[] dataVal = new object[] { "INSERT" };
 
                 GcadSelectionSet set = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionDN");
+                try
+                {
                 set.Clear();
                 set.Select(GcSelect.gcSelectionSetAll, null, null, gcType, dataVal);
                 if (set.Count > 0)
@@ -344,8 +360,12 @@ namespace LifeCADgscad22x64
 
                     }
                 }
-                set.Clear();
-                set.Delete();
+                }
+                finally
+                {
+                    set.Clear();
+                    set.Delete();
+                }
             }
 
             return DN;
@@ -471,15 +491,20 @@ namespace LifeCADgscad22x64
                 GcadSelectionSet set = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionRISER");
                 if (set != null)
                 {
-                    set.Select(GcSelect.gcSelectionSetLast, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-                    // The last created entity is taken to be the inserted block. Its unit factor
-                    // then scales the leader to match.
-                    GcadBlockReference block = set.Item(0) as GcadBlockReference;
+                    try
+                    {
+                        set.Select(GcSelect.gcSelectionSetLast, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                        // The last created entity is taken to be the inserted block. Its unit factor
+                        // then scales the leader to match.
+                        GcadBlockReference block = set.Item(0) as GcadBlockReference;
 
-                    unitFactor = block.InsUnitsFactor;
-
-                    set.Clear();
-                    set.Delete();
+                        unitFactor = block.InsUnitsFactor;
+                    }
+                    finally
+                    {
+                        set.Clear();
+                        set.Delete();
+                    }
                 }
 
                 // The leader needs two vertices in a flat array: x,y,z of the block point, then
@@ -513,6 +538,8 @@ namespace LifeCADgscad22x64
                 // The last created entity is now the new leader, so its handle is the one stored
                 // in the result.
                 set = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionRISER2");
+                try
+                {
                 if (set != null)
                 {
                     set.Select(GcSelect.gcSelectionSetLast, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
@@ -572,8 +599,12 @@ namespace LifeCADgscad22x64
                     }
                 }
 
-                set.Clear();
-                set.Delete();
+                }
+                finally
+                {
+                    set.Clear();
+                    set.Delete();
+                }
 
                 SendCmd("\x1B");
             }
@@ -621,7 +652,7 @@ namespace LifeCADgscad22x64
 
             // Unlike the riser case, the rotation prompt is left open as pause, so the user sets
             // the angle interactively.
-            string chamber = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" \" pause \")\r\n", dwgBend.Replace('\\', '/').Replace("\"", "\\\""));
+            string chamber = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" pause)\r\n", dwgBend.Replace('\\', '/').Replace("\"", "\\\""));
 
             SendCmd(chamber);
             // SendCmd returns before the user finishes the insert, so this polls the entity count
@@ -673,13 +704,19 @@ namespace LifeCADgscad22x64
             GcadSelectionSet set = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionBEND2");
             if (set != null)
             {
+                try
+                {
                 set.Select(GcSelect.gcSelectionSetLast, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
                 GcadBlockReference block = set.Item(0) as GcadBlockReference;
 
                 unitFactor = block.InsUnitsFactor;
 
-                set.Clear();
-                set.Delete();
+                }
+                finally
+                {
+                    set.Clear();
+                    set.Delete();
+                }
             }
 
             double[] geom = new double[6];
@@ -703,6 +740,8 @@ namespace LifeCADgscad22x64
             MULTILEADER.Update();
 
             set = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionBEND2");
+            try
+            {
             if (set != null)
             {
                 set.Select(GcSelect.gcSelectionSetLast, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
@@ -754,8 +793,12 @@ namespace LifeCADgscad22x64
                 }
             }
 
-            set.Clear();
-            set.Delete();
+            }
+            finally
+            {
+                set.Clear();
+                set.Delete();
+            }
 
             SendCmd("\x1B");
 
@@ -803,8 +846,8 @@ namespace LifeCADgscad22x64
             obj.ArrowheadSize = arrowSize;
             obj.Update();
 
-            // With no intersection the empty array is returned as is. Callers that read [0] and
-            // [1] would then throw IndexOutOfRange.
+            // With no intersection the empty array is returned as is, and callers skip that
+            // leader.
             if (intersection.Length == 0)
             {
                 return intersection;
