@@ -126,6 +126,7 @@ namespace LifeCADgscad22x64
 
                 int fID = pd.GetFloorIDByDwg(d.DWG);
                 d.H = d.H + pd.FloorItems.FloorList[fID].OrdinateFloor;
+                double endH = d.EndH;
                 try
                 {
                     // A segment whose two ends lie in different drawings is a riser between
@@ -140,17 +141,19 @@ namespace LifeCADgscad22x64
                         if (Globals.CalculationData.Count > 2)
                         {
                             CalcData prevCD = null;
-                            // prevCD stays null when the end node has no neighbours, and the next
-                            // line then throws; the catch turns that into a logged error and the
-                            // same-floor fallback.
+                            // prevCD stays null when the end node has no neighbours, and the riser
+                            // then keeps the heights it has.
                             if (gr.slistEl[d.EndID].Count > 0)
                             {
                                 prevCD = Globals.GetCalcDataByEndID(d.StartID);
                             }
                             // The riser begins where the segment before it ended and rises by its
                             // length, for example EndH 3.2 and L 2.8 give H 3.2 and EndH 6.0.
-                            d.H = prevCD.EndH;
-                            d.EndH = d.H + d.L;
+                            if (prevCD != null)
+                            {
+                                d.H = prevCD.EndH;
+                                d.EndH = d.H + d.L;
+                            }
                         }
                     }
                     else
@@ -161,7 +164,7 @@ namespace LifeCADgscad22x64
                 catch (Exception ex)
                 {
                     logger.Error(ex.Message);
-                    d.EndH = d.EndH + pd.FloorItems.FloorList[fID].OrdinateFloor;
+                    d.EndH = endH + pd.FloorItems.FloorList[fID].OrdinateFloor;
                 }
 
                 SetPipeMaterial(pd, cDN, d, pType);
