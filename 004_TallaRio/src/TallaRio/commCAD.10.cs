@@ -223,15 +223,15 @@ namespace TallaRio
 								bool flag14 = name.Contains("spr_bend_");
 								if (flag14)
 								{
-									vertices.IsBend = true;
+									pointList[this.GetPointID(pointList, vertices)].IsBend = true;
 									foreach (Bend bend in bends)
 									{
 										// Positions match within 0.001 on X and Y only. If several
 										// bends match, the last one wins.
 										if (Math.Abs(bend.X - ent.InsertionPoint[0]) < 0.001 && Math.Abs(bend.Y - ent.InsertionPoint[1]) < 0.001)
 										{
-											vertices.H = bend.Elevation;
-											vertices.BendDN = bend.Dn;
+											pointList[this.GetPointID(pointList, vertices)].H = bend.Elevation;
+											pointList[this.GetPointID(pointList, vertices)].BendDN = bend.Dn;
 										}
 									}
 								}
