@@ -519,6 +519,8 @@ namespace TallaRio
                 {
                     foreach (AcadDocument d in CAD.ActiveDocument.Application.Documents)
                     {
+                        if (d.Name != Path.GetFileName(f.DwgFile))
+                            continue;
                         d.Activate();
                         short[] filter = { 0 };
                         object[] data = { "INSERT" };
