@@ -44,7 +44,7 @@ namespace TallaRio
             int i = gg.ActiveDocument.ModelSpace.Count;
             // The block is inserted through a LISP command so the user picks the position; the two
             // pauses wait for the insertion point and rotation.
-            string comm = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" \" pause \")\r\n", dwgBend.Replace('\\', '/'));
+            string comm = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" pause)\r\n", dwgBend.Replace('\\', '/'));
             SendCmd(comm);
             // SendCmd returns before the user finishes the insertion, so the ModelSpace count is
             // polled with growing waits, about 7 seconds in all, to see whether a block was added.
@@ -375,6 +375,8 @@ namespace TallaRio
                                     {
                                         ents[0] = ent1;
                                         ss.RemoveItems(ents);
+                                        i--;
+                                        continue;
                                     }
                                 }
                                 r = blockRef.InsertionPoint;
