@@ -62,8 +62,8 @@ namespace TallaRio
             else if (entity is AcadBlockReference)
             {
                 var element = (AcadBlockReference)entity;
-                // GetAttributes()[0] needs the block reference to have at least one attribute.
-                var par1 = element.GetAttributes()[0];
+                // GetAttributes()[0] is only read when the block reference has at least one attribute.
+                var par1 = element.HasAttributes ? element.GetAttributes()[0] : null;
 
                 foreach (EntityComponent componente in element.GetXData())
                 {
