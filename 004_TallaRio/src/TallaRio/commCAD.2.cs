@@ -919,7 +919,7 @@ namespace TallaRio
                     else
                     {
                         // The rotation is also left to the user.
-                        cmd = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" \" pause \")\r\n", block.Replace('\\', '/'));
+                        cmd = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" pause)\r\n", block.Replace('\\', '/'));
                         SendCmd(cmd);
 
                         // SendCmd returns before the user finishes. The count is polled after
