@@ -520,11 +520,17 @@ namespace TallaRio
             // Adding a selection set with a name that already exists in the document throws, so
             // the set is deleted at the end of the method.
             IAcadSelectionSet set = aApp.ActiveDocument.SelectionSets.Add("LifeCADSelectionSetToDelete");
-            set.Clear();
-            set.Select(AcSelect.acSelectionSetAll, null, null, DataType, DataValue);
-            set.Erase();
-            set.Clear();
-            set.Delete();
+            try
+            {
+                set.Clear();
+                set.Select(AcSelect.acSelectionSetAll, null, null, DataType, DataValue);
+                set.Erase();
+                set.Clear();
+            }
+            finally
+            {
+                set.Delete();
+            }
         }
 
         /// <summary>
@@ -585,37 +591,43 @@ namespace TallaRio
             }
 
             // The fixed name conflicts if a set with this name was left over from an earlier call,
-            // which is why it is deleted in the try block below.
+            // which is why it is deleted in the finally block below.
             SS1 = aApp.ActiveDocument.SelectionSets.Add("LifeCADSelectionSetBlockList");
-            SS1.Clear();
-            // Do the selection
-            SS1.Select(AcSelect.acSelectionSetAll, null, null, DataType, DataValue);
-            AnalizeBlock(null, SS1, blocklist, aApp.ActiveDocument.Name);
-            foreach (Block block in blocklist)
-            {
-                // Pipe tag blocks are excluded, and only block names containing "LIFEcad" are
-                // listed as armature.
-                if (!block.Name.Contains("pipe_tag") && block.Name.Contains("LIFEcad"))
-                {
-                    // The block's own X/Y is passed as both endpoints, so DN is looked up at that
-                    // single point.
-                    double DN = GetDN(aApp, blocklist, block.X, block.Y, block.X, block.Y, "", "");
-                    Armature item = new Armature();
-                    item.Dwg = block.Name;          //podajemy nazwę bloku z jego przyrostkiem.
-                    item.Dn1 = DN;
-                    outputList.Add(item);
-                }
-            }
             try
             {
-                if (SS1 != null)
+                SS1.Clear();
+                // Do the selection
+                SS1.Select(AcSelect.acSelectionSetAll, null, null, DataType, DataValue);
+                AnalizeBlock(null, SS1, blocklist, aApp.ActiveDocument.Name);
+                foreach (Block block in blocklist)
                 {
-                    SS1.Delete();
+                    // Pipe tag blocks are excluded, and only block names containing "LIFEcad" are
+                    // listed as armature.
+                    if (!block.Name.Contains("pipe_tag") && block.Name.Contains("LIFEcad"))
+                    {
+                        // The block's own X/Y is passed as both endpoints, so DN is looked up at that
+                        // single point.
+                        double DN = GetDN(aApp, blocklist, block.X, block.Y, block.X, block.Y, "", "");
+                        Armature item = new Armature();
+                        item.Dwg = block.Name;          //podajemy nazwę bloku z jego przyrostkiem.
+                        item.Dn1 = DN;
+                        outputList.Add(item);
+                    }
                 }
             }
-            catch (Exception x)
+            finally
             {
-                logger.Error(x.Message);
+                try
+                {
+                    if (SS1 != null)
+                    {
+                        SS1.Delete();
+                    }
+                }
+                catch (Exception x)
+                {
+                    logger.Error(x.Message);
+                }
             }
             return outputList;
         }
