@@ -101,12 +101,15 @@ namespace TallaRio
           // Blocks are read before the lines because list5 filters intersection points below and
           // list3 is used later for DN, Z and source lookups.
           AnalizeBlock(list5, acadSelectionSet2, list3, Globals.DwgName);
+          // AnalizeBlock has already deleted the set.
+          acadSelectionSet2 = null;
           // A floor with no pipe lines adds nothing to list or list2. The first floor's drawing is
           // reopened before moving on.
           if (acadSelectionSet.Count == 0)
           {
             acadSelectionSet.Clear();
             acadSelectionSet.Delete();
+            acadSelectionSet = null;
             OpenFile(pd.FloorItems.FloorList[0].DwgFile);
             continue;
           }
@@ -251,7 +254,7 @@ namespace TallaRio
                 Vertices vertices3 = new Vertices(item4.ID, item4.X, item4.Y, item4.Z, Globals.DwgName);
                 vertices3.Type = item4.Type;
                 vertices3.W = item4.W;
-                vertices3.Handle = acadLine.Handle;
+                vertices3.Handle = (acadSelectionSet.Item(n) as AcadLine).Handle;
                 vertices3.LocalDistance = GetDistance3D(array6, pt6);
                 list7.Add(vertices3);
               }
@@ -260,6 +263,7 @@ namespace TallaRio
           }
           acadSelectionSet.Clear();
           acadSelectionSet.Delete();
+          acadSelectionSet = null;
           list2.Add(GetRisers());
           // list2 holds the risers of every floor read so far, but a riser only matches a vertex
           // in the same drawing within 1E-05 in X and Y.
@@ -312,7 +316,7 @@ namespace TallaRio
               if (text != "")
                 OpenFile(text);
             }
-            else
+            else if (value >= 0)
             {
               logger.Info("ShortestPathsLengthPointToPoint");
               gh.B(num5);
@@ -490,11 +494,14 @@ namespace TallaRio
                     CalcData calcData = null;
                     if (gh4.slistEl[calculationDatum.EndID].Count > 0)
                       calcData = Globals.GetCalcDataByEndID(calculationDatum.StartID);
-                    calculationDatum.H = calcData.EndH;
-                    // With more than two segments, a riser starts where the segment ending at its
-                    // start point ends. For example, a previous EndH of 3.2 and L of 2.5 give H
-                    // 3.2 and EndH 5.7.
-                    calculationDatum.EndH = calculationDatum.H + calculationDatum.L;
+                    if (calcData != null)
+                    {
+                      calculationDatum.H = calcData.EndH;
+                      // With more than two segments, a riser starts where the segment ending at its
+                      // start point ends. For example, a previous EndH of 3.2 and L of 2.5 give H
+                      // 3.2 and EndH 5.7.
+                      calculationDatum.EndH = calculationDatum.H + calculationDatum.L;
+                    }
                   }
                 }
                 else
