@@ -80,7 +80,7 @@ namespace TallaRio
                     // again.
                     acadSelSet.Clear();
                     acadSelSet.Select(AcSelect.acSelectionSetAll, null, null, FilterType, FilterData);
-                    if (acadSelSet.Count == 0) return;
+                    if (acadSelSet.Count == 0) { acadSelSet.Delete(); return; }
 
                     int cc = acadSelSet.Count;
 
