@@ -182,7 +182,7 @@ namespace LIFEcad
         /// </summary>
         public static CadInterface GetInstance() 
         {
-            if (CadInterfaceSingleton == null)
+            if (CadInterfaceSingleton == null || CadInterfaceSingleton.bridge == null)
             {
                 CadInterfaceSingleton = new CadInterface();
             }
