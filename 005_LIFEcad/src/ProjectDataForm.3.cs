@@ -101,12 +101,14 @@ namespace LIFEcad
             }
         }
         /// <summary>
-        /// SetItemChecked in the section change raises this event. Since the handler is empty,
-        /// loading a section writes no flags back.
+        /// SetItemChecked in the section change raises this event. The handler queues a rewrite of
+        /// all flags to run once the check state has changed, so loading a section writes the same
+        /// flags back.
         /// </summary>
         private void checkedListBox1_ItemCheck(object sender, ItemCheckEventArgs e)
         {
-            
+            if (IsHandleCreated)
+                BeginInvoke(new Action(() => checkedListBox1_SelectedIndexChanged(sender, EventArgs.Empty)));
         }
         /// <summary>
         /// Flags are saved on SelectedIndexChanged rather than ItemCheck, because during ItemCheck
