@@ -388,7 +388,7 @@ namespace LifeCADBricscad20x64
                     scaleFactorMtoDwg = 10;
 
                 if (DataStructure.Globals.DwgUnits == Units.milimeters)
-                    scaleFactorMtoDwg = 0.01;
+                    scaleFactorMtoDwg = 100;
 
                 double[] insPoint = new double[3] { x, y, 0 };
 
@@ -510,7 +510,7 @@ namespace LifeCADBricscad20x64
                                 myMLeader.SetBlockAttributeValue(entity.ObjectID, diameterRiser);
 
                             if (attrib.TagString == "BLOCK_TYPE")
-                                myMLeader.SetBlockAttributeValue(entity.ObjectID, et.ToString());
+                                myMLeader.SetBlockAttributeValue(entity.ObjectID, et == DataStructure.ElemetType.riserUP ? "Riser_UP" : et == DataStructure.ElemetType.riserDOWN ? "Riser_DOWN" : et.ToString());
 
                             myMLeader.Update();
                         }
