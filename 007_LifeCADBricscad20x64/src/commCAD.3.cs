@@ -396,6 +396,8 @@ namespace LifeCADBricscad20x64
                                     AcadEntity[] tmpBlocks = new AcadEntity[1];
                                     tmpBlocks[0] = ent;
                                     sset.RemoveItems(tmpBlocks);
+                                    i--;
+                                    continue;
                                 }
                             }
 
