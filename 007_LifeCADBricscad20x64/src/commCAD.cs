@@ -57,14 +57,21 @@ namespace LifeCADBricscad20x64
                         pline = ss.Item(0) as AcadLWPolyline;
                         // Closing the outline makes Area and the window-polygon selection use the
                         // full enclosed region.
-                        pline.Closed = true;
+                        if (pline != null) pline.Closed = true;
                     }
                     ss.Clear();
                     ss.Delete();
                 }
+                if (pline == null)
+                {
+                    Globals.CalculationPow = area;
+                    return area;
+                }
                 // Add fails if a set with this name already exists, so the set is deleted at the
                 // end of the method.
                 AcadSelectionSet selectionSet = curApp.ActiveDocument.SelectionSets.Add("LIFECADAREA"); // Add a new selection set to the drawing's selection sets collection.
+                try
+                {
                 double[] pcoord = pline.Coordinates;
                 // LWPolyline coordinates are flat X,Y pairs; SelectByPolygon needs X,Y,Z triples.
                 // For 4 vertices, 8 values become 12.
@@ -135,9 +142,13 @@ namespace LifeCADBricscad20x64
 
                 }
 
-                // maintenance
-                selectionSet.Clear();
-                selectionSet.Delete();
+                }
+                finally
+                {
+                    // maintenance
+                    selectionSet.Clear();
+                    selectionSet.Delete();
+                }
             }
             else
             {
