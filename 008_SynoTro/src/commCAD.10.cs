@@ -228,15 +228,15 @@ namespace SynoTro
                 {
                     if (blName.Contains(@"spr_bend_"))
                     {
-                        // Here the matched bend diameter goes into Dn and is written as BendDN
-                        // only when an existing point is updated. New points keep their default
-                        // BendDN.
+                        // Here the matched bend diameter goes into Dn, which is written as BendDN
+                        // when an existing point is updated, and into BendDN of the new point.
                         foreach (var bend in list_of_bends)
                         {
                             if (Math.Abs(bend.X - block.InsertionPoint[0]) < 0.001 && Math.Abs(bend.Y - block.InsertionPoint[1]) < 0.001)
                             {
                                 pt.H = bend.Elevation;
                                 Dn = bend.Dn;
+                                pt.BendDN = bend.Dn;
                             }
                         }
 
