@@ -605,6 +605,8 @@ namespace SynoTro
                 {
                     foreach (GcadDocument document in cadApp.ActiveDocument.Application.Documents)
                     {
+                        if (document.Name != Path.GetFileName(floor.DwgFile))
+                            continue;
                         document.Activate();
 
                         // Group code 0 with "INSERT" limits the selection to block references.
