@@ -73,6 +73,7 @@ namespace SynoTro
                                         var verticesCnt = multileader.GetVertexCount(0);
 
                                         double[] ip = GetLeaderInsertPoint(g, multileader);
+                                        if (ip.Length < 2) continue;
                                         nxfb.X = ip[0];
                                         nxfb.Y = ip[1];
 
@@ -159,7 +160,7 @@ namespace SynoTro
 
         /// <summary>
         /// Returns riser multileaders on any layer that have a non-empty NO attribute. An unknown
-        /// or missing BLOCK_TYPE is read as UPDOWNRiser.
+        /// or missing BLOCK_TYPE is read as Riser_UP_DOWN.
         /// </summary>
         public List<Riser> GetRisers()
         {
@@ -200,6 +201,7 @@ namespace SynoTro
                                         Riser rr = new Riser();
 
                                         double[] ip = GetLeaderInsertPoint(g, multileader);
+                                        if (ip.Length < 2) continue;
                                         rr.X = ip[0];
                                         rr.Y = ip[1];
                                         rr.Handle = multileader.Handle;
@@ -379,6 +381,10 @@ namespace SynoTro
             {
                 string result = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" \"0\")\r\n", dwgRiser.Replace('\\', '/'));
                 SendCmd(result);
+                System.Threading.Thread.Sleep(200);
+                if (TryToInsert == g.ActiveDocument.ModelSpace.Count) { System.Threading.Thread.Sleep(1500); }
+                if (TryToInsert == g.ActiveDocument.ModelSpace.Count) { System.Threading.Thread.Sleep(1500); }
+                if (TryToInsert == g.ActiveDocument.ModelSpace.Count) { System.Threading.Thread.Sleep(2500); }
             }
             else
             {
@@ -481,9 +487,8 @@ namespace SynoTro
                             if (attr.TagString == "NO") { multileader.SetBlockAttributeValue(obj2.ObjectID, numbmerRiser); }
                             if (attr.TagString == "SYMBOL") { multileader.SetBlockAttributeValue(obj2.ObjectID, symbolRiser); }
                             if (attr.TagString == "PIPE_SIZE") { multileader.SetBlockAttributeValue(obj2.ObjectID, diameterRiser); }
-                            // BLOCK_TYPE gets the enum name, such as UPRiser. GetRisers only maps
-                            // Riser_UP, Riser_DOWN and Riser_UP_DOWN, and reads any other value as
-                            // UPDOWNRiser.
+                            // BLOCK_TYPE gets the enum name, such as Riser_UP, which GetRisers maps
+                            // back; it reads any other value as Riser_UP_DOWN.
                             if (attr.TagString == "BLOCK_TYPE") { multileader.SetBlockAttributeValue(obj2.ObjectID, et.ToString()); }
 
                             multileader.Update();
@@ -525,7 +530,7 @@ namespace SynoTro
             // Starts an interactive insert through a LISP command; the user picks the point and
             // the rotation (the second pause), and the scale is fixed at 1. Forward slashes keep
             // backslashes in the path from being read as escapes.
-            string insertBend = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" \" pause \")\r\n", dwgBend.Replace('\\', '/'));
+            string insertBend = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" pause)\r\n", dwgBend.Replace('\\', '/'));
             SendCmd(insertBend);
             // SendCmd returns before the user has finished the insert, so the code waits up to
             // about 5.7 s in total (200+1500+1500+2500 ms) while watching for the model space
