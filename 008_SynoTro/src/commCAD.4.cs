@@ -35,9 +35,9 @@ namespace SynoTro
                 GcadSelectionSet selectionSet2 = null;
                 if (floorItem1.DwgFile != string.Empty)
                     OpenFile(floorItem1.DwgFile);
-                // When mode 2 has recorded a drawing path in text, the method reopens that file
+                // When mode 20 has recorded a drawing path in text, the method reopens that file
                 // and ends early. The 3 s pause comes before the switch.
-                if (text != "" && mode == 2)
+                if (text != "" && mode == 20)
                 {
                     Thread.Sleep(3000);
                     OpenFile(text);
@@ -85,12 +85,15 @@ namespace SynoTro
                     selectionSet1.Select(GcSelect.gcSelectionSetAll, null, null, FilterType2, FilterData2);
                     selectionSet2.Select(GcSelect.gcSelectionSetAll, null, null, FilterType, FilterData);
                     AnalizeBlock(verticesList, selectionSet2, bl, Globals.DwgName);
+                    // AnalizeBlock has already deleted the set.
+                    selectionSet2 = null;
                     // With no pipe lines on this floor, the set is removed and the first floor's
                     // drawing is reopened. The floor then adds nothing to g_elementy.
                     if (selectionSet1.Count == 0)
                     {
                         selectionSet1.Clear();
                         selectionSet1.Delete();
+                        selectionSet1 = null;
                         OpenFile(pd.FloorItems.FloorList[0].DwgFile);
                     }
                     else
@@ -209,6 +212,7 @@ namespace SynoTro
                         }
                         selectionSet1.Clear();
                         selectionSet1.Delete();
+                        selectionSet1 = null;
                         risersList.Add(GetRisers());
                         foreach (List<Riser> riserList in risersList)
                         {
@@ -314,6 +318,8 @@ namespace SynoTro
                 catch (Exception ex)
                 {
                     logger.Error(ex.Message);
+                    errorList.Add(ex.Message);
+                    Print(ex.Message);
                     selectionSet1?.Delete();
                     selectionSet2?.Delete();
                     return;
@@ -444,8 +450,11 @@ namespace SynoTro
                                         CalcData calcDataByEndId = null;
                                         if (Gh.slistEl[calculationDatum.EndID].Count > 0)
                                             calcDataByEndId = Globals.GetCalcDataByEndID(calculationDatum.StartID);
-                                        calculationDatum.H = calcDataByEndId.EndH;
-                                        calculationDatum.EndH = calculationDatum.H + calculationDatum.L;
+                                        if (calcDataByEndId != null)
+                                        {
+                                            calculationDatum.H = calcDataByEndId.EndH;
+                                            calculationDatum.EndH = calculationDatum.H + calculationDatum.L;
+                                        }
                                     }
                                 }
                                 else
@@ -617,24 +626,24 @@ namespace SynoTro
                                             }
                                             if (Math.Abs(calcDataByStartId[1].PpStart - calcDataByStartId[2].PpStart) > 0.0009)
                                             {
-                                                // This branch still decides which side to raise by
-                                                // comparing branches 0 and 1, even though the gap
-                                                // that triggered it was between branches 1 and 2.
-                                                if (calcDataByStartId[0].PpStart > calcDataByStartId[1].PpStart)
+                                                // This branch decides which side to raise by
+                                                // comparing branches 1 and 2, the pair whose gap
+                                                // triggered it.
+                                                if (calcDataByStartId[1].PpStart > calcDataByStartId[2].PpStart)
                                                 {
-                                                    Gh.FindSprinklerToChangeValue(calcDataByStartId[1].EndID);
+                                                    Gh.FindSprinklerToChangeValue(calcDataByStartId[2].EndID);
                                                     int maxSprinklerId = Globals.MaxSprinklerID;
                                                     Gh.PointList[maxSprinklerId].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[maxSprinklerId].sSprinkler.CalculatedPressureAtSprinkler + num1;
                                                     Gh.PointList[maxSprinklerId].sSprinkler.SetQt();
-                                                    Print("R5 " + maxSprinklerId + " d= " + Math.Abs(calcDataByStartId[0].PpStart - calcDataByStartId[1].PpStart));
+                                                    Print("R5 " + maxSprinklerId + " d= " + Math.Abs(calcDataByStartId[1].PpStart - calcDataByStartId[2].PpStart));
                                                     flag = true;
                                                     break;
                                                 }
-                                                Gh.FindSprinklerToChangeValue(calcDataByStartId[0].EndID);
+                                                Gh.FindSprinklerToChangeValue(calcDataByStartId[1].EndID);
                                                 int maxSprinklerId1 = Globals.MaxSprinklerID;
                                                 Gh.PointList[maxSprinklerId1].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[maxSprinklerId1].sSprinkler.CalculatedPressureAtSprinkler + num1;
                                                 Gh.PointList[maxSprinklerId1].sSprinkler.SetQt();
-                                                Print("R6 " + maxSprinklerId1 + " d= " + Math.Abs(calcDataByStartId[0].PpStart - calcDataByStartId[1].PpStart));
+                                                Print("R6 " + maxSprinklerId1 + " d= " + Math.Abs(calcDataByStartId[1].PpStart - calcDataByStartId[2].PpStart));
                                                 flag = true;
                                                 break;
                                             }
