@@ -72,10 +72,13 @@ namespace SynoTro
                     oSSet = acaApp.ActiveDocument.SelectionSets.Add("LifeCADSelectionSetLine");
                     oSSet.Clear();
                     oSSet.Select(GcSelect.gcSelectionSetAll, null, null, fltrValues, fltrArray);
-                    // An empty selection returns here without deleting the set or printing the END
+                    // An empty selection deletes the set and returns here without printing the END
                     // message.
                     if (oSSet.Count == 0)
+                    {
+                        oSSet.Delete();
                         return;
+                    }
 
                     int lines_count = oSSet.Count;
                     double[,,] line_paramters = new double[lines_count, 2, 3];
@@ -199,9 +202,8 @@ namespace SynoTro
                                 Vertices newPoint = new Vertices(v.ID, v.X, v.Y, v.Z, acaApp.ActiveDocument.Name, ElemetType.Other);
                                 newPoint.Type = v.Type;
                                 newPoint.W = v.W;
-                                // gcLine still holds the last line read in the loop above and not
-                                // line i. Every copy here gets that same handle.
-                                newPoint.Handle = gcLine.Handle;
+                                // Each copy gets the handle of line i.
+                                newPoint.Handle = (oSSet.Item(i) as GcadLine).Handle;
                                 newPoint.LocalDistance = GetDistance3D(prosta1_p0, check_pt);
                                 points_on_line.Add(newPoint);
                                 Print("Punkt na prostej " + i.ToString() + " -> " + check_pt[0].ToString() + "; " + check_pt[1].ToString());
