@@ -187,7 +187,7 @@ namespace SynoTro
                         pl = tryger.Item(0) as GcadVbaLib.GcadLWPolyline;
                         // określam właściwość polilinii jako closed trzeba koniecznie
                         // wykonać zeby wynik powstał!
-                        pl.Closed = true;
+                        if (pl != null) pl.Closed = true;
                     }
                     // likwidujemy wszystkie smieci tymczasowe po dzialaniu
                     tryger.Clear();
@@ -195,11 +195,18 @@ namespace SynoTro
                     // again.
                     tryger.Delete();
                 }
+                if (pl == null)
+                {
+                    Globals.CalculationPow = faktyczny;
+                    return faktyczny;
+                }
                 // zbiór wyboru obiektów z obszaru pod instalację
                 GcadVbaLib.GcadSelectionSet selSet;
                 // The name must not already be in the document's selection sets, which is why both
                 // sets are cleared and deleted when done.
                 selSet = ga.ActiveDocument.SelectionSets.Add("LIFECADAREA");
+                try
+                {
 
                 // pole pod instalację
                 double[] corners = (double[])(dynamic)pl.Coordinates;
@@ -292,9 +299,13 @@ namespace SynoTro
 
 
                 }
-                // Clearing and deleting frees the name "LIFECADAREA" for the next call.
-                selSet.Clear();
-                selSet.Delete();
+                }
+                finally
+                {
+                    // Clearing and deleting frees the name "LIFECADAREA" for the next call.
+                    selSet.Clear();
+                    selSet.Delete();
+                }
             }
             else
             {
