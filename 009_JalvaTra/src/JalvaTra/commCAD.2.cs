@@ -682,14 +682,15 @@ namespace JalvaTra
 								if(licznik==0)
 								{
 									// On the first pass, blocks whose type attribute is not Elemet
-									// are removed. They are still measured in this same pass,
-									// though.
+									// are removed and are not measured.
 									string type=GetAllAttribs(blockRef)[configData.GetBlockTypeAttrib()] as string;
 									if(type==null||type==string.Empty||type!=ElemetType.Elemet.ToString())
 									{
 										ZcadEntity[] o=new ZcadEntity[1] ;
 										o[0]=objLine;
 										oSelectionSet.RemoveItems(o);
+										i--;
+										continue;
 									}
 								}
 							
