@@ -123,7 +123,10 @@ namespace JalvaTra
                                 {
                                     if (MessageBox.Show("UWAGA: Zbyt mała odległość tryskaczy od ściany! Czy chcesz kontynuować?", "LIFEcad",
                                     MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly) == DialogResult.No)
+                                    {
+                                        RestoreInsertSetting(cad.ActiveDocument);
                                         return false;
+                                    }
                                 }
 
                                 // point1 becomes the first sprinkler position and the base for
@@ -183,7 +186,10 @@ namespace JalvaTra
                                 {
                                     if (MessageBox.Show("UWAGA: Zbyt mała odległość tryskaczy od ściany! Czy chcesz kontynuować?", "LIFEcad",
                                     MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly) == DialogResult.No)
+                                    {
+                                        RestoreInsertSetting(cad.ActiveDocument);
                                         return false;
+                                    }
                                 }
 
                                 point1[0] = point1[0] + deltaX;
@@ -760,7 +766,10 @@ namespace JalvaTra
                                 {
                                     if (MessageBox.Show("UWAGA: Zbyt mała odległość tryskaczy od ściany! Czy chcesz kontynuować?", "LIFEcad",
                                     MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly) == DialogResult.No)
+                                    {
+                                        RestoreInsertSetting(cad.ActiveDocument);
                                         return false;
+                                    }
                                 }
 
                                 point1[0] = point1[0] + D / 2;
