@@ -46,7 +46,7 @@ namespace LifeCADBricscad20x64
             // The entity count before the insert command is the only sign that the user finished
             // placing the bend.
             int countEntity = axApp.ActiveDocument.ModelSpace.Count;
-            string cmdTemp = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" \" pause \")\r\n",
+            string cmdTemp = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" pause)\r\n",
                             dwgBend.Replace('\\', '/'));
             
             // The LISP insert pauses for the user's point, and SendCmd does not wait for it, so

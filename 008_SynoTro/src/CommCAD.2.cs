@@ -1051,7 +1051,7 @@ namespace SynoTro
                     {
                         // Here the rotation is left to the user, so the insert can finish later
                         // than SendCmd returns.
-                        str = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" \" pause \")\r\n", block.Replace('\\', '/')); //user is promted for rotation
+                        str = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" pause)\r\n", block.Replace('\\', '/')); //user is promted for rotation
                         SendCmd(str);
                         // The code polls the model-space count, waiting 1 s, then 3.5 s, then 3.9
                         // s: about 8.4 s in all for the user to finish. If nothing is added by
