@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using DataStructure;
 using Xunit;
 
@@ -64,6 +65,60 @@ namespace Tests.DataStructure
 
             Near(0.5756, s.CalculatedPressureAtSprinkler, 0.0001);
             Near(60.70, s.Qt, 0.01);
+        }
+
+        // The density rule needs a pressure to raise: a catalogue sprinkler without a minimum pressure
+        // keeps it at 0 instead of hanging the calculation.
+        [Fact]
+        public async Task ASprinklerWithoutAMinimumPressureDoesNotHangTheCalculation()
+        {
+            Globals.DwgUnits = Units.cm;
+            Globals.CalculationPow = 240000;
+            Globals.SprinklersToCalculate = new List<Vertices> { new Vertices(0, 0, 0, 0, "") };
+            Sprinkler s = new Sprinkler { KFactor = 80, MinimumPressureAtSprinkler = 0, MinimumDensity = 5 };
+
+            Task run = Task.Run(s.SetDefaultQtAndPressure);
+            Assert.Same(run, await Task.WhenAny(run, Task.Delay(5000)));
+            Assert.Equal(0, s.CalculatedPressureAtSprinkler);
+        }
+
+        // A straight pipe of 600 points: more edges than BforPath's old fixed 500 rows, and a route
+        // from one end to the other that passes every point.
+        [Fact]
+        public void ALongPipeIsWalkedAndRoutedToItsEnd()
+        {
+            List<Vertices> points = Enumerable.Range(0, 600).Select(i => new Vertices(i, i * 100, 0, 0, "")).ToList();
+            Gh gh = new Gh(points);
+            for (int i = 0; i < 599; i++)
+            {
+                gh.AddElement(i, new Vertices(i + 1, (i + 1) * 100, 0, 0, ""));
+                gh.AddElement(i + 1, new Vertices(i, i * 100, 0, 0, ""));
+            }
+
+            int[,] paths = gh.BforPath(0);
+            Assert.Equal(new[] { 598, 599 }, new[] { paths[598, 0], paths[598, 1] });
+
+            Assert.True(gh.SPPointToPoint(0, 599));
+            Assert.All(gh.slistEl, l => Assert.Empty(l));
+            Assert.Equal(599, gh.dG.slistEl.Sum(l => l.Count));
+        }
+
+        // Round a loop in a drawing in metres the direct 5 m pipe beats the 3 m + 4 m way round.
+        [Fact]
+        public void TheShortestLengthRoundALoopIsTakenInTheDrawingsUnits()
+        {
+            Globals.DwgUnits = Units.m;
+            Globals.SourceID = -1;
+            List<Vertices> points = new List<Vertices> { new Vertices(0, 0, 0, 0, ""), new Vertices(1, 0, 3, 0, ""), new Vertices(2, 4, 3, 0, "") };
+            Gh gh = new Gh(points);
+            foreach (int[] e in new[] { new[] { 0, 1 }, new[] { 1, 2 }, new[] { 0, 2 } })
+            {
+                gh.AddElement(e[0], new Vertices(e[1], points[e[1]].X, points[e[1]].Y, 0, ""));
+                gh.AddElement(e[1], new Vertices(e[0], points[e[0]].X, points[e[0]].Y, 0, ""));
+            }
+            string items = "";
+
+            Assert.Equal(5000, gh.SPLengthPointToPoint(0, 2, ref items));
         }
 
         static void Near(double expected, double actual, double tolerance) =>
