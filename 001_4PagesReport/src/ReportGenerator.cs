@@ -74,12 +74,13 @@ namespace _4PagesReport
             //Create Your PDF Path     PDFs saved in C/User/{user}/AppData/Roaming/LifeCAD/
             String path = configData.GetProjectPDFTempFile();
             Directory.CreateDirectory(Path.GetDirectoryName(path));
+            FileStream fs = null;
 
             try
             {
                 // FileMode.Create truncates an existing Report.pdf, so each pass fully replaces
                 // the previous output.
-                FileStream fs = new FileStream(path, FileMode.Create);
+                fs = new FileStream(path, FileMode.Create);
 
                 Font font8Normal = FontFactory.GetFont("Helvetica", "CP1250", 6, iTextSharp.text.Font.NORMAL);
                 Font font10Normal = FontFactory.GetFont("Helvetica", "CP1250", 8, iTextSharp.text.Font.NORMAL);
@@ -225,6 +226,10 @@ namespace _4PagesReport
             }
             catch (Exception)
             {
+                if (fs != null)
+                {
+                    fs.Close();
+                }
                 return;
             }
             // A non-empty PageCounter other than "0" is what stops the recursion, so the second
