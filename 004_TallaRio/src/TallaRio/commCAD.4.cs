@@ -46,7 +46,7 @@ namespace TallaRio
         AcadSelectionSet acadSelectionSet2 = null;
         if (item.DwgFile != "")
           OpenFile(item.DwgFile);
-        if (text != "" && mode == 2)
+        if (text != "" && mode == 20)
         {
           Thread.Sleep(3000);
           OpenFile(text);
