@@ -642,13 +642,15 @@ namespace SynoTro
                             {
                                 int sectionsID = 0;
                                 // sectionsID becomes the first section whose name appears in the
-                                // block's layer. FloorItemIndex becomes the first floor whose
+                                // block's layer, or the first section. FloorItemIndex becomes the first floor whose
                                 // DwgFile contains the block's DWG name.
                                 for (sectionsID = 0; sectionsID < pd.SectionItems.SectionList.Count; sectionsID++)
                                 {
                                     if (block.LayerName.Contains(pd.SectionItems.SectionList[sectionsID].Name))
                                         break;
                                 }
+                                if (sectionsID == pd.SectionItems.SectionList.Count)
+                                    sectionsID = 0;
 
                                 int FloorItemIndex = 0;
                                 for (FloorItemIndex = 0; FloorItemIndex < pd.FloorItems.FloorList.Count; FloorItemIndex++)
@@ -679,11 +681,14 @@ namespace SynoTro
                                     if (block.Name.Contains("riser_up"))
                                     {
                                         //trzeba znale┼║┼ø wysoko┼ø─ç arkusza
-                                        H = pd.FloorItems.FloorList[FloorItemIndex].HeightFloor;
-                                        // A riser's length comes from the floor height as refined
-                                        // by GetRisersH. Its DN is taken from the riser whose
-                                        // position is within 0.001 of the block.
-                                        H = GetRisersH(pd, block.DwgName, H);
+                                        if (FloorItemIndex < pd.FloorItems.FloorList.Count)
+                                        {
+                                            H = pd.FloorItems.FloorList[FloorItemIndex].HeightFloor;
+                                            // A riser's length comes from the floor height as refined
+                                            // by GetRisersH. Its DN is taken from the riser whose
+                                            // position is within 0.001 of the block.
+                                            H = GetRisersH(pd, block.DwgName, H);
+                                        }
                                         List<Riser> riserList2 = GetRisers();
                                         foreach (var riser in riserList2)
                                         {

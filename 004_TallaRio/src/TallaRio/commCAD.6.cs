@@ -598,15 +598,18 @@ namespace TallaRio
 							}
 
 							int SectionID = 0;
-                            // If no section name appears in the block's layer, SectionID ends
-                            // equal to the list count. Indexing SectionList with it then throws,
-                            // and the outer catch ends the run.
+                            // If no section name appears in the block's layer, the first section
+                            // is used.
                             for (SectionID = 0; SectionID < pd.SectionItems.SectionList.Count; SectionID++)
                             {
                                 if (b.LayerName.Contains(pd.SectionItems.SectionList[SectionID].Name))
                                 {
                                     break;
                                 }
+                            }
+                            if (SectionID == pd.SectionItems.SectionList.Count)
+                            {
+                                SectionID = 0;
                             }
 
 							int FoorID = 0;
@@ -639,8 +642,11 @@ namespace TallaRio
 									// For a riser the quantity starts as the floor height and is
 									// then passed to GetRisersH. For a bend it is
 									// |Elevation|/1000, so an elevation of -1500 gives 1.5.
-									percentage = pd.FloorItems.FloorList[FoorID].HeightFloor;
-									percentage = GetRisersH(pd, b.DwgName, percentage);
+									if (FoorID < pd.FloorItems.FloorList.Count)
+									{
+										percentage = pd.FloorItems.FloorList[FoorID].HeightFloor;
+										percentage = GetRisersH(pd, b.DwgName, percentage);
+									}
 
 
                                     foreach (Riser riser in GetRisers())
