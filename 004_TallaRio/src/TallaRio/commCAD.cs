@@ -176,18 +176,22 @@ namespace TallaRio
                     if (ss.Count > 0)
                     {
                         spoly = (ss.Item(0) as AcadLWPolyline);
-                        spoly.Closed = true;
+                        if (spoly != null) spoly.Closed = true;
                     }
                     ss.Clear();
                     ss.Delete();
                 }
+                if (spoly == null)
+                {
+                    return 0.0;
+                }
 
                 // Adding a selection set whose name is already in use makes AutoCAD throw, so the
-                // set is cleared and deleted at the end of every successful run.
+                // set is cleared and deleted at the end of every run.
                 AcadSelectionSet cs = oApp.ActiveDocument.SelectionSets.Add("RENTAVIOAREA");
+                try
+                {
 
-                // spoly is only set when the pickfirst set returned an item; otherwise this line
-                // dereferences null.
                 double[] dd = spoly.Coordinates;
                 // Lightweight polyline coordinates are flat X,Y pairs, and the polygon selection
                 // wants X,Y,Z triples, so the array grows by half. For example, 4 vertices give 8
@@ -266,8 +270,12 @@ namespace TallaRio
                         }
                     }
                 }
-                cs.Clear();
-                cs.Delete();
+                }
+                finally
+                {
+                    cs.Clear();
+                    cs.Delete();
+                }
             }
             else
             {
