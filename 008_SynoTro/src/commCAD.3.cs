@@ -502,15 +502,19 @@ namespace SynoTro
             // whatever its type.
             short[] filterType = new short[1] { 8 };
             object[] filterdata = new object[1] { sLayerName };
-            // If an exception occurs between Add and Delete, the named set is left behind and a
-            // later call with the same name can fail.
+            // The named set is deleted on every path, so a later call can add it again.
             GcadVbaLib.GcadSelectionSet aSelSet = (GcadSelectionSet)gCAD.ActiveDocument.SelectionSets.Add("LifeCADSelectionSetToDelete");
-
-            aSelSet.Clear();
-            aSelSet.Select(GcadVbaLib.GcSelect.gcSelectionSetAll, null, null, filterType, filterdata);
-            aSelSet.Erase();
-            aSelSet.Clear();
-            aSelSet.Delete();
+            try
+            {
+                aSelSet.Clear();
+                aSelSet.Select(GcadVbaLib.GcSelect.gcSelectionSetAll, null, null, filterType, filterdata);
+                aSelSet.Erase();
+                aSelSet.Clear();
+            }
+            finally
+            {
+                aSelSet.Delete();
+            }
 
         }
 
@@ -539,36 +543,42 @@ namespace SynoTro
 
             }
             aSelSet = gCAD.ActiveDocument.SelectionSets.Add("LifeCADSelectionSetBlockList");
-            aSelSet.Clear();
-            aSelSet.Select(GcadVbaLib.GcSelect.gcSelectionSetAll, null, null, filterType, filterdata);
-
-            AnalizeBlock(null, aSelSet, blocks, gCAD.ActiveDocument.Name);
-
-            foreach (DataStructure.Block b in blocks)
-            {
-                // Pipe tags are skipped; only LIFEcad blocks are listed as fittings.
-                if (!b.Name.Contains("pipe_tag") && b.Name.Contains("LIFEcad"))
-                {
-                    // The block's own point is passed as both ends, with empty names, to read the
-                    // pipe diameter at that location.
-                    double DN1 = GetDN(gCAD, blocks, b.X, b.Y, b.X, b.Y, "", "");
-                    Armature ab = new Armature();
-                    ab.Dwg = b.Name;
-                    ab.Dn1 = DN1;
-                    lBlocksList.Add(ab);
-                }
-
-            }
-            // The set is deleted so the next call can add a set with the same name again; any
-            // failure here is only logged.
             try
             {
-                if (aSelSet != null)
-                    aSelSet.Delete();
+                aSelSet.Clear();
+                aSelSet.Select(GcadVbaLib.GcSelect.gcSelectionSetAll, null, null, filterType, filterdata);
+
+                AnalizeBlock(null, aSelSet, blocks, gCAD.ActiveDocument.Name);
+
+                foreach (DataStructure.Block b in blocks)
+                {
+                    // Pipe tags are skipped; only LIFEcad blocks are listed as fittings.
+                    if (!b.Name.Contains("pipe_tag") && b.Name.Contains("LIFEcad"))
+                    {
+                        // The block's own point is passed as both ends, with empty names, to read the
+                        // pipe diameter at that location.
+                        double DN1 = GetDN(gCAD, blocks, b.X, b.Y, b.X, b.Y, "", "");
+                        Armature ab = new Armature();
+                        ab.Dwg = b.Name;
+                        ab.Dn1 = DN1;
+                        lBlocksList.Add(ab);
+                    }
+
+                }
             }
-            catch (Exception ep)
+            finally
             {
-                logger.Error(ep.Message);
+                // The set is deleted so the next call can add a set with the same name again; any
+                // failure here is only logged.
+                try
+                {
+                    if (aSelSet != null)
+                        aSelSet.Delete();
+                }
+                catch (Exception ep)
+                {
+                    logger.Error(ep.Message);
+                }
             }
 
             return lBlocksList;
