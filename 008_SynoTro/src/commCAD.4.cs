@@ -188,8 +188,7 @@ namespace SynoTro
                         }
                         // For each line, the vertices lying on it are collected, each with its
                         // distance from the line start, and passed to AddPointsToGh to build the
-                        // edges. gcadLine here still holds the last line from the loop above, so
-                        // every copy gets that line's handle.
+                        // edges. Each copy gets the handle of its line.
                         for (int index = 0; index < count; ++index)
                         {
                             double[] point1 = { arPt1Pt2Ro[index, 0, 0], arPt1Pt2Ro[index, 0, 1], 0.0 };
@@ -203,7 +202,7 @@ namespace SynoTro
                                     Vertices vertices2 = new Vertices(vertices1.ID, vertices1.X, vertices1.Y, vertices1.Z, Globals.DwgName, ElemetType.Other);
                                     vertices2.Type = vertices1.Type;
                                     vertices2.W = vertices1.W;
-                                    vertices2.Handle = gcadLine.Handle;
+                                    vertices2.Handle = (selectionSet1.Item(index) as GcadLine).Handle;
                                     vertices2.LocalDistance = GetDistance3D(point1, P1);
                                     P.Add(vertices2);
                                 }
@@ -262,7 +261,7 @@ namespace SynoTro
                                 if (text != "")
                                     OpenFile(text);
                             }
-                            else
+                            else if (blocksWE >= 0)
                             {
                                 logger.Info("ShortestPathsLengthPointToPoint");
                                 baseGh.B(ID);
