@@ -208,17 +208,15 @@ namespace SynoTro
                         }
                         if (blName.Contains(@"spr_bend_"))
                         {
-                            pt.IsBend = true;
+                            pointList[GetPointID(pointList, pt)].IsBend = true;
                             // Bends match by X and Y within 0.001. If several bends match, the
-                            // last one in the list sets the values. The values go to pt, not to
-                            // the stored point, so only IsBend, H and BendDN on this local copy
-                            // change.
+                            // last one in the list sets the values on the stored point.
                             foreach (var bend in list_of_bends)
                             {
                                 if (Math.Abs(bend.X - block.InsertionPoint[0]) < 0.001 && Math.Abs(bend.Y - block.InsertionPoint[1]) < 0.001)
                                 {
-                                    pt.H = bend.Elevation;
-                                    pt.BendDN = bend.Dn;
+                                    pointList[GetPointID(pointList, pt)].H = bend.Elevation;
+                                    pointList[GetPointID(pointList, pt)].BendDN = bend.Dn;
                                 }
                             }
                         }
