@@ -370,6 +370,8 @@ namespace TallaRio
         catch (Exception ex)
         {
           logger.Error(ex.Message);
+          errorList.Add(ex.Message);
+          Print(ex.Message);
           if ((object)acadSelectionSet != null)
             acadSelectionSet.Delete();
           if ((object)acadSelectionSet2 != null)
