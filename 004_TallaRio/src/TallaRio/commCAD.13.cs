@@ -412,9 +412,14 @@ namespace TallaRio
                 // insertion point. Backslashes become forward slashes because a backslash is an
                 // escape inside LISP strings.
                 string commad = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" \"0\")\r\n", dwgRiser.Replace('\\', '/'));
-                // This returns before the user picks; the model space count check below is what
-                // shows whether the insert finished or was cancelled.
+                // This returns before the user picks, so the model space count is polled with
+                // growing waits, as for a bend, before the check below shows whether the insert
+                // finished or was cancelled.
                 this.SendCmd(commad);
+                System.Threading.Thread.Sleep(1500);
+                if (acApp.ActiveDocument.ModelSpace.Count == objectsCount) System.Threading.Thread.Sleep(1500);
+                if (acApp.ActiveDocument.ModelSpace.Count == objectsCount) System.Threading.Thread.Sleep(1500);
+                if (acApp.ActiveDocument.ModelSpace.Count == objectsCount) System.Threading.Thread.Sleep(2500);
             }
             else
             {
