@@ -426,9 +426,9 @@ namespace TallaRio
                 double[] basePointBlockRiser = new double[] { x, y, 0 };
 
                 double scale = 1.0;
-                // The block is scaled to the drawing units: 10 for centimetres, 0.01 for metres, 1
+                // The block is scaled to the drawing units: 10 for millimetres, 0.01 for metres, 1
                 // otherwise.
-                if (DataStructure.Globals.DwgUnits == DataStructure.Units.cm)
+                if (DataStructure.Globals.DwgUnits == DataStructure.Units.mm)
                 {
                     scale = 10.0;
                 }
