@@ -420,6 +420,7 @@ namespace LifeCADBricscad20x64
                                 AcadEntity[] tmpBlocks = new AcadEntity[1];
                                 tmpBlocks[0] = ent;
                                 sset.RemoveItems(tmpBlocks);
+                                i--;
                             }
                         }
                         else
@@ -428,6 +429,7 @@ namespace LifeCADBricscad20x64
                             tmpBlocks[0] = ent;
                             sset.RemoveItems(tmpBlocks);
                             sset.Update();
+                            i--;
                         }
                     }
 

@@ -178,6 +178,8 @@ namespace SynoTro
                                     {
                                         remove[0] = ent;
                                         ssSelectionSet.RemoveItems(remove);
+                                        i--;
+                                        continue;
                                     }
                                 }
                                 entPoint = branch.InsertionPoint;
@@ -206,6 +208,7 @@ namespace SynoTro
                                     {
                                         remove[0] = ent;
                                         ssSelectionSet.RemoveItems(remove);
+                                        i--;
                                     }
                                 }
                             }
@@ -217,6 +220,7 @@ namespace SynoTro
                                 remove2[0] = ent;
                                 ssSelectionSet.RemoveItems(remove2);
                                 ssSelectionSet.Update();
+                                i--;
                             }
                         }
 

@@ -402,6 +402,7 @@ namespace TallaRio
                                     {
                                         ents[0] = ent1;
                                         ss.RemoveItems(ents);
+                                        i--;
                                     }
                                 }
                             }
@@ -410,6 +411,7 @@ namespace TallaRio
                                 ents1[0] = ent1;
                                 ss.RemoveItems(ents1);
                                 ss.Update();
+                                i--;
                             }
                         }
                         //insert the line before analyzes another line
