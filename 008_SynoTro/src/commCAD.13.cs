@@ -50,6 +50,8 @@ namespace SynoTro
                 // stay.
                 GcadSelectionSet objSelSet = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionMULTILEADER");
 
+                try
+                {
                 objSelSet.Clear();
                 objSelSet.Select(GcSelect.gcSelectionSetAll, null, null, gCode, value);
                 if (objSelSet.Count > 0)
@@ -150,8 +152,12 @@ namespace SynoTro
                     }
                 }
 
-                objSelSet.Clear();
-                objSelSet.Delete();
+                }
+                finally
+                {
+                    objSelSet.Clear();
+                    objSelSet.Delete();
+                }
             }
 
             return lb;
@@ -181,6 +187,8 @@ namespace SynoTro
 
                 GcadSelectionSet objSelSet = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionRISER");
 
+                try
+                {
                 objSelSet.Clear();
                 objSelSet.Select(GcSelect.gcSelectionSetAll, null, null, gCode, value);
                 if (objSelSet.Count > 0)
@@ -277,8 +285,12 @@ namespace SynoTro
                     }
                 }
 
-                objSelSet.Clear();
-                objSelSet.Delete();
+                }
+                finally
+                {
+                    objSelSet.Clear();
+                    objSelSet.Delete();
+                }
             }
 
             return lb;
@@ -305,6 +317,8 @@ namespace SynoTro
 
                 GcadSelectionSet objSelSet = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionDN");
 
+                try
+                {
                 objSelSet.Clear();
                 objSelSet.Select(GcSelect.gcSelectionSetAll, null, null, gCode, value);
                 if (objSelSet.Count > 0)
@@ -341,8 +355,12 @@ namespace SynoTro
                     }
                 }
 
-                objSelSet.Clear();
-                objSelSet.Delete();
+                }
+                finally
+                {
+                    objSelSet.Clear();
+                    objSelSet.Delete();
+                }
             }
 
             return maxDn;
@@ -436,13 +454,19 @@ namespace SynoTro
             GcadSelectionSet lastSel2 = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionRISER");
             if (lastSel2 != null)
             {
+                try
+                {
                 lastSel2.Select(GcSelect.gcSelectionSetLast);
 
                 // Get scale factor
                 scal = (lastSel2.Item(0) as GcadBlockReference).InsUnitsFactor;
 
-                lastSel2.Clear();
-                lastSel2.Delete();
+                }
+                finally
+                {
+                    lastSel2.Clear();
+                    lastSel2.Delete();
+                }
             }
 
             double[] pointArray = new double[6] { startPoint[0], startPoint[1], startPoint[2], endPoint[0], endPoint[1], endPoint[2] };
@@ -459,6 +483,8 @@ namespace SynoTro
             // The multileader that was just added is fetched again as the last entity, so its
             // handle can be stored and its attributes filled in.
             GcadSelectionSet lastSel3 = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionRISER2");
+            try
+            {
             if (lastSel3 != null)
             {
                 lastSel3.Select(GcSelect.gcSelectionSetLast);
@@ -497,8 +523,12 @@ namespace SynoTro
                 }
             }
 
-            lastSel3.Clear();
-            lastSel3.Delete();
+            }
+            finally
+            {
+                lastSel3.Clear();
+                lastSel3.Delete();
+            }
 
 
             // The closing escape ends any command that is still running, so the CAD prompt is left
@@ -570,13 +600,19 @@ namespace SynoTro
             GcadSelectionSet lastSel2 = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionBEND2");
             if (lastSel2 != null)
             {
+                try
+                {
                 lastSel2.Select(GcSelect.gcSelectionSetLast);
 
                 // Get scale factor
                 scal = (lastSel2.Item(0) as GcadBlockReference).InsUnitsFactor;
 
-                lastSel2.Clear();
-                lastSel2.Delete();
+                }
+                finally
+                {
+                    lastSel2.Clear();
+                    lastSel2.Delete();
+                }
             }
 
             double[] pointArray = new double[6] { startPoint[0], startPoint[1], startPoint[2], endPoint[0], endPoint[1], endPoint[2] };
@@ -588,6 +624,8 @@ namespace SynoTro
             obj.ScaleFactor = scal;
             obj.Update();
             GcadSelectionSet lastSel3 = g.ActiveDocument.SelectionSets.Add("LifeCADSelectionBEND2");
+            try
+            {
             if (lastSel3 != null)
             {
                 lastSel3.Select(GcSelect.gcSelectionSetLast);
@@ -621,8 +659,12 @@ namespace SynoTro
                 }
             }
 
-            lastSel3.Clear();
-            lastSel3.Delete();
+            }
+            finally
+            {
+                lastSel3.Clear();
+                lastSel3.Delete();
+            }
 
 
             SendCmd("\u001B");
