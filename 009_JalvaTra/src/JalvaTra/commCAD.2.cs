@@ -39,6 +39,8 @@ namespace JalvaTra
 		            // The selection set is named. It is cleared and deleted before the method
 		            // returns, so that the same name can be added again on the next call.
 		            ZcadSelectionSet oSelectionSet = zcApp.ActiveDocument.SelectionSets.Add("RentaVioSelectionRISER");
+		            try
+		            {
 		            oSelectionSet.Clear();
 		            oSelectionSet.Select(ZcSelect.zcSelectionSetAll,null, null, FilterType, FilterData);
 		            if (oSelectionSet.Count > 0)
@@ -138,8 +140,12 @@ namespace JalvaTra
 			            }
 		            }
 
-		            oSelectionSet.Clear();
-		            oSelectionSet.Delete();
+		            }
+		            finally
+		            {
+			            oSelectionSet.Clear();
+			            oSelectionSet.Delete();
+		            }
             }
 			
 		}
@@ -164,6 +170,8 @@ namespace JalvaTra
 					Array FilterData = new object[] { "INSERT" };
 					
 					ZcadSelectionSet oSelectionSet = zcApp.ActiveDocument.SelectionSets.Add("RentaVioSelectionDN");
+					try
+					{
 					oSelectionSet.Clear();
 					oSelectionSet.Select(ZcSelect.zcSelectionSetAll,null, null, FilterType, FilterData);
 					
@@ -188,8 +196,12 @@ namespace JalvaTra
 							}
 						}
 					}
-					oSelectionSet.Clear();
-					oSelectionSet.Delete();
+					}
+					finally
+					{
+						oSelectionSet.Clear();
+						oSelectionSet.Delete();
+					}
 				}
 			}
 			
@@ -308,6 +320,8 @@ namespace JalvaTra
 			// The leader just added is read back as the last entity through a selection set. Its
 			// Handle is stored in the returned Riser.
 			ZcadSelectionSet oSelectionSet2 = zcApp.ActiveDocument.SelectionSets.Add("RentaVioSelectionRISER2");
+			try
+			{
 			if (oSelectionSet2 != null) {
 				oSelectionSet2.Select(ZcSelect.zcSelectionSetLast, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 				if (oSelectionSet2.Count > 0) {
@@ -348,8 +362,12 @@ namespace JalvaTra
 				}
 			}
 			
-			oSelectionSet2.Clear();
-			oSelectionSet2.Delete();
+			}
+			finally
+			{
+				oSelectionSet2.Clear();
+				oSelectionSet2.Delete();
+			}
 			
 			
 			//stop last command
@@ -446,6 +464,8 @@ namespace JalvaTra
 			
 			leader1.Update();
 			ZcadSelectionSet oSelectionSet2 = zcApp.ActiveDocument.SelectionSets.Add("RentaVioSelectionBEND2");
+			try
+			{
 			if (oSelectionSet2 != null) {
 				oSelectionSet2.Select(ZcSelect.zcSelectionSetLast, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 				if (oSelectionSet2.Count > 0) {
@@ -477,8 +497,12 @@ namespace JalvaTra
 			}
 			
 			
-			oSelectionSet2.Clear();
-			oSelectionSet2.Delete();
+			}
+			finally
+			{
+				oSelectionSet2.Clear();
+				oSelectionSet2.Delete();
+			}
 			
 			//stop last command
 			SendCmd("\x1B");
@@ -719,6 +743,7 @@ namespace JalvaTra
 									ZcadEntity[] o=new ZcadEntity[1] ;
 									o[0]=objLine;
 									oSelectionSet.RemoveItems(o);
+									i--;
 								}
 								
 							} 
@@ -727,6 +752,7 @@ namespace JalvaTra
 								ZcadEntity[] o=new ZcadEntity[1] ;
 								o[0]=objLine;
 								oSelectionSet.RemoveItems(o);
+								i--;
 								oSelectionSet.Update();
 							}
 						}
