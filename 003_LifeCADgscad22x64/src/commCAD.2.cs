@@ -428,7 +428,7 @@ namespace LifeCADgscad22x64
                 {
                     double scale = 1;
 
-                    // Centimetric drawings get scale 10 and millimetric drawings get 0.01; any
+                    // Centimetric drawings get scale 10 and millimetric drawings get 100; any
                     // other unit uses 1.
                     if (Globals.DwgUnits == Units.Cenimetric)
                     {
@@ -437,7 +437,7 @@ namespace LifeCADgscad22x64
 
                     if (Globals.DwgUnits == Units.Milimetric)
                     {
-                        scale = 0.01;
+                        scale = 100;
                     }
                     double[] _point = { x, y, 0 };
 
@@ -588,7 +588,7 @@ namespace LifeCADgscad22x64
 
                                 if (attrib.TagString == "BLOCK_TYPE")
                                 {
-                                    obj.SetBlockAttributeValue(item2.ObjectID, et.ToString());
+                                    obj.SetBlockAttributeValue(item2.ObjectID, et == ElemetType.RISER ? "Riser_UP" : et == ElemetType.RISERDOWN ? "Riser_DOWN" : et.ToString());
                                 }
 
                                 obj.Update();
