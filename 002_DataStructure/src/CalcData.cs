@@ -51,11 +51,11 @@ namespace DataStructure
 
         private int cFactor;
 
-        public CalcData(int number, int startID, int endID)
+        public CalcData(int number, int endID, int startID)
         {
             this.endNumber = number;
-            this.endID = startID;
-            this.startID = endID;
+            this.endID = endID;
+            this.startID = startID;
         }
 
 
