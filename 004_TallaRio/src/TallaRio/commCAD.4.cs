@@ -29,119 +29,119 @@ namespace TallaRio
       // -1 means no source found yet. The first floor whose AddBlocks result is not negative sets
       // it, and later floors never override it.
       Globals.SourceID = -1;
-      int value = -1;
-      string text = "";
+      int sourceId = -1;
+      string suctionDwgPath = "";
       string msg = "GPD...";
       DateTime now = DateTime.Now;
       Print(msg + now.ToString());
       errorList.Clear();
-      List<Gh> list = new List<Gh>();
-      List<List<Riser>> list2 = new List<List<Riser>>();
-      List<Block> list3 = new List<Block>();
+      List<Gh> floorGraphs = new List<Gh>();
+      List<List<Riser>> risersList = new List<List<Riser>>();
+      List<Block> blocks = new List<Block>();
       AcadApplication cADApp = Marshal.GetActiveObject(CAD_COM_LIBRARY) as AcadApplication;
-      foreach (Floor item in Globals.FloorItems.FloorList)
+      foreach (Floor floorItem in Globals.FloorItems.FloorList)
       {
-        Globals.H = item.DefaultPipelineOrdinate;
-        AcadSelectionSet acadSelectionSet = null;
-        AcadSelectionSet acadSelectionSet2 = null;
-        if (item.DwgFile != "")
-          OpenFile(item.DwgFile);
-        if (text != "" && mode == 20)
+        Globals.H = floorItem.DefaultPipelineOrdinate;
+        AcadSelectionSet lineSelectionSet = null;
+        AcadSelectionSet blockSelectionSet = null;
+        if (floorItem.DwgFile != "")
+          OpenFile(floorItem.DwgFile);
+        if (suctionDwgPath != "" && mode == 20)
         {
           Thread.Sleep(3000);
-          OpenFile(text);
+          OpenFile(suctionDwgPath);
           return;
         }
         try
         {
           SetActiveLayer(configData.GetDescriptionLayer(Globals.CurrentSectionName));
-          List<Vertices> list4 = new List<Vertices>();
-          List<Vertices> list5 = new List<Vertices>();
-          List<Line> list6 = new List<Line>();
-          short[] array = new short[1]
+          List<Vertices> vertList = new List<Vertices>();
+          List<Vertices> loopPoints = new List<Vertices>();
+          List<Line> lines = new List<Line>();
+          short[] blockFilterType = new short[1]
           {
             0
           };
-          object[] value2 = new object[1]
+          object[] blockFilterData = new object[1]
           {
             "INSERT"
           };
           // Each pipeline layer takes four filter entries (<AND, LINE, layer, AND>), and the whole
           // list is wrapped in <OR ... OR>. For example, 3 layers give 3*4+2 = 14 entries. -4, 0
           // and 8 are the DXF codes for operator, entity type and layer.
-          int num = pipelineLayers.Count * 4 + 2;
-          short[] array2 = new short[num];
-          object[] array3 = new object[num];
-          array2[0] = -4;
-          array3[0] = "<OR";
-          array2[num - 1] = -4;
-          array3[num - 1] = "OR>";
-          int num2 = 0;
-          for (int i = 1; i < num - 1; i += 4)
+          int filterLength = pipelineLayers.Count * 4 + 2;
+          short[] lineFilterType = new short[filterLength];
+          object[] lineFilterData = new object[filterLength];
+          lineFilterType[0] = -4;
+          lineFilterData[0] = "<OR";
+          lineFilterType[filterLength - 1] = -4;
+          lineFilterData[filterLength - 1] = "OR>";
+          int layerIndex = 0;
+          for (int i = 1; i < filterLength - 1; i += 4)
           {
-            array2[i] = -4;
-            array3[i] = "<AND";
-            array2[i + 1] = 0;
-            array3[i + 1] = "LINE";
-            array2[i + 2] = 8;
-            array3[i + 2] = pipelineLayers[num2];
-            array2[i + 3] = -4;
-            array3[i + 3] = "AND>";
-            num2++;
+            lineFilterType[i] = -4;
+            lineFilterData[i] = "<AND";
+            lineFilterType[i + 1] = 0;
+            lineFilterData[i + 1] = "LINE";
+            lineFilterType[i + 2] = 8;
+            lineFilterData[i + 2] = pipelineLayers[layerIndex];
+            lineFilterType[i + 3] = -4;
+            lineFilterData[i + 3] = "AND>";
+            layerIndex++;
           }
           if (cADApp == null || cADApp.ActiveDocument == null)
             throw new Exception(Trans.T("Nie odnaleziono środowiska CAD"));
           global::Microsoft.VisualBasic.Interaction.AppActivate(cADApp.Caption);
-          acadSelectionSet = cADApp.ActiveDocument.SelectionSets.Add("RentaVioSelectionSetLine");
-          acadSelectionSet2 = cADApp.ActiveDocument.SelectionSets.Add("RentaVioSelectionSetBlockLoop");
-          acadSelectionSet.Clear();
-          acadSelectionSet2.Clear();
-          acadSelectionSet.Select(AcSelect.acSelectionSetAll, null, null, array2, array3);
-          acadSelectionSet2.Select(AcSelect.acSelectionSetAll, null, null, array, value2);
-          // Blocks are read before the lines because list5 filters intersection points below and
-          // list3 is used later for DN, Z and source lookups.
-          AnalizeBlock(list5, acadSelectionSet2, list3, Globals.DwgName);
+          lineSelectionSet = cADApp.ActiveDocument.SelectionSets.Add("RentaVioSelectionSetLine");
+          blockSelectionSet = cADApp.ActiveDocument.SelectionSets.Add("RentaVioSelectionSetBlockLoop");
+          lineSelectionSet.Clear();
+          blockSelectionSet.Clear();
+          lineSelectionSet.Select(AcSelect.acSelectionSetAll, null, null, lineFilterType, lineFilterData);
+          blockSelectionSet.Select(AcSelect.acSelectionSetAll, null, null, blockFilterType, blockFilterData);
+          // Blocks are read before the lines because loopPoints filters intersection points below and
+          // blocks is used later for DN, Z and source lookups.
+          AnalizeBlock(loopPoints, blockSelectionSet, blocks, Globals.DwgName);
           // AnalizeBlock has already deleted the set.
-          acadSelectionSet2 = null;
-          // A floor with no pipe lines adds nothing to list or list2. The first floor's drawing is
+          blockSelectionSet = null;
+          // A floor with no pipe lines adds nothing to floorGraphs or risersList. The first floor's drawing is
           // reopened before moving on.
-          if (acadSelectionSet.Count == 0)
+          if (lineSelectionSet.Count == 0)
           {
-            acadSelectionSet.Clear();
-            acadSelectionSet.Delete();
-            acadSelectionSet = null;
+            lineSelectionSet.Clear();
+            lineSelectionSet.Delete();
+            lineSelectionSet = null;
             OpenFile(pd.FloorItems.FloorList[0].DwgFile);
             continue;
           }
-          int count = acadSelectionSet.Count;
+          int count = lineSelectionSet.Count;
           // Caches each line's start and end X/Y, using the same index as the selection set, so
           // the pairwise test below needs no COM calls. The Z slots are never filled.
-          double[,,] array4 = new double[count, 2, 3];
+          double[,,] lineEndPoints = new double[count, 2, 3];
           Print("Liczba przewodów: " + count);
           AcadLine acadLine = null;
           for (int j = 0; j < count; j++)
           {
-            acadLine = (acadSelectionSet.Item(j) as AcadLine);
-            // The ID is taken as list4.Count before the point is appended, so an ID equals the
+            acadLine = (lineSelectionSet.Item(j) as AcadLine);
+            // The ID is taken as vertList.Count before the point is appended, so an ID equals the
             // list index only while duplicates are rejected by CheckPointExist.
-            Vertices item2 = new Vertices(list4.Count, acadLine.StartPoint[0], acadLine.StartPoint[1], acadLine.StartPoint[2], Globals.DwgName);
-            item2.Handle = acadLine.Handle;
+            Vertices startVertex = new Vertices(vertList.Count, acadLine.StartPoint[0], acadLine.StartPoint[1], acadLine.StartPoint[2], Globals.DwgName);
+            startVertex.Handle = acadLine.Handle;
             // Lines on a layer containing "_kolektory" count as collectors. Only the start
             // vertex is given a type here.
-            item2.PType = ((!acadLine.Layer.Contains("_kolektory")) ? PipeType.Distribution : PipeType.Collectors);
-            list6.Add(new Line(acadLine.StartPoint[0], acadLine.StartPoint[1], acadLine.EndPoint[0], acadLine.EndPoint[1], acadLine.Layer, acadLine.Handle, Globals.DwgName));
-            if (!CheckPointExist(list4, item2))
-              list4.Add(item2);
-            Vertices vertices = new Vertices(list4.Count, acadLine.EndPoint[0], acadLine.EndPoint[1], acadLine.EndPoint[2], Globals.DwgName)
+            startVertex.PType = ((!acadLine.Layer.Contains("_kolektory")) ? PipeType.Distribution : PipeType.Collectors);
+            lines.Add(new Line(acadLine.StartPoint[0], acadLine.StartPoint[1], acadLine.EndPoint[0], acadLine.EndPoint[1], acadLine.Layer, acadLine.Handle, Globals.DwgName));
+            if (!CheckPointExist(vertList, startVertex))
+              vertList.Add(startVertex);
+            Vertices endVertex = new Vertices(vertList.Count, acadLine.EndPoint[0], acadLine.EndPoint[1], acadLine.EndPoint[2], Globals.DwgName)
             {
               Handle = acadLine.Handle
             };
-            if (!CheckPointExist(list4, vertices))
-              list4.Add(vertices);
-            array4[j, 0, 0] = acadLine.StartPoint[0];
-            array4[j, 0, 1] = acadLine.StartPoint[1];
-            array4[j, 1, 0] = acadLine.EndPoint[0];
-            array4[j, 1, 1] = acadLine.EndPoint[1];
+            if (!CheckPointExist(vertList, endVertex))
+              vertList.Add(endVertex);
+            lineEndPoints[j, 0, 0] = acadLine.StartPoint[0];
+            lineEndPoints[j, 0, 1] = acadLine.StartPoint[1];
+            lineEndPoints[j, 1, 0] = acadLine.EndPoint[0];
+            lineEndPoints[j, 1, 1] = acadLine.EndPoint[1];
           }
           // Each unordered pair is tested once (l starts at k, and k == l is skipped). The cheap
           // 2D Intersect test runs first, and only then is CAD asked for the exact point. A
@@ -154,37 +154,37 @@ namespace TallaRio
               {
                 if (k != l)
                 {
-                  double[] pt = new double[2]
+                  double[] firstStart = new double[2]
                   {
-                    array4[k, 0, 0],
-                    array4[k, 0, 1]
+                    lineEndPoints[k, 0, 0],
+                    lineEndPoints[k, 0, 1]
                   };
-                  double[] pt2 = new double[2]
+                  double[] firstEnd = new double[2]
                   {
-                    array4[k, 1, 0],
-                    array4[k, 1, 1]
+                    lineEndPoints[k, 1, 0],
+                    lineEndPoints[k, 1, 1]
                   };
-                  double[] pt3 = new double[2]
+                  double[] secondStart = new double[2]
                   {
-                    array4[l, 0, 0],
-                    array4[l, 0, 1]
+                    lineEndPoints[l, 0, 0],
+                    lineEndPoints[l, 0, 1]
                   };
-                  double[] pt4 = new double[2]
+                  double[] secondEnd = new double[2]
                   {
-                    array4[l, 1, 0],
-                    array4[l, 1, 1]
+                    lineEndPoints[l, 1, 0],
+                    lineEndPoints[l, 1, 1]
                   };
-                  if (Intersect(pt, pt2, pt3, pt4))
+                  if (Intersect(firstStart, firstEnd, secondStart, secondEnd))
                   {
-                    double[] array5 = IntersectWithLine(cADApp, acadSelectionSet.Item(k) as AcadLine, acadSelectionSet.Item(l) as AcadLine);
-                    if (array5 != null && array5.Length > 1)
+                    double[] intersection = IntersectWithLine(cADApp, lineSelectionSet.Item(k) as AcadLine, lineSelectionSet.Item(l) as AcadLine);
+                    if (intersection != null && intersection.Length > 1)
                     {
-                      Vertices vertices2 = new Vertices(list4.Count, array5[0], array5[1], array5[2], Globals.DwgName);
-                      // Crossings that CheckPointInLoopList finds in list5 are not added as
+                      Vertices crossingVertex = new Vertices(vertList.Count, intersection[0], intersection[1], intersection[2], Globals.DwgName);
+                      // Crossings that CheckPointInLoopList finds in loopPoints are not added as
                       // network points.
-                      bool flag = CheckPointInLoopList(ref list5, vertices2.X, vertices2.Y);
-                      if (!CheckPointExist(list4, vertices2) && !flag)
-                        list4.Add(vertices2);
+                      bool onBlockLoop = CheckPointInLoopList(ref loopPoints, crossingVertex.X, crossingVertex.Y);
+                      if (!CheckPointExist(vertList, crossingVertex) && !onBlockLoop)
+                        vertList.Add(crossingVertex);
                     }
                   }
                 }
@@ -196,82 +196,82 @@ namespace TallaRio
               }
             }
           }
-          value = AddBlocks(list4, cADApp, sprinklersLayers, mode);
-          if (value >= 0 && Globals.SourceID < 0)
+          sourceId = AddBlocks(vertList, cADApp, sprinklersLayers, mode);
+          if (sourceId >= 0 && Globals.SourceID < 0)
           {
-            Globals.SourceID = value;
+            Globals.SourceID = sourceId;
             Globals.SourceDWG = cADApp.ActiveDocument.FullName;
-            Print("sourceID " + value);
+            Print("sourceID " + sourceId);
           }
-          Gh gh = new Gh(list4);
-          gh.LineList = list6;
+          Gh floorGh = new Gh(vertList);
+          floorGh.LineList = lines;
           // A vertex lying on several lines keeps the handle of the last such line in selection
           // order.
           for (int m = 0; m < count; m++)
           {
-            acadLine = (acadSelectionSet.Item(m) as AcadLine);
+            acadLine = (lineSelectionSet.Item(m) as AcadLine);
             double[] cadPointStart = acadLine.StartPoint;
             double[] cadPointEnd = acadLine.EndPoint;
-            foreach (Vertices item3 in list4)
+            foreach (Vertices vertex in vertList)
             {
-              double[] pt5 = new double[3]
+              double[] vertexPoint = new double[3]
               {
-                item3.X,
-                item3.Y,
-                item3.Z
+                vertex.X,
+                vertex.Y,
+                vertex.Z
               };
-              if (IntersectWithPoint(cadPointStart, cadPointEnd, pt5))
-                item3.Handle = acadLine.Handle;
+              if (IntersectWithPoint(cadPointStart, cadPointEnd, vertexPoint))
+                vertex.Handle = acadLine.Handle;
             }
           }
           for (int n = 0; n < count; n++)
           {
-            double[] array6 = new double[3]
+            double[] lineStart = new double[3]
             {
-              array4[n, 0, 0],
-              array4[n, 0, 1],
+              lineEndPoints[n, 0, 0],
+              lineEndPoints[n, 0, 1],
               0.0
             };
-            double[] array7 = new double[3]
+            double[] lineEnd = new double[3]
             {
-              array4[n, 1, 0],
-              array4[n, 1, 1],
+              lineEndPoints[n, 1, 0],
+              lineEndPoints[n, 1, 1],
               0.0
             };
             // Collects every vertex lying on line n, each with its distance from the line's start.
             // AddPointsToGh receives the points of one line together.
-            List<Vertices> list7 = new List<Vertices>();
-            foreach (Vertices item4 in list4)
+            List<Vertices> linePoints = new List<Vertices>();
+            foreach (Vertices vertex in vertList)
             {
-              double[] pt6 = new double[3]
+              double[] vertexPoint = new double[3]
               {
-                item4.X,
-                item4.Y,
-                item4.Z
+                vertex.X,
+                vertex.Y,
+                vertex.Z
               };
-              if (IntersectWithPoint(array6, array7, pt6))
+              if (IntersectWithPoint(lineStart, lineEnd, vertexPoint))
               {
-                Vertices vertices3 = new Vertices(item4.ID, item4.X, item4.Y, item4.Z, Globals.DwgName);
-                vertices3.Type = item4.Type;
-                vertices3.W = item4.W;
-                vertices3.Handle = (acadSelectionSet.Item(n) as AcadLine).Handle;
-                vertices3.LocalDistance = GetDistance3D(array6, pt6);
-                list7.Add(vertices3);
+                Vertices lineVertex = new Vertices(vertex.ID, vertex.X, vertex.Y, vertex.Z, Globals.DwgName);
+                lineVertex.Type = vertex.Type;
+                lineVertex.W = vertex.W;
+                lineVertex.Handle = (lineSelectionSet.Item(n) as AcadLine).Handle;
+                lineVertex.LocalDistance = GetDistance3D(lineStart, vertexPoint);
+                linePoints.Add(lineVertex);
               }
             }
-            AddPointsToGh(gh, list7);
+            AddPointsToGh(floorGh, linePoints);
           }
-          acadSelectionSet.Clear();
-          acadSelectionSet.Delete();
-          acadSelectionSet = null;
-          list2.Add(GetRisers());
-          // list2 holds the risers of every floor read so far, but a riser only matches a vertex
+          lineSelectionSet.Clear();
+          lineSelectionSet.Delete();
+          lineSelectionSet = null;
+          risersList.Add(GetRisers());
+          // risersList holds the risers of every floor read so far, but a riser only matches a vertex
           // in the same drawing within 1E-05 in X and Y.
-          foreach (List<Riser> item5 in list2)
+          foreach (List<Riser> riserList in risersList)
           {
-            foreach (Riser riser in item5)
+            foreach (Riser riser in riserList)
             {
-              foreach (Vertices v in gh.PointList)
+              foreach (Vertices v in floorGh.PointList)
               {
                 if (v.DWG == riser.Dwg && Math.Abs(v.X - riser.X) < 1E-05 && Math.Abs(v.Y - riser.Y) < 1E-05)
                 {
@@ -287,50 +287,50 @@ namespace TallaRio
               }
             }
           }
-          list.Add(gh);
+          floorGraphs.Add(floorGh);
           if (mode == 10)
           {
-            CalculateV(cADApp, gh, list3, value, s, pd);
+            CalculateV(cADApp, floorGh, blocks, sourceId, s, pd);
             OpenFile(pd.FloorItems.FloorList[0].DwgFile);
           }
           if (mode == 20)
           {
-            int num5 = -1;
+            int pumpId = -1;
             // The user picks the pump. The pump must be a network point, or the length is reported
             // as zero.
             double[] blockInsertPoint = GetBlockInsertPoint("Wskaż pompę do której prowadzi przewód ssawny.");
             Vertices pointToCheck = new Vertices(-1, blockInsertPoint[0], blockInsertPoint[1], blockInsertPoint[2], cADApp.ActiveDocument.Name);
-            num5 = GetPointID(list4, pointToCheck);
-            GetSourceCount(list3);
-            if (value < 0)
+            pumpId = GetPointID(vertList, pointToCheck);
+            GetSourceCount(blocks);
+            if (sourceId < 0)
             {
               errorList.Add("Nie znaleziono źródła");
               Print("Nie znaleziono źródła");
               Globals.LengthSuctionPipe = 0.0;
             }
-            if (num5 < 0)
+            if (pumpId < 0)
             {
               errorList.Add("Nie znaleziono pompy lub połączenia z pompą");
               Print("Nie znaleziono pompy lub połączenia z pompą");
               Globals.LengthSuctionPipe = 0.0;
-              if (text != "")
-                OpenFile(text);
+              if (suctionDwgPath != "")
+                OpenFile(suctionDwgPath);
             }
-            else if (value >= 0)
+            else if (sourceId >= 0)
             {
               logger.Info("ShortestPathsLengthPointToPoint");
-              gh.B(num5);
+              floorGh.B(pumpId);
               string shortPath = "";
               // The path length is divided by 1000. For example, 12500 becomes 12.5. Failure to
               // find the source or the pump both leave the length at 0.
-              Globals.LengthSuctionPipe = gh.SPLengthPointToPoint(num5, value, ref shortPath, true, Globals.DNSuctionPipe) / 1000.0;
+              Globals.LengthSuctionPipe = floorGh.SPLengthPointToPoint(pumpId, sourceId, ref shortPath, true, Globals.DNSuctionPipe) / 1000.0;
               if (Globals.LengthSuctionPipe > 0.0)
               {
-                text = cADApp.ActiveDocument.FullName;
-                OpenFile(text);
+                suctionDwgPath = cADApp.ActiveDocument.FullName;
+                OpenFile(suctionDwgPath);
               }
-              else if (text != "")
-                OpenFile(text);
+              else if (suctionDwgPath != "")
+                OpenFile(suctionDwgPath);
             }
           }
           double startX = 0.0;
@@ -339,24 +339,24 @@ namespace TallaRio
           double endY = 0.0;
           // Only modes 1, 2 and 6 record pipes here, and only edges whose DN lookup is not zero. A
           // failure skips the remaining edges of that vertex only.
-          for (int num6 = 0; num6 < gh.PointList.Count; num6++)
+          for (int pointIndex = 0; pointIndex < floorGh.PointList.Count; pointIndex++)
           {
             try
             {
-              for (int num7 = 0; num7 < gh.slistEl[num6].Count; num7++)
+              for (int edgeIndex = 0; edgeIndex < floorGh.slistEl[pointIndex].Count; edgeIndex++)
               {
-                startX = gh.PointList[num6].X;
-                startY = gh.PointList[num6].Y;
-                endX = gh.slistEl[num6][num7].X;
-                endY = gh.slistEl[num6][num7].Y;
+                startX = floorGh.PointList[pointIndex].X;
+                startY = floorGh.PointList[pointIndex].Y;
+                endX = floorGh.slistEl[pointIndex][edgeIndex].X;
+                endY = floorGh.slistEl[pointIndex][edgeIndex].Y;
                 if (mode == 1 || mode == 2 || mode == 6)
                 {
-                  double dN = GetDN(cADApp, list3, startX, startY, endX, endY);
-                  double z = GetZ(cADApp, list3, startX, startY, endX, endY);
+                  double dN = GetDN(cADApp, blocks, startX, startY, endX, endY);
+                  double z = GetZ(cADApp, blocks, startX, startY, endX, endY);
                   if (dN != 0.0)
                   {
-                    gh.slistEl[num6][num7].DN = dN;
-                    gh.PipeList.Add(new Line(startX, startY, endX, endY, dN, cADApp.ActiveDocument.Name, z));
+                    floorGh.slistEl[pointIndex][edgeIndex].DN = dN;
+                    floorGh.PipeList.Add(new Line(startX, startY, endX, endY, dN, cADApp.ActiveDocument.Name, z));
                   }
                 }
               }
@@ -372,92 +372,92 @@ namespace TallaRio
           logger.Error(ex.Message);
           errorList.Add(ex.Message);
           Print(ex.Message);
-          if ((object)acadSelectionSet != null)
-            acadSelectionSet.Delete();
-          if ((object)acadSelectionSet2 != null)
-            acadSelectionSet2.Delete();
+          if (lineSelectionSet != null)
+            lineSelectionSet.Delete();
+          if (blockSelectionSet != null)
+            blockSelectionSet.Delete();
           return;
         }
       }
-      Gh gh2 = ConnectDWG(list, list2);
-      if (gh2.PointList == null)
+      Gh connectGh = ConnectDWG(floorGraphs, risersList);
+      if (connectGh.PointList == null)
         return;
-      // gh3 gets the same edge objects as gh2, not copies, so edge changes made later through gh2
-      // (such as W = 2) also show in gh3.
-      Gh gh3 = new Gh(gh2.PointList);
-      for (int num8 = 0; num8 < gh2.slistEl.Count; num8++)
+      // ghNoDuplicates gets the same edge objects as connectGh, not copies, so edge changes made later through connectGh
+      // (such as W = 2) also show in ghNoDuplicates.
+      Gh ghNoDuplicates = new Gh(connectGh.PointList);
+      for (int pointIndex = 0; pointIndex < connectGh.slistEl.Count; pointIndex++)
       {
-        for (int num9 = 0; num9 < gh2.slistEl[num8].Count; num9++)
-          gh3.slistEl[num8].Add(gh2.slistEl[num8][num9]);
+        for (int edgeIndex = 0; edgeIndex < connectGh.slistEl[pointIndex].Count; edgeIndex++)
+          ghNoDuplicates.slistEl[pointIndex].Add(connectGh.slistEl[pointIndex][edgeIndex]);
       }
-      if (list.Count == 0)
+      if (floorGraphs.Count == 0)
         MessageBox.Show("Brak danych rysunkowych, sprawdź konfigurację projektu (Struktura budynku - > Kondygnacje)", "RentaVio", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
       else
       {
         if (mode == 5)
         {
-          AdjustDiameter(Globals.SourceID, gh2, s, list3);
-          RemoveBlockOutsideOfInstallation(gh2, cADApp, "RentaVio_spr_" + Globals.CurrentSectionName + "_tryskacze");
+          AdjustDiameter(Globals.SourceID, connectGh, s, blocks);
+          RemoveBlockOutsideOfInstallation(connectGh, cADApp, "RentaVio_spr_" + Globals.CurrentSectionName + "_tryskacze");
         }
         if (mode == 6)
         {
           // Every calculation sprinkler is re-identified by its ID in the merged graph, and the
           // edges leading to it are marked. All marks are set before any path is searched below.
-          foreach (Vertices item6 in Globals.SprinklersToCalculate)
+          foreach (Vertices sprinklerPoint in Globals.SprinklersToCalculate)
           {
-            int pointID = GetPointID(gh2.PointList, item6);
+            int pointID = GetPointID(connectGh.PointList, sprinklerPoint);
             if (pointID < 0)
             {
               Print("Nie znaleźiono tryskacza w polu obliczeniowym");
               continue;
             }
-            item6.ID = pointID;
-            for (int num10 = 0; num10 < gh2.slistEl.Count; num10++)
+            sprinklerPoint.ID = pointID;
+            for (int pointIndex = 0; pointIndex < connectGh.slistEl.Count; pointIndex++)
             {
-              foreach (Vertices item7 in gh2.slistEl[num10])
+              foreach (Vertices adjacentPoint in connectGh.slistEl[pointIndex])
               {
-                if (item7.ID == pointID)
-                  item7.W = 2;
+                if (adjacentPoint.ID == pointID)
+                  adjacentPoint.W = 2;
               }
             }
           }
-          foreach (Vertices item8 in Globals.SprinklersToCalculate)
+          foreach (Vertices sprinklerPoint in Globals.SprinklersToCalculate)
           {
-            int pointID2 = GetPointID(gh2.PointList, item8);
-            if (pointID2 < 0)
+            int pointID = GetPointID(connectGh.PointList, sprinklerPoint);
+            if (pointID < 0)
               Print("Nie znaleźiono tryskacza w polu obliczeniowym");
             else
-              gh2.SPPointToPoint(Globals.SourceID, pointID2, false, true);
+              connectGh.SPPointToPoint(Globals.SourceID, pointID, false, true);
           }
-          gh2.BforDiameter(Globals.SourceID);
-          gh2.DiGhConvert();
-          // gh4 is built from the directed graph produced from gh2, and keeps gh2's line and pipe
+          connectGh.BforDiameter(Globals.SourceID);
+          connectGh.DiGhConvert();
+          // directedGh is built from the directed graph produced from connectGh, and keeps connectGh's line and pipe
           // lists.
-          gh2.pointListToCheck.Reverse();
-          Gh gh4 = new Gh(gh2.dG.PointList);
-          gh4.slistEl = gh2.dG.slistEl;
-          gh4.LineList = gh2.LineList;
-          gh4.PipeList = gh2.PipeList;
-          gh3.RemoveDuplicatesFromList();
-          gh3.BforDiameter(Globals.SourceID);
-          gh4.RemoveDuplicatesFromList();
-          gh4.BforDiameter(Globals.SourceID, withNumbering: true, gh3, pd);
+          connectGh.pointListToCheck.Reverse();
+          Gh directedGh = new Gh(connectGh.dG.PointList);
+          directedGh.slistEl = connectGh.dG.slistEl;
+          directedGh.LineList = connectGh.LineList;
+          directedGh.PipeList = connectGh.PipeList;
+          ghNoDuplicates.RemoveDuplicatesFromList();
+          ghNoDuplicates.BforDiameter(Globals.SourceID);
+          directedGh.RemoveDuplicatesFromList();
+          directedGh.BforDiameter(Globals.SourceID, withNumbering: true, ghNoDuplicates, pd);
           string dWGPath = configData.GetDWGPath("RentaVio_number_s");
-          string text2 = Convert.ToString(Globals.DwgScale);
-          string text3 = dWGPath + text2 + ".dwg";
+          string scaleText = Convert.ToString(Globals.DwgScale);
+          string numberBlockPath = dWGPath + scaleText + ".dwg";
           SetActiveLayer("RentaVio_spr_calculate");
-          int result = 0;
-          // "DN50" gives 50. If the text does not parse, result stays 0.
-          int.TryParse(pd.SectionItems.SectionList[Globals.CurrentSectionID].MaxDN.Replace("DN", ""), out result);
-          foreach (Vertices point in gh4.PointList)
+          int maxDN = 0;
+          // "DN50" gives 50. If the text does not parse, maxDN stays 0.
+          int.TryParse(pd.SectionItems.SectionList[Globals.CurrentSectionID].MaxDN.Replace("DN", ""), out maxDN);
+          foreach (Vertices point in directedGh.PointList)
           {
             // Only sprinklers inside the calculation area are reset to their default flow and
             // pressure.
             if (point.sSprinkler == null)
               continue;
-            foreach (Vertices item9 in Globals.SprinklersToCalculate)
+            foreach (Vertices sprinklerPoint in Globals.SprinklersToCalculate)
             {
-              if (Globals.ComparePoints(point.X, point.Y, item9.X, item9.Y))
+              if (Globals.ComparePoints(point.X, point.Y, sprinklerPoint.X, sprinklerPoint.Y))
               {
                 point.sSprinkler.SetDefaultQtAndPressure();
                 break;
@@ -466,13 +466,13 @@ namespace TallaRio
           }
           foreach (CalcData calculationDatum in Globals.CalculationData)
           {
-            calculationDatum.StartNumber = gh4.PointList[calculationDatum.StartID].Number;
-            PipeType pipeType = gh2.GetPipeType(gh4.PointList[calculationDatum.EndID].X, gh4.PointList[calculationDatum.EndID].Y, gh4.PointList[calculationDatum.StartID].X, gh4.PointList[calculationDatum.StartID].Y, calculationDatum.DWG);
+            calculationDatum.StartNumber = directedGh.PointList[calculationDatum.StartID].Number;
+            PipeType pipeType = connectGh.GetPipeType(directedGh.PointList[calculationDatum.EndID].X, directedGh.PointList[calculationDatum.EndID].Y, directedGh.PointList[calculationDatum.StartID].X, directedGh.PointList[calculationDatum.StartID].Y, calculationDatum.DWG);
             // A segment with no pipe type, a positive height and type Riser_DOWN is treated as a
             // collector.
             if (pipeType == PipeType.Other && calculationDatum.H > 0.0 && calculationDatum.ElemetType == ElemetType.Riser_DOWN)
               pipeType = (calculationDatum.PType = PipeType.Collectors);
-            calculationDatum.BlockName += calculationDatum.GetBlockShortName(gh4.PointList[calculationDatum.StartID].BlockName);
+            calculationDatum.BlockName += calculationDatum.GetBlockShortName(directedGh.PointList[calculationDatum.StartID].BlockName);
             if (calculationDatum.BlockName == "")
               calculationDatum.EL = 0.0;
             int floorIDByDwg = pd.GetFloorIDByDwg(calculationDatum.DWG);
@@ -485,7 +485,7 @@ namespace TallaRio
               {
                 // A segment joining two drawings ends on the next floor, so floorIDByDwg + 1 must
                 // exist. The catch falls back to this floor's ordinate.
-                if (calculationDatum.EndH > 0.0 && gh4.PointList[calculationDatum.StartID].DWG != gh4.PointList[calculationDatum.EndID].DWG)
+                if (calculationDatum.EndH > 0.0 && directedGh.PointList[calculationDatum.StartID].DWG != directedGh.PointList[calculationDatum.EndID].DWG)
                 {
                   if (calculationDatum.ElemetType != ElemetType.Riser_UP_DOWN)
                     calculationDatum.H = pd.FloorItems.FloorList[floorIDByDwg].DefaultPipelineOrdinate;
@@ -493,12 +493,12 @@ namespace TallaRio
                   calculationDatum.BendOrRiserH = calculationDatum.L;
                   if (Globals.CalculationData.Count > 2)
                   {
-                    CalcData calcData = null;
-                    if (gh4.slistEl[calculationDatum.EndID].Count > 0)
-                      calcData = Globals.GetCalcDataByEndID(calculationDatum.StartID);
-                    if (calcData != null)
+                    CalcData previousSegment = null;
+                    if (directedGh.slistEl[calculationDatum.EndID].Count > 0)
+                      previousSegment = Globals.GetCalcDataByEndID(calculationDatum.StartID);
+                    if (previousSegment != null)
                     {
-                      calculationDatum.H = calcData.EndH;
+                      calculationDatum.H = previousSegment.EndH;
                       // With more than two segments, a riser starts where the segment ending at its
                       // start point ends. For example, a previous EndH of 3.2 and L of 2.5 give H
                       // 3.2 and EndH 5.7.
@@ -519,7 +519,7 @@ namespace TallaRio
             }
             // The material and connection type must be set before the C factor and inside diameter
             // lookups. The short material name replaces the full one only after these lookups.
-            SetPipeMaterial(pd, result, calculationDatum, pipeType);
+            SetPipeMaterial(pd, maxDN, calculationDatum, pipeType);
             calculationDatum.CFactor = Globals.GetCFactor(pd, calculationDatum.PType, calculationDatum.DN);
             if (calculationDatum.DN > 0.0)
               calculationDatum.DNin = GetInsidePipeDiameter("DN " + calculationDatum.DN, calculationDatum.PMaterial, calculationDatum.PConnType);
@@ -527,108 +527,108 @@ namespace TallaRio
             if (calculationDatum.Sprinkler != null)
               calculationDatum.Sprinkler.SetDefaultQtAndPressure();
           }
-          int[,] array8 = gh4.BforPath(Globals.SourceID);
-          foreach (Vertices point2 in gh4.PointList)
+          int[,] paths = directedGh.BforPath(Globals.SourceID);
+          foreach (Vertices point in directedGh.PointList)
           {
-            if (point2.IsBend)
-              Print("BID = " + point2.ID);
+            if (point.IsBend)
+              Print("BID = " + point.ID);
           }
-          gh4.RemoveDuplicatesFromList();
+          directedGh.RemoveDuplicatesFromList();
           bool doNotIterate = true;
           // Balances node flows and pressures over the paths from the source that BforPath
           // returned.
-          doNotIterate = Globals.BalanceNode(gh4, array8, doNotIterate);
-          foreach (CalcData calculationDatum2 in Globals.CalculationData)
+          doNotIterate = Globals.BalanceNode(directedGh, paths, doNotIterate);
+          foreach (CalcData calculationDatum in Globals.CalculationData)
           {
-            if (calculationDatum2.Sprinkler != null)
+            if (calculationDatum.Sprinkler != null)
             {
-              calculationDatum2.PpEnd = calculationDatum2.Sprinkler.CalculatedPressureAtSprinkler;
+              calculationDatum.PpEnd = calculationDatum.Sprinkler.CalculatedPressureAtSprinkler;
               // The elevation term is 0.098 per unit of elevation. For example, 2.5 gives 0.245.
               // The start pressure is the end pressure plus the friction loss plus this term.
-              calculationDatum2.Ps = 0.098 * calculationDatum2.Sprinkler.Elevation;
-              calculationDatum2.PpStart = calculationDatum2.PpEnd + calculationDatum2.PpLost + calculationDatum2.Ps;
-              calculationDatum2.TotalQ = calculationDatum2.Sprinkler.Qt;
+              calculationDatum.Ps = 0.098 * calculationDatum.Sprinkler.Elevation;
+              calculationDatum.PpStart = calculationDatum.PpEnd + calculationDatum.PpLost + calculationDatum.Ps;
+              calculationDatum.TotalQ = calculationDatum.Sprinkler.Qt;
             }
-            calculationDatum2.CalculateV();
+            calculationDatum.CalculateV();
           }
           if (Globals.DrawNodeNumber)
           {
-            for (int num11 = 0; num11 < gh4.PointList.Count; num11++)
+            for (int pointIndex = 0; pointIndex < directedGh.PointList.Count; pointIndex++)
             {
               // Switching drawing also resets the active layer, because the layer belongs to the
               // open document.
-              if (gh4.PointList[num11].DWG != cADApp.ActiveDocument.Name)
+              if (directedGh.PointList[pointIndex].DWG != cADApp.ActiveDocument.Name)
               {
-                OpenFile(gh4.PointList[num11].DWG);
+                OpenFile(directedGh.PointList[pointIndex].DWG);
                 SetActiveLayer("RentaVio_spr_calculate");
               }
-              if (gh4.PointList[num11].Number > 0)
+              if (directedGh.PointList[pointIndex].Number > 0)
               {
-                Hashtable hashtable = new Hashtable();
-                hashtable["NO"] = gh4.PointList[num11].Number.ToString();
-                if (gh4.PointList[num11].SubNumber > 0)
-                  hashtable["SUB_NO"] = gh4.PointList[num11].SubNumber.ToString();
+                Hashtable attributes = new Hashtable();
+                attributes["NO"] = directedGh.PointList[pointIndex].Number.ToString();
+                if (directedGh.PointList[pointIndex].SubNumber > 0)
+                  attributes["SUB_NO"] = directedGh.PointList[pointIndex].SubNumber.ToString();
                 // The number block's scale depends on the drawing units: 8 for MM, 0.007 for M,
                 // and 0.8 otherwise.
-                double num12 = 0.8;
+                double scaleFactor = 0.8;
                 if (Globals.DwgUnits == Units.mm)
-                  num12 = 8.0;
+                  scaleFactor = 8.0;
                 if (Globals.DwgUnits == Units.m)
-                  num12 = 0.007;
-                AcadBlockReference acadBlockReference = InsertBlock(cADApp, text3, new double[3]
+                  scaleFactor = 0.007;
+                AcadBlockReference acadBlockReference = InsertBlock(cADApp, numberBlockPath, new double[3]
                 {
-                  gh4.PointList[num11].X,
-                  gh4.PointList[num11].Y,
-                  gh4.PointList[num11].Z
+                  directedGh.PointList[pointIndex].X,
+                  directedGh.PointList[pointIndex].Y,
+                  directedGh.PointList[pointIndex].Z
                 }, 0.0);
                 if (acadBlockReference != null)
-                  acadBlockReference.ScaleEntity(acadBlockReference.InsertionPoint, num12);
-                SetupAttribs(acadBlockReference, hashtable);
+                  acadBlockReference.ScaleEntity(acadBlockReference.InsertionPoint, scaleFactor);
+                SetupAttribs(acadBlockReference, attributes);
               }
             }
           }
           // The totals come from the segment after the last Pump among indices 1 to Count-2.
-          // If there is none, index 2 is used. Count > 2 keeps num13 + 1 within range.
+          // If there is none, index 2 is used. Count > 2 keeps lastPumpIndex + 1 within range.
           if (Globals.CalculationData.Count > 2)
           {
-            int num13 = 1;
-            for (int num14 = 1; num14 < Globals.CalculationData.Count - 1; num14++)
+            int lastPumpIndex = 1;
+            for (int i = 1; i < Globals.CalculationData.Count - 1; i++)
             {
-              if (Globals.CalculationData[num14].ElemetType == ElemetType.Pump)
-                num13 = num14;
+              if (Globals.CalculationData[i].ElemetType == ElemetType.Pump)
+                lastPumpIndex = i;
             }
-            Globals.TotalQ = Globals.CalculationData[num13 + 1].TotalQ;
-            Globals.TotalP = Globals.CalculationData[num13 + 1].PpStart;
+            Globals.TotalQ = Globals.CalculationData[lastPumpIndex + 1].TotalQ;
+            Globals.TotalP = Globals.CalculationData[lastPumpIndex + 1].PpStart;
           }
         }
         if (mode == 0 || mode == 1 || mode == 2)
         {
           // In modes 1 and 2, pipes are collected here from the merged graph when the per-floor
           // pass added none.
-          if (gh2.PipeList.Count == 0)
+          if (connectGh.PipeList.Count == 0)
           {
-            double startX2 = 0.0;
-            double startY2 = 0.0;
-            double endX2 = 0.0;
-            double endY2 = 0.0;
-            for (int num15 = 0; num15 < gh2.PointList.Count; num15++)
+            double startX = 0.0;
+            double startY = 0.0;
+            double endX = 0.0;
+            double endY = 0.0;
+            for (int pointIndex = 0; pointIndex < connectGh.PointList.Count; pointIndex++)
             {
               try
               {
-                for (int num16 = 0; num16 < gh2.slistEl[num15].Count; num16++)
+                for (int edgeIndex = 0; edgeIndex < connectGh.slistEl[pointIndex].Count; edgeIndex++)
                 {
-                  startX2 = gh2.PointList[num15].X;
-                  startY2 = gh2.PointList[num15].Y;
-                  endX2 = gh2.slistEl[num15][num16].X;
-                  endY2 = gh2.slistEl[num15][num16].Y;
+                  startX = connectGh.PointList[pointIndex].X;
+                  startY = connectGh.PointList[pointIndex].Y;
+                  endX = connectGh.slistEl[pointIndex][edgeIndex].X;
+                  endY = connectGh.slistEl[pointIndex][edgeIndex].Y;
                   if (mode == 1 || mode == 2)
                   {
-                    double dN2 = GetDN(cADApp, list3, startX2, startY2, endX2, endY2);
-                    double z2 = GetZ(cADApp, list3, startX2, startY2, endX2, endY2);
-                    if (dN2 != 0.0)
+                    double dN = GetDN(cADApp, blocks, startX, startY, endX, endY);
+                    double z = GetZ(cADApp, blocks, startX, startY, endX, endY);
+                    if (dN != 0.0)
                     {
-                      gh2.slistEl[num15][num16].DN = dN2;
-                      gh2.PipeList.Add(new Line(startX2, startY2, endX2, endY2, dN2, cADApp.ActiveDocument.Name, z2));
+                      connectGh.slistEl[pointIndex][edgeIndex].DN = dN;
+                      connectGh.PipeList.Add(new Line(startX, startY, endX, endY, dN, cADApp.ActiveDocument.Name, z));
                     }
                   }
                 }
@@ -641,27 +641,27 @@ namespace TallaRio
           }
           if (mode == 0)
           {
-            gh2.SP_old(Globals.SourceID, sprinklerType);
-            DrawCircle(cADApp, gh2);
+            connectGh.SP_old(Globals.SourceID, sprinklerType);
+            DrawCircle(cADApp, connectGh);
           }
           if (mode == 1 || mode == 2)
           {
-            gh2.SP(Globals.SourceID, sprinklerType);
+            connectGh.SP(Globals.SourceID, sprinklerType);
             if (mode == 2)
-              DrawCircle(cADApp, gh2);
+              DrawCircle(cADApp, connectGh);
           }
           // The leader colour follows the sprinkler type name. A name containing several of these
           // markers gets one leader per match.
           if ((mode == 0 || mode == 2) && sprinklerType.Contains("ESFR"))
-            MakeLeader(cADApp, gh2, ACAD_COLOR.acGreen);
+            MakeLeader(cADApp, connectGh, ACAD_COLOR.acGreen);
           if ((mode == 0 || mode == 2) && sprinklerType.Contains("CMSA"))
-            MakeLeader(cADApp, gh2, ACAD_COLOR.acCyan);
+            MakeLeader(cADApp, connectGh, ACAD_COLOR.acCyan);
           if ((mode == 0 || mode == 2) && sprinklerType.Contains("rozp"))
-            MakeLeader(cADApp, gh2, ACAD_COLOR.acRed);
+            MakeLeader(cADApp, connectGh, ACAD_COLOR.acRed);
         }
-        string msg2 = "GPD...END ";
+        string endMsg = "GPD...END ";
         now = DateTime.Now;
-        Print(msg2 + now.ToString());
+        Print(endMsg + now.ToString());
       }
     }
   }
