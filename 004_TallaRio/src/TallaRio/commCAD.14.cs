@@ -467,7 +467,7 @@ namespace TallaRio
         public string GetAttribFromHashtable(string attribName, System.Collections.Hashtable ht)
         {
             // Returns an empty string for a missing or null attribute, so callers never get null.
-            if (ht[attribName] == null || ht[attribName] == (object)null) return "";
+            if (ht[attribName] == null) return "";
             return ht[attribName].ToString();
         }
 
