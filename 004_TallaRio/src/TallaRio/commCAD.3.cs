@@ -315,11 +315,11 @@ namespace TallaRio
         /// </summary>
         private double MVecor(double[] X, double[] Y, double[] Z)
         {
-            double num = Z[0] - X[0];
-            double num2 = Z[1] - X[1];
-            double num3 = Y[0] - X[0];
-            double num4 = Y[1] - X[1];
-            return num * num4 - num3 * num2;
+            double x1 = Z[0] - X[0];
+            double y1 = Z[1] - X[1];
+            double x2 = Y[0] - X[0];
+            double y2 = Y[1] - X[1];
+            return x1 * y2 - x2 * y1;
         }
 
         /// <summary>
@@ -334,34 +334,34 @@ namespace TallaRio
 
         private bool Intersect(double[] A, double[] B, double[] C, double[] D)
         {
-            double num = MVecor(C, D, A);
-            double num2 = MVecor(C, D, B);
-            double num3 = MVecor(A, B, C);
-            double num4 = MVecor(A, B, D);
-            double num5 = 0.0001;
+            double sideA = MVecor(C, D, A);
+            double sideB = MVecor(C, D, B);
+            double sideC = MVecor(A, B, C);
+            double sideD = MVecor(A, B, D);
+            double tolerance = 0.0001;
             // Proper crossing: A and B lie on opposite sides of CD, and C and D lie on opposite
             // sides of AB. The 0.0001 tolerance keeps near-zero cross products out of this branch;
             // they are handled by the touching cases below.
-            if (((num > num5 && num2 < num5) || (num < num5 && num2 > num5)) && ((num3 > num5 && num4 < num5) || (num3 < num5 && num4 > num5)))
+            if (((sideA > tolerance && sideB < tolerance) || (sideA < tolerance && sideB > tolerance)) && ((sideC > tolerance && sideD < tolerance) || (sideC < tolerance && sideD > tolerance)))
             {
                 return true;
             }
             // Touching cases: an endpoint that is collinear with the other segment within the
             // tolerance and lies inside its bounding box counts as an intersection. This also
             // covers shared endpoints and overlapping collinear segments.
-            if (num > -num5 && num < num5 && Check(C, D, A))
+            if (sideA > -tolerance && sideA < tolerance && Check(C, D, A))
             {
                 return true;
             }
-            if (num2 > -num5 && num2 < num5 && Check(C, D, B))
+            if (sideB > -tolerance && sideB < tolerance && Check(C, D, B))
             {
                 return true;
             }
-            if (num3 > -num5 && num3 < num5 && Check(A, B, C))
+            if (sideC > -tolerance && sideC < tolerance && Check(A, B, C))
             {
                 return true;
             }
-            if (num4 > -num5 && num4 < num5 && Check(A, B, D))
+            if (sideD > -tolerance && sideD < tolerance && Check(A, B, D))
             {
                 return true;
             }
