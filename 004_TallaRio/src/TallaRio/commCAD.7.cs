@@ -59,13 +59,13 @@ namespace TallaRio
                 // A negative result means the vertex has no predecessor. Then x and y stay 0, so
                 // angles are taken from the origin, and the incoming size stays 25 without being
                 // added to dnList.
-                int num2 = gr.FindPrevVertices(point.ID);
+                int prevVertexId = gr.FindPrevVertices(point.ID);
                 double dw = 25;
                 double x = 0, y = 0;
-                if (num2 >= 0)
+                if (prevVertexId >= 0)
                 {
-                    x = gr.PointList[num2].X;
-                    y = gr.PointList[num2].Y;
+                    x = gr.PointList[prevVertexId].X;
+                    y = gr.PointList[prevVertexId].Y;
                     dw = GetDN(acadApplication, blockList, x, y, point.X, point.Y);
 
                     // With a predecessor, the first entry of dnList is the incoming pipe size.
@@ -163,7 +163,7 @@ namespace TallaRio
                 }
                 // This runs once per outgoing element. The Count == 2 and Count >= 3 branches
                 // break after the first pass, so each vertex is booked once.
-                foreach (var item3 in gr.slistEl[point.ID])
+                foreach (var elem in gr.slistEl[point.ID])
                 {
                     // The key is reset on every pass because the branches below append to it.
                     key = "DN";
@@ -177,18 +177,18 @@ namespace TallaRio
                         }
                         else
                         {
-                            key = key + item3.DN.ToString();
+                            key = key + elem.DN.ToString();
                         }
                         // With no predecessor, angle2 stays 0. None of the angle ranges below
                         // match it, so a plain vertex then books no angle-based elbow.
                         double angle2 = 0;
-                        int num4 = gr.FindPrevVertices(point.ID);
+                        int prevId = gr.FindPrevVertices(point.ID);
                         double dw2 = 25;
-                        if (num4 >= 0)
+                        if (prevId >= 0)
                         {
-                            double dw3 = gr.PointList[num4].X;
-                            double dw4 = gr.PointList[num4].Y;
-                            angle2 = Globals.GetAngle(dw3, dw4, point.X, point.Y, item3.X, item3.Y);
+                            double dw3 = gr.PointList[prevId].X;
+                            double dw4 = gr.PointList[prevId].Y;
+                            angle2 = Globals.GetAngle(dw3, dw4, point.X, point.Y, elem.X, elem.Y);
 
                             dw2 = GetDN(acadApplication, blockList, dw3, dw4, point.X, point.Y);
 
@@ -271,11 +271,11 @@ namespace TallaRio
                                             }
                                             // The key becomes a reducing key when the largest size
                                             // differs from the bend size, for example "DN50/40".
-                                            string text2 = dnList[0].ToString();
-                                            if (text2 != dw11.ToString())
-                                                key = "DN" + text2 + "/" + dw11.ToString();
+                                            string firstDnText = dnList[0].ToString();
+                                            if (firstDnText != dw11.ToString())
+                                                key = "DN" + firstDnText + "/" + dw11.ToString();
                                             else
-                                                key = "DN" + text2;
+                                                key = "DN" + firstDnText;
                                             AddFitingToBOM(key, "Kolanko 90");
                                             // The source vertex books only the first elbow. Any
                                             // other vertex also books a second elbow on the far
@@ -333,11 +333,11 @@ namespace TallaRio
                                                     double.TryParse(bend.Diameter.Replace("DN", "").Trim(), out dw12);
                                                 }
                                             }
-                                            string text2 = dnList[0].ToString();
-                                            if (text2 != dw12.ToString())
-                                                key = "DN" + text2 + "/" + dw12.ToString();
+                                            string firstDnText = dnList[0].ToString();
+                                            if (firstDnText != dw12.ToString())
+                                                key = "DN" + firstDnText + "/" + dw12.ToString();
                                             else
-                                                key = "DN" + text2;
+                                                key = "DN" + firstDnText;
 
                                             AddFitingToBOM(key, "Kolanko długi łuk");
 
@@ -442,11 +442,11 @@ namespace TallaRio
                                                 double.TryParse(bend.Diameter.Replace("DN", "").Trim(), out dw18);
                                             }
                                         }
-                                        string text2 = dnList[0].ToString();
-                                        if (text2 != dw18.ToString())
-                                            key = "DN" + text2 + "/" + dw18.ToString();
+                                        string firstDnText = dnList[0].ToString();
+                                        if (firstDnText != dw18.ToString())
+                                            key = "DN" + firstDnText + "/" + dw18.ToString();
                                         else
-                                            key = "DN" + text2;
+                                            key = "DN" + firstDnText;
                                         AddFitingToBOM(key, "Trójnik");
                                         // A bend at a two-branch point books a tee plus an elbow
                                         // at the bend size.
@@ -468,11 +468,11 @@ namespace TallaRio
                                                 double.TryParse(bend.Diameter.Replace("DN", "").Trim(), out dw18);
                                             }
                                         }
-                                        string text2 = dnList[0].ToString();
-                                        if (text2 != dw18.ToString())
-                                            key = "DN" + text2 + "/" + dw18.ToString();
+                                        string firstDnText = dnList[0].ToString();
+                                        if (firstDnText != dw18.ToString())
+                                            key = "DN" + firstDnText + "/" + dw18.ToString();
                                         else
-                                            key = "DN" + text2;
+                                            key = "DN" + firstDnText;
 
                                         AddFitingToBOM(key, "Trójnik");
                                         AddFitingToBOM("DN" + dw18, "Kolanko długi łuk");
