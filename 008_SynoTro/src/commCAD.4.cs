@@ -19,93 +19,93 @@ namespace SynoTro
         {
             Globals.TotalV = 0.0;
             Globals.SourceID = -1;
-            string text = "";
-            string str = "GPD...";
+            string suctionDwg = "";
+            string msg = "GPD...";
             DateTime now = DateTime.Now;
-            Print(str + now.ToString());
+            Print(msg + now.ToString());
             errorList.Clear();
-            List<Gh> g_elementy = new List<Gh>();
+            List<Gh> floorGraphs = new List<Gh>();
             List<List<Riser>> risersList = new List<List<Riser>>();
-            List<Block> bl = new List<Block>();
-            GcadApplication obj = Marshal.GetActiveObject(CAD_COM_LIBRARY) as GcadApplication;
-            foreach (Floor floorItem1 in Globals.FloorItems.FloorList)
+            List<Block> blocks = new List<Block>();
+            GcadApplication cadApp = Marshal.GetActiveObject(CAD_COM_LIBRARY) as GcadApplication;
+            foreach (Floor floor in Globals.FloorItems.FloorList)
             {
-                Globals.H = floorItem1.DefaultPipelineOrdinate;
-                GcadSelectionSet selectionSet1 = null;
-                GcadSelectionSet selectionSet2 = null;
-                if (floorItem1.DwgFile != string.Empty)
-                    OpenFile(floorItem1.DwgFile);
-                // When mode 20 has recorded a drawing path in text, the method reopens that file
+                Globals.H = floor.DefaultPipelineOrdinate;
+                GcadSelectionSet lineSelectionSet = null;
+                GcadSelectionSet blockSelectionSet = null;
+                if (floor.DwgFile != string.Empty)
+                    OpenFile(floor.DwgFile);
+                // When mode 20 has recorded a drawing path in suctionDwg, the method reopens that file
                 // and ends early. The 3 s pause comes before the switch.
-                if (text != "" && mode == 20)
+                if (suctionDwg != "" && mode == 20)
                 {
                     Thread.Sleep(3000);
-                    OpenFile(text);
+                    OpenFile(suctionDwg);
                     return;
                 }
                 try
                 {
                     SetActiveLayer(configData.GetDescriptionLayer(Globals.CurrentSectionName));
-                    List<Vertices> vertList1 = new List<Vertices>();
-                    List<Vertices> verticesList = new List<Vertices>();
+                    List<Vertices> vertexList = new List<Vertices>();
+                    List<Vertices> loopSymbolList = new List<Vertices>();
                     List<DataStructure.Line> lines = new List<DataStructure.Line>();
-                    short[] FilterType = new short[1];
-                    object[] FilterData = { "INSERT" };
+                    short[] blockFilterType = new short[1];
+                    object[] blockFilterData = { "INSERT" };
                     // The filter has the form OR( AND(type=LINE, layer=L) … ). That uses four
                     // codes per layer plus the opening and closing OR, so 3 layers give 3*4+2 = 14
                     // entries. Code -4 is a grouping operator, 0 is the entity type, and 8 is the
                     // layer.
                     int length = pipelineLayers.Count * 4 + 2;
-                    short[] FilterType2 = new short[length];
-                    object[] FilterData2 = new object[length];
-                    FilterType2[0] = -4;
-                    FilterData2[0] = "<OR";
-                    FilterType2[length - 1] = -4;
-                    FilterData2[length - 1] = "OR>";
-                    int num1 = 0;
+                    short[] lineFilterType = new short[length];
+                    object[] lineFilterData = new object[length];
+                    lineFilterType[0] = -4;
+                    lineFilterData[0] = "<OR";
+                    lineFilterType[length - 1] = -4;
+                    lineFilterData[length - 1] = "OR>";
+                    int layerIndex = 0;
                     for (int index = 1; index < length - 1; index += 4)
                     {
-                        FilterType2[index] = -4;
-                        FilterData2[index] = "<AND";
-                        FilterType2[index + 1] = 0;
-                        FilterData2[index + 1] = "LINE";
-                        FilterType2[index + 2] = 8;
-                        FilterData2[index + 2] = pipelineLayers[num1];
-                        FilterType2[index + 3] = -4;
-                        FilterData2[index + 3] = "AND>";
-                        ++num1;
+                        lineFilterType[index] = -4;
+                        lineFilterData[index] = "<AND";
+                        lineFilterType[index + 1] = 0;
+                        lineFilterData[index + 1] = "LINE";
+                        lineFilterType[index + 2] = 8;
+                        lineFilterData[index + 2] = pipelineLayers[layerIndex];
+                        lineFilterType[index + 3] = -4;
+                        lineFilterData[index + 3] = "AND>";
+                        ++layerIndex;
                     }
-                    if (obj == null || obj.ActiveDocument == null)
+                    if (cadApp == null || cadApp.ActiveDocument == null)
                         throw new Exception(Trans.T("Nie odnaleziono środowiska CAD"));
-                    Interaction.AppActivate(obj.Caption);
-                    selectionSet1 = obj.ActiveDocument.SelectionSets.Add("RentaVioSelectionSetLine");
-                    selectionSet2 = obj.ActiveDocument.SelectionSets.Add("RentaVioSelectionSetBlockLoop");
-                    selectionSet1.Clear();
-                    selectionSet2.Clear();
-                    selectionSet1.Select(GcSelect.gcSelectionSetAll, null, null, FilterType2, FilterData2);
-                    selectionSet2.Select(GcSelect.gcSelectionSetAll, null, null, FilterType, FilterData);
-                    AnalizeBlock(verticesList, selectionSet2, bl, Globals.DwgName);
+                    Interaction.AppActivate(cadApp.Caption);
+                    lineSelectionSet = cadApp.ActiveDocument.SelectionSets.Add("RentaVioSelectionSetLine");
+                    blockSelectionSet = cadApp.ActiveDocument.SelectionSets.Add("RentaVioSelectionSetBlockLoop");
+                    lineSelectionSet.Clear();
+                    blockSelectionSet.Clear();
+                    lineSelectionSet.Select(GcSelect.gcSelectionSetAll, null, null, lineFilterType, lineFilterData);
+                    blockSelectionSet.Select(GcSelect.gcSelectionSetAll, null, null, blockFilterType, blockFilterData);
+                    AnalizeBlock(loopSymbolList, blockSelectionSet, blocks, Globals.DwgName);
                     // AnalizeBlock has already deleted the set.
-                    selectionSet2 = null;
+                    blockSelectionSet = null;
                     // With no pipe lines on this floor, the set is removed and the first floor's
-                    // drawing is reopened. The floor then adds nothing to g_elementy.
-                    if (selectionSet1.Count == 0)
+                    // drawing is reopened. The floor then adds nothing to floorGraphs.
+                    if (lineSelectionSet.Count == 0)
                     {
-                        selectionSet1.Clear();
-                        selectionSet1.Delete();
-                        selectionSet1 = null;
+                        lineSelectionSet.Clear();
+                        lineSelectionSet.Delete();
+                        lineSelectionSet = null;
                         OpenFile(pd.FloorItems.FloorList[0].DwgFile);
                     }
                     else
                     {
-                        int count = selectionSet1.Count;
+                        int count = lineSelectionSet.Count;
                         double[,,] arPt1Pt2Ro = new double[count, 2, 3];
                         Print("Liczba przewodów: " + count);
                         GcadLine gcadLine = null;
                         for (int index = 0; index < count; ++index)
                         {
-                            gcadLine = selectionSet1.Item(index) as GcadLine;
-                            Vertices startVertex = new Vertices(vertList1.Count, gcadLine.StartPoint[0], gcadLine.StartPoint[1], gcadLine.StartPoint[2], Globals.DwgName);
+                            gcadLine = lineSelectionSet.Item(index) as GcadLine;
+                            Vertices startVertex = new Vertices(vertexList.Count, gcadLine.StartPoint[0], gcadLine.StartPoint[1], gcadLine.StartPoint[2], Globals.DwgName);
                             startVertex.Handle = gcadLine.Handle;
                             if (gcadLine.Layer.Contains("_kolektory"))
                                 startVertex.PType = PipeType.Collectors;
@@ -114,44 +114,44 @@ namespace SynoTro
                             lines.Add(new DataStructure.Line(gcadLine.StartPoint[0], gcadLine.StartPoint[1], gcadLine.EndPoint[0], gcadLine.EndPoint[1], gcadLine.Layer, gcadLine.Handle, Globals.DwgName));
                             // End points are added only once, so lines that share an end point
                             // share one vertex. Each new vertex takes the next index
-                            // (vertList1.Count) as its ID.
-                            if (!CheckPointExist(vertList1, startVertex))
-                                vertList1.Add(startVertex);
-                            Vertices endVertex = new Vertices(vertList1.Count, gcadLine.EndPoint[0], gcadLine.EndPoint[1], gcadLine.EndPoint[2], Globals.DwgName);
+                            // (vertexList.Count) as its ID.
+                            if (!CheckPointExist(vertexList, startVertex))
+                                vertexList.Add(startVertex);
+                            Vertices endVertex = new Vertices(vertexList.Count, gcadLine.EndPoint[0], gcadLine.EndPoint[1], gcadLine.EndPoint[2], Globals.DwgName);
                             endVertex.Handle = gcadLine.Handle;
-                            if (!CheckPointExist(vertList1, endVertex))
-                                vertList1.Add(endVertex);
+                            if (!CheckPointExist(vertexList, endVertex))
+                                vertexList.Add(endVertex);
                             arPt1Pt2Ro[index, 0, 0] = (double)gcadLine.StartPoint[0];
                             arPt1Pt2Ro[index, 0, 1] = (double)gcadLine.StartPoint[1];
                             arPt1Pt2Ro[index, 1, 0] = (double)gcadLine.EndPoint[0];
                             arPt1Pt2Ro[index, 1, 1] = (double)gcadLine.EndPoint[1];
                         }
-                        int maxValue = 0;
-                        for (int index1 = 0; index1 < count; ++index1)
+                        int crossingCount = 0;
+                        for (int firstIndex = 0; firstIndex < count; ++firstIndex)
                         {
                             // Each unordered pair of lines is tested once. A real crossing point
                             // becomes a BEND vertex, unless it already exists or lies on a block
                             // loop from AnalizeBlock.
-                            for (int index2 = index1; index2 < count; ++index2)
+                            for (int secondIndex = firstIndex; secondIndex < count; ++secondIndex)
                             {
                                 try
                                 {
-                                    if (index1 != index2)
+                                    if (firstIndex != secondIndex)
                                     {
-                                        double[] x1_y1_1 = { arPt1Pt2Ro[index1, 0, 0], arPt1Pt2Ro[index1, 0, 1] };
-                                        double[] x2_y2_1 = { arPt1Pt2Ro[index1, 1, 0], arPt1Pt2Ro[index1, 1, 1] };
-                                        double[] x1_y1_2 = { arPt1Pt2Ro[index2, 0, 0], arPt1Pt2Ro[index2, 0, 1] };
-                                        double[] x2_y2_2 = { arPt1Pt2Ro[index2, 1, 0], arPt1Pt2Ro[index2, 1, 1] };
-                                        if (Intersect(x1_y1_1, x2_y2_1, x1_y1_2, x2_y2_2))
+                                        double[] firstStart = { arPt1Pt2Ro[firstIndex, 0, 0], arPt1Pt2Ro[firstIndex, 0, 1] };
+                                        double[] firstEnd = { arPt1Pt2Ro[firstIndex, 1, 0], arPt1Pt2Ro[firstIndex, 1, 1] };
+                                        double[] secondStart = { arPt1Pt2Ro[secondIndex, 0, 0], arPt1Pt2Ro[secondIndex, 0, 1] };
+                                        double[] secondEnd = { arPt1Pt2Ro[secondIndex, 1, 0], arPt1Pt2Ro[secondIndex, 1, 1] };
+                                        if (Intersect(firstStart, firstEnd, secondStart, secondEnd))
                                         {
-                                            double[] numArray = IntersectWithLine(obj, selectionSet1.Item(index1) as GcadLine, selectionSet1.Item(index2) as GcadLine);
-                                            if (numArray != null && numArray.Length >= 2)
+                                            double[] crossingPoint = IntersectWithLine(cadApp, lineSelectionSet.Item(firstIndex) as GcadLine, lineSelectionSet.Item(secondIndex) as GcadLine);
+                                            if (crossingPoint != null && crossingPoint.Length >= 2)
                                             {
-                                                ++maxValue;
-                                                Vertices ver = new Vertices(vertList1.Count, numArray[0], numArray[1], numArray[2], Globals.DwgName, ElemetType.Other);
-                                                bool vertList2 = CheckPointInLoopList(ref verticesList, ver.X, ver.Y);
-                                                if (!CheckPointExist(vertList1, ver) && !vertList2)
-                                                    vertList1.Add(ver);
+                                                ++crossingCount;
+                                                Vertices crossingVertex = new Vertices(vertexList.Count, crossingPoint[0], crossingPoint[1], crossingPoint[2], Globals.DwgName, ElemetType.Other);
+                                                bool onLoopSymbol = CheckPointInLoopList(ref loopSymbolList, crossingVertex.X, crossingVertex.Y);
+                                                if (!CheckPointExist(vertexList, crossingVertex) && !onLoopSymbol)
+                                                    vertexList.Add(crossingVertex);
                                             }
                                         }
                                     }
@@ -163,27 +163,27 @@ namespace SynoTro
                                 }
                             }
                         }
-                        int blocksWE = AddBlocks(vertList1, obj, sprinklersLayers, mode);
+                        int floorSourceId = AddBlocks(vertexList, cadApp, sprinklersLayers, mode);
                         // Only the first floor that yields a source sets SourceID and SourceDWG.
                         // Globals.SourceID is reset to -1 at entry for this reason.
-                        if (blocksWE >= 0 && Globals.SourceID < 0)
+                        if (floorSourceId >= 0 && Globals.SourceID < 0)
                         {
-                            Globals.SourceID = blocksWE;
-                            Globals.SourceDWG = obj.ActiveDocument.FullName;
-                            Print("sourceID " + blocksWE);
+                            Globals.SourceID = floorSourceId;
+                            Globals.SourceDWG = cadApp.ActiveDocument.FullName;
+                            Print("sourceID " + floorSourceId);
                         }
-                        Gh baseGh = new Gh(vertList1);
+                        Gh baseGh = new Gh(vertexList);
                         baseGh.LineList = lines;
                         for (int index = 0; index < count; ++index)
                         {
-                            gcadLine = selectionSet1.Item(index) as GcadLine;
-                            double[] point1 = gcadLine.StartPoint;
-                            double[] point2 = gcadLine.EndPoint;
-                            foreach (Vertices vertices in vertList1)
+                            gcadLine = lineSelectionSet.Item(index) as GcadLine;
+                            double[] lineStart = gcadLine.StartPoint;
+                            double[] lineEnd = gcadLine.EndPoint;
+                            foreach (Vertices vertex in vertexList)
                             {
-                                double[] P = { vertices.X, vertices.Y, vertices.Z };
-                                if (IntersectWithPoint(point1, point2, P))
-                                    vertices.Handle = gcadLine.Handle;
+                                double[] vertexPoint = { vertex.X, vertex.Y, vertex.Z };
+                                if (IntersectWithPoint(lineStart, lineEnd, vertexPoint))
+                                    vertex.Handle = gcadLine.Handle;
                             }
                         }
                         // For each line, the vertices lying on it are collected, each with its
@@ -191,118 +191,118 @@ namespace SynoTro
                         // edges. Each copy gets the handle of its line.
                         for (int index = 0; index < count; ++index)
                         {
-                            double[] point1 = { arPt1Pt2Ro[index, 0, 0], arPt1Pt2Ro[index, 0, 1], 0.0 };
-                            double[] point2 = { arPt1Pt2Ro[index, 1, 0], arPt1Pt2Ro[index, 1, 1], 0.0 };
-                            List<Vertices> P = new List<Vertices>();
-                            foreach (Vertices vertices1 in vertList1)
+                            double[] lineStart = { arPt1Pt2Ro[index, 0, 0], arPt1Pt2Ro[index, 0, 1], 0.0 };
+                            double[] lineEnd = { arPt1Pt2Ro[index, 1, 0], arPt1Pt2Ro[index, 1, 1], 0.0 };
+                            List<Vertices> pointsOnLine = new List<Vertices>();
+                            foreach (Vertices vertex in vertexList)
                             {
-                                double[] P1 = { vertices1.X, vertices1.Y, vertices1.Z };
-                                if (IntersectWithPoint(point1, point2, P1))
+                                double[] vertexPoint = { vertex.X, vertex.Y, vertex.Z };
+                                if (IntersectWithPoint(lineStart, lineEnd, vertexPoint))
                                 {
-                                    Vertices vertices2 = new Vertices(vertices1.ID, vertices1.X, vertices1.Y, vertices1.Z, Globals.DwgName, ElemetType.Other);
-                                    vertices2.Type = vertices1.Type;
-                                    vertices2.W = vertices1.W;
-                                    vertices2.Handle = (selectionSet1.Item(index) as GcadLine).Handle;
-                                    vertices2.LocalDistance = GetDistance3D(point1, P1);
-                                    P.Add(vertices2);
+                                    Vertices lineVertex = new Vertices(vertex.ID, vertex.X, vertex.Y, vertex.Z, Globals.DwgName, ElemetType.Other);
+                                    lineVertex.Type = vertex.Type;
+                                    lineVertex.W = vertex.W;
+                                    lineVertex.Handle = (lineSelectionSet.Item(index) as GcadLine).Handle;
+                                    lineVertex.LocalDistance = GetDistance3D(lineStart, vertexPoint);
+                                    pointsOnLine.Add(lineVertex);
                                 }
                             }
-                            AddPointsToGh(baseGh, P);
+                            AddPointsToGh(baseGh, pointsOnLine);
                         }
-                        selectionSet1.Clear();
-                        selectionSet1.Delete();
-                        selectionSet1 = null;
+                        lineSelectionSet.Clear();
+                        lineSelectionSet.Delete();
+                        lineSelectionSet = null;
                         risersList.Add(GetRisers());
                         foreach (List<Riser> riserList in risersList)
                         {
                             foreach (Riser riser in riserList)
                             {
-                                foreach (Vertices point3 in baseGh.PointList)
+                                foreach (Vertices vertex in baseGh.PointList)
                                 {
                                     // Riser points are matched by drawing name and by X/Y within
                                     // 1E-05. Matched vertices take the riser's type, DN and a
                                     // height from GetRisersH.
-                                    if (point3.DWG == riser.Dwg && Math.Abs(point3.X - riser.X) < 1E-05 && Math.Abs(point3.Y - riser.Y) < 1E-05)
+                                    if (vertex.DWG == riser.Dwg && Math.Abs(vertex.X - riser.X) < 1E-05 && Math.Abs(vertex.Y - riser.Y) < 1E-05)
                                     {
-                                        point3.EType = riser.EType;
-                                        point3.DN = riser.Dn;
-                                        int floorIdByDwg = pd.GetFloorIDByDwg(point3.DWG);
-                                        double H = pd.FloorItems.FloorList[floorIdByDwg].HeightFloor;
-                                        double risersH = GetRisersH(pd, point3.DWG, H);
-                                        point3.H = risersH;
+                                        vertex.EType = riser.EType;
+                                        vertex.DN = riser.Dn;
+                                        int floorIdByDwg = pd.GetFloorIDByDwg(vertex.DWG);
+                                        double floorHeight = pd.FloorItems.FloorList[floorIdByDwg].HeightFloor;
+                                        double risersH = GetRisersH(pd, vertex.DWG, floorHeight);
+                                        vertex.H = risersH;
                                     }
                                 }
                             }
                         }
-                        g_elementy.Add(baseGh);
+                        floorGraphs.Add(baseGh);
                         if (mode == 10)
                         {
-                            CalculateV(obj, baseGh, bl, blocksWE, s, pd);
+                            CalculateV(cadApp, baseGh, blocks, floorSourceId, s, pd);
                             OpenFile(pd.FloorItems.FloorList[0].DwgFile);
                         }
                         if (mode == 20)
                         {
-                            int ID = -1;
+                            int pumpId = -1;
                             double[] blockInsertPoint = GetBlockInsertPoint("Wskaż pompę do której prowadzi przewód ssawny.");
-                            Vertices ver = new Vertices(-1, blockInsertPoint[0], blockInsertPoint[1], blockInsertPoint[2], obj.ActiveDocument.Name, ElemetType.Other);
-                            ID = GetPointID(vertList1, ver);
-                            GetSourceCount(bl);
-                            if (blocksWE < 0)
+                            Vertices pointToCheck = new Vertices(-1, blockInsertPoint[0], blockInsertPoint[1], blockInsertPoint[2], cadApp.ActiveDocument.Name, ElemetType.Other);
+                            pumpId = GetPointID(vertexList, pointToCheck);
+                            GetSourceCount(blocks);
+                            if (floorSourceId < 0)
                             {
                                 errorList.Add("Nie znaleziono źródła");
                                 Print("Nie znaleziono źródła");
                                 Globals.LengthSuctionPipe = 0.0;
                             }
-                            if (ID < 0)
+                            if (pumpId < 0)
                             {
                                 errorList.Add("Nie znaleziono pompy lub połączenia z pompą");
                                 Print("Nie znaleziono pompy lub połączenia z pompą");
                                 Globals.LengthSuctionPipe = 0.0;
-                                if (text != "")
-                                    OpenFile(text);
+                                if (suctionDwg != "")
+                                    OpenFile(suctionDwg);
                             }
-                            else if (blocksWE >= 0)
+                            else if (floorSourceId >= 0)
                             {
                                 logger.Info("ShortestPathsLengthPointToPoint");
-                                baseGh.B(ID);
+                                baseGh.B(pumpId);
                                 string pipeType = "";
                                 // The length is returned in drawing units and divided by 1000. In
                                 // millimetre drawings, for example, 12500 becomes a suction length
                                 // of 12.5 m.
-                                Globals.LengthSuctionPipe = baseGh.SPLengthPointToPoint(ID, blocksWE, ref pipeType, true, Globals.DNSuctionPipe) / 1000.0;
+                                Globals.LengthSuctionPipe = baseGh.SPLengthPointToPoint(pumpId, floorSourceId, ref pipeType, true, Globals.DNSuctionPipe) / 1000.0;
                                 if (Globals.LengthSuctionPipe > 0.0)
                                 {
-                                    text = obj.ActiveDocument.FullName;
-                                    OpenFile(text);
+                                    suctionDwg = cadApp.ActiveDocument.FullName;
+                                    OpenFile(suctionDwg);
                                 }
-                                else if (text != "")
-                                    OpenFile(text);
+                                else if (suctionDwg != "")
+                                    OpenFile(suctionDwg);
                             }
                         }
-                        double x1 = 0.0;
-                        double y1 = 0.0;
-                        double x2 = 0.0;
-                        double y2 = 0.0;
-                        for (int index1 = 0; index1 < baseGh.PointList.Count; ++index1)
+                        double startX = 0.0;
+                        double startY = 0.0;
+                        double endX = 0.0;
+                        double endY = 0.0;
+                        for (int pointIndex = 0; pointIndex < baseGh.PointList.Count; ++pointIndex)
                         {
                             try
                             {
-                                for (int index2 = 0; index2 < baseGh.slistEl[index1].Count; ++index2)
+                                for (int edgeIndex = 0; edgeIndex < baseGh.slistEl[pointIndex].Count; ++edgeIndex)
                                 {
-                                    x1 = baseGh.PointList[index1].X;
-                                    y1 = baseGh.PointList[index1].Y;
-                                    x2 = baseGh.slistEl[index1][index2].X;
-                                    y2 = baseGh.slistEl[index1][index2].Y;
+                                    startX = baseGh.PointList[pointIndex].X;
+                                    startY = baseGh.PointList[pointIndex].Y;
+                                    endX = baseGh.slistEl[pointIndex][edgeIndex].X;
+                                    endY = baseGh.slistEl[pointIndex][edgeIndex].Y;
                                     // Pipe DN and Z are read back from the drawing only in modes
                                     // 1, 2 and 6. Edges whose DN is 0 are not added to PipeList.
                                     if (mode == 1 || mode == 2 || mode == 6)
                                     {
-                                        double dn = GetDN(obj, bl, x1, y1, x2, y2);
-                                        double z = GetZ(obj, bl, x1, y1, x2, y2);
+                                        double dn = GetDN(cadApp, blocks, startX, startY, endX, endY);
+                                        double z = GetZ(cadApp, blocks, startX, startY, endX, endY);
                                         if (dn != 0.0)
                                         {
-                                            baseGh.slistEl[index1][index2].DN = dn;
-                                            baseGh.PipeList.Add(new DataStructure.Line(x1, y1, x2, y2, dn, obj.ActiveDocument.Name, z));
+                                            baseGh.slistEl[pointIndex][edgeIndex].DN = dn;
+                                            baseGh.PipeList.Add(new DataStructure.Line(startX, startY, endX, endY, dn, cadApp.ActiveDocument.Name, z));
                                         }
                                     }
                                 }
@@ -319,23 +319,23 @@ namespace SynoTro
                     logger.Error(ex.Message);
                     errorList.Add(ex.Message);
                     Print(ex.Message);
-                    selectionSet1?.Delete();
-                    selectionSet2?.Delete();
+                    lineSelectionSet?.Delete();
+                    blockSelectionSet?.Delete();
                     return;
                 }
             }
-            Gh connectGh = ConnectDWG(g_elementy, risersList);
+            Gh connectGh = ConnectDWG(floorGraphs, risersList);
             // ConnectDWG joins the per-floor graphs through the risers. Without a point list there
             // is nothing to size or calculate.
             if (connectGh.PointList == null)
                 return;
             Gh ghNoDuplicates = new Gh(connectGh.PointList);
-            for (int index1 = 0; index1 < connectGh.slistEl.Count; ++index1)
+            for (int pointIndex = 0; pointIndex < connectGh.slistEl.Count; ++pointIndex)
             {
-                for (int index2 = 0; index2 < connectGh.slistEl[index1].Count; ++index2)
-                    ghNoDuplicates.slistEl[index1].Add(connectGh.slistEl[index1][index2]);
+                for (int edgeIndex = 0; edgeIndex < connectGh.slistEl[pointIndex].Count; ++edgeIndex)
+                    ghNoDuplicates.slistEl[pointIndex].Add(connectGh.slistEl[pointIndex][edgeIndex]);
             }
-            if (g_elementy.Count == 0)
+            if (floorGraphs.Count == 0)
             {
                 MessageBox.Show("Brak danych rysunkowych, sprawdź konfigurację projektu (Struktura budynku - > Kondygnacje)", "RentaVio", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
                 return;
@@ -344,36 +344,36 @@ namespace SynoTro
             {
                 if (mode == 5)
                 {
-                    AdjustDiameter(Globals.SourceID, connectGh, s, bl);
-                    RemoveBlockOutsideOfInstallation(connectGh, obj, "RentaVio_spr_" + Globals.CurrentSectionName + "_tryskacze");
+                    AdjustDiameter(Globals.SourceID, connectGh, s, blocks);
+                    RemoveBlockOutsideOfInstallation(connectGh, cadApp, "RentaVio_spr_" + Globals.CurrentSectionName + "_tryskacze");
                 }
                 if (mode == 6)
                 {
                     // Sprinklers in the calculation area are located in the joined graph. Every
                     // adjacency entry pointing at such a node gets W = 2.
-                    foreach (Vertices vertices in Globals.SprinklersToCalculate)
+                    foreach (Vertices sprinkler in Globals.SprinklersToCalculate)
                     {
-                        int pointId = GetPointID(connectGh.PointList, vertices);
+                        int pointId = GetPointID(connectGh.PointList, sprinkler);
                         if (pointId < 0)
                         {
                             Print("Nie znaleźiono tryskacza w polu obliczeniowym");
                         }
                         else
                         {
-                            vertices.ID = pointId;
+                            sprinkler.ID = pointId;
                             for (int index = 0; index < connectGh.slistEl.Count; ++index)
                             {
-                                foreach (Vertices vertices1 in connectGh.slistEl[index])
+                                foreach (Vertices adjacent in connectGh.slistEl[index])
                                 {
-                                    if (vertices1.ID == pointId)
-                                        vertices1.W = 2;
+                                    if (adjacent.ID == pointId)
+                                        adjacent.W = 2;
                                 }
                             }
                         }
                     }
-                    foreach (Vertices vertices in Globals.SprinklersToCalculate)
+                    foreach (Vertices sprinkler in Globals.SprinklersToCalculate)
                     {
-                        int pointId = GetPointID(connectGh.PointList, vertices);
+                        int pointId = GetPointID(connectGh.PointList, sprinkler);
                         if (pointId < 0)
                             Print("Nie znaleźiono tryskacza w polu obliczeniowym");
                         else
@@ -393,19 +393,19 @@ namespace SynoTro
                     string numberBlockPath = configData.GetDWGPath("RentaVio_number_s") + Globals.DwgScale.ToString() + ".dwg";
                     Gh Gh = gh;
                     SetActiveLayer("RentaVio_spr_calculate");
-                    int result = 0;
-                    // MaxDN has the form "DN<number>". If parsing fails, result stays 0 before
+                    int maxDn = 0;
+                    // MaxDN has the form "DN<number>". If parsing fails, maxDn stays 0 before
                     // being passed to SetPipeMaterial.
-                    int.TryParse(pd.SectionItems.SectionList[Globals.CurrentSectionID].MaxDN.Replace("DN", ""), out result);
-                    foreach (Vertices vertices1 in Gh.PointList)
+                    int.TryParse(pd.SectionItems.SectionList[Globals.CurrentSectionID].MaxDN.Replace("DN", ""), out maxDn);
+                    foreach (Vertices point in Gh.PointList)
                     {
-                        if (vertices1.sSprinkler != null)
+                        if (point.sSprinkler != null)
                         {
-                            foreach (Vertices vertices2 in Globals.SprinklersToCalculate)
+                            foreach (Vertices sprinkler in Globals.SprinklersToCalculate)
                             {
-                                if (Globals.ComparePoints(vertices1.X, vertices1.Y, vertices2.X, vertices2.Y))
+                                if (Globals.ComparePoints(point.X, point.Y, sprinkler.X, sprinkler.Y))
                                 {
-                                    vertices1.sSprinkler.SetDefaultQtAndPressure();
+                                    point.sSprinkler.SetDefaultQtAndPressure();
                                     break;
                                 }
                             }
@@ -425,24 +425,24 @@ namespace SynoTro
                         calculationDatum.BlockName += calculationDatum.GetBlockShortName(Gh.PointList[calculationDatum.StartID].BlockName);
                         if (calculationDatum.BlockName == "")
                             calculationDatum.EL = 0.0;
-                        int floorIdByDwg1 = pd.GetFloorIDByDwg(calculationDatum.DWG);
+                        int floorIdByDwg = pd.GetFloorIDByDwg(calculationDatum.DWG);
                         // Heights are turned from floor-relative to absolute by adding the
                         // ordinate of the row's floor.
-                        calculationDatum.H += pd.FloorItems.FloorList[floorIdByDwg1].OrdinateFloor;
+                        calculationDatum.H += pd.FloorItems.FloorList[floorIdByDwg].OrdinateFloor;
                         try
                         {
-                            if (pd.FloorItems.FloorList.Count >= floorIdByDwg1)
+                            if (pd.FloorItems.FloorList.Count >= floorIdByDwg)
                             {
                                 // For a row that crosses to another drawing, EndH takes the
-                                // ordinate of the next floor (floorIdByDwg1 + 1). When there are
+                                // ordinate of the next floor (floorIdByDwg + 1). When there are
                                 // more than two rows, H continues from EndH of the row ending at
                                 // this start node. Any exception falls back to adding the row's
                                 // own floor ordinate.
                                 if (calculationDatum.EndH > 0.0 && Gh.PointList[calculationDatum.StartID].DWG != Gh.PointList[calculationDatum.EndID].DWG)
                                 {
                                     if (calculationDatum.ElemetType != ElemetType.Riser_UP_DOWN)
-                                        calculationDatum.H = pd.FloorItems.FloorList[floorIdByDwg1].DefaultPipelineOrdinate;
-                                    calculationDatum.EndH += pd.FloorItems.FloorList[floorIdByDwg1 + 1].OrdinateFloor;
+                                        calculationDatum.H = pd.FloorItems.FloorList[floorIdByDwg].DefaultPipelineOrdinate;
+                                    calculationDatum.EndH += pd.FloorItems.FloorList[floorIdByDwg + 1].OrdinateFloor;
                                     calculationDatum.BendOrRiserH = calculationDatum.L;
                                     if (Globals.CalculationData.Count > 2)
                                     {
@@ -457,17 +457,17 @@ namespace SynoTro
                                     }
                                 }
                                 else
-                                    calculationDatum.EndH += pd.FloorItems.FloorList[floorIdByDwg1].OrdinateFloor;
+                                    calculationDatum.EndH += pd.FloorItems.FloorList[floorIdByDwg].OrdinateFloor;
                             }
                             else
-                                calculationDatum.EndH += pd.FloorItems.FloorList[floorIdByDwg1].OrdinateFloor;
+                                calculationDatum.EndH += pd.FloorItems.FloorList[floorIdByDwg].OrdinateFloor;
                         }
                         catch (Exception ex)
                         {
                             logger.Error(ex.Message);
-                            calculationDatum.EndH += pd.FloorItems.FloorList[floorIdByDwg1].OrdinateFloor;
+                            calculationDatum.EndH += pd.FloorItems.FloorList[floorIdByDwg].OrdinateFloor;
                         }
-                        SetPipeMaterial(pd, result, calculationDatum, pipeType);
+                        SetPipeMaterial(pd, maxDn, calculationDatum, pipeType);
                         // The C factor and inside diameter are looked up before PMaterial is
                         // replaced by its short name, because the lookup needs the full material
                         // name.
@@ -478,91 +478,90 @@ namespace SynoTro
                         if (calculationDatum.Sprinkler != null)
                             calculationDatum.Sprinkler.SetDefaultQtAndPressure();
                     }
-                    int[,] numArray = Gh.BforPath(Globals.SourceID);
-                    foreach (Vertices vertices in Gh.PointList)
+                    int[,] pathPairs = Gh.BforPath(Globals.SourceID);
+                    foreach (Vertices point in Gh.PointList)
                     {
-                        if (vertices.IsBend)
-                            Print("BID = " + vertices.ID);
+                        if (point.IsBend)
+                            Print("BID = " + point.ID);
                     }
                     Gh.RemoveDuplicatesFromList();
-                    bool flag = true;
-                    while (flag)
+                    bool repeatSweep = true;
+                    while (repeatSweep)
                     {
-                        flag = false;
+                        repeatSweep = false;
                         Globals.SetIsCalculatedAll();
                         // The hydraulic pass repeats until one full sweep makes no balancing
                         // change. Each sweep starts by setting IsCalculated on every row, then
                         // walks the path array backwards so that downstream rows are solved before
                         // the rows that feed them.
-                        for (int index = numArray.Length / 2 - 1; index >= 0; --index)
+                        for (int index = pathPairs.Length / 2 - 1; index >= 0; --index)
                         {
-                            // Rows of numArray are pairs. Column 0 holds the start node and column
+                            // Rows of pathPairs are pairs. Column 0 holds the start node and column
                             // 1 the end node, so GetCalcDataById takes them as (end, start). A
                             // pair with no matching row is skipped.
-                            CalcData calcDataById1 = Globals.GetCalcDataById(numArray[index, 1], numArray[index, 0]);
-                            if (calcDataById1 != null)
+                            CalcData calcData = Globals.GetCalcDataById(pathPairs[index, 1], pathPairs[index, 0]);
+                            if (calcData != null)
                             {
-                                if (calcDataById1.Sprinkler == null)
+                                if (calcData.Sprinkler == null)
                                 {
-                                    calcDataById1.TotalQ = Gh.BforFlow(calcDataById1.EndID);
+                                    calcData.TotalQ = Gh.BforFlow(calcData.EndID);
                                 }
                                 else
                                 {
-                                    calcDataById1.TotalQ = calcDataById1.Sprinkler.Qt;
+                                    calcData.TotalQ = calcData.Sprinkler.Qt;
                                 }
-                                CalcData calcDataByEndId = Globals.GetSprinklerByEndID(calcDataById1.EndID);
+                                CalcData calcDataByEndId = Globals.GetSprinklerByEndID(calcData.EndID);
                                 if (calcDataByEndId != null)
                                 {
-                                    double p = calcDataByEndId.CalculatePInSprinklerNode(Globals.FactorC);
-                                    if (Gh.slistEl[calcDataById1.EndID].Count == 0)
+                                    double nodePressure = calcDataByEndId.CalculatePInSprinklerNode(Globals.FactorC);
+                                    if (Gh.slistEl[calcData.EndID].Count == 0)
                                     {
-                                        calcDataById1.PpEnd = p;
-                                        calcDataById1.CalculatePpLost(Globals.FactorC);
-                                        calcDataById1.PpStart = calcDataById1.PpEnd + calcDataById1.PpLost;
-                                        calcDataById1.IsCalculated = true;
+                                        calcData.PpEnd = nodePressure;
+                                        calcData.CalculatePpLost(Globals.FactorC);
+                                        calcData.PpStart = calcData.PpEnd + calcData.PpLost;
+                                        calcData.IsCalculated = true;
                                     }
                                     else
                                     {
-                                        calcDataById1.PpEnd = p;
-                                        calcDataById1.CalculatePpLost(Globals.FactorC);
-                                        calcDataById1.PpStart = calcDataById1.PpEnd + calcDataById1.PpLost;
-                                        CalcData calcDataById2 = Globals.GetCalcDataById(Gh.slistEl[calcDataById1.EndID][0].ID, calcDataById1.EndID);
+                                        calcData.PpEnd = nodePressure;
+                                        calcData.CalculatePpLost(Globals.FactorC);
+                                        calcData.PpStart = calcData.PpEnd + calcData.PpLost;
+                                        CalcData downstreamCalcData = Globals.GetCalcDataById(Gh.slistEl[calcData.EndID][0].ID, calcData.EndID);
                                         // At an intermediate sprinkler node, the node pressure is
                                         // reset to the start pressure of the downstream pipe. The
                                         // sprinkler flow and the upstream total flow are then
                                         // recomputed, so flow and pressure stay consistent at that
                                         // node.
-                                        if (calcDataById2 != null && Math.Abs(calcDataById1.PpEnd - calcDataById2.PpStart) > 0.001)
+                                        if (downstreamCalcData != null && Math.Abs(calcData.PpEnd - downstreamCalcData.PpStart) > 0.001)
                                         {
-                                            calcDataByEndId.SetPInSprinklerNode(calcDataById2.PpStart, Globals.FactorC);
+                                            calcDataByEndId.SetPInSprinklerNode(downstreamCalcData.PpStart, Globals.FactorC);
                                             calcDataByEndId.Sprinkler.SetQt();
-                                            calcDataById1.TotalQ = Gh.BforFlow(calcDataById1.EndID);
-                                            calcDataById1.PpEnd = calcDataByEndId.PInSprinklerNode;
+                                            calcData.TotalQ = Gh.BforFlow(calcData.EndID);
+                                            calcData.PpEnd = calcDataByEndId.PInSprinklerNode;
                                         }
-                                        calcDataById1.CalculatePpLost(Globals.FactorC);
-                                        calcDataById1.PpStart = calcDataById1.PpEnd + calcDataById1.PpLost;
-                                        calcDataById1.IsCalculated = true;
+                                        calcData.CalculatePpLost(Globals.FactorC);
+                                        calcData.PpStart = calcData.PpEnd + calcData.PpLost;
+                                        calcData.IsCalculated = true;
                                     }
                                 }
                                 else
                                 {
-                                    CalcData calcDataById2 = null;
-                                    if (Gh.slistEl[calcDataById1.EndID].Count > 0)
-                                        calcDataById2 = Globals.GetCalcDataById(Gh.slistEl[calcDataById1.EndID][0].ID, calcDataById1.EndID);
-                                    if (calcDataById2 != null)
+                                    CalcData downstreamCalcData = null;
+                                    if (Gh.slistEl[calcData.EndID].Count > 0)
+                                        downstreamCalcData = Globals.GetCalcDataById(Gh.slistEl[calcData.EndID][0].ID, calcData.EndID);
+                                    if (downstreamCalcData != null)
                                     {
-                                        calcDataById1.PpEnd = calcDataById2.PpStart;
-                                        calcDataById1.TotalQ = Gh.BforFlow(calcDataById1.EndID);
-                                        calcDataById1.CalculatePpLost(Globals.FactorC);
-                                        calcDataById1.CalculatePs();
+                                        calcData.PpEnd = downstreamCalcData.PpStart;
+                                        calcData.TotalQ = Gh.BforFlow(calcData.EndID);
+                                        calcData.CalculatePpLost(Globals.FactorC);
+                                        calcData.CalculatePs();
                                         // A non-sprinkler pipe starts from the downstream
                                         // pressure. It adds friction loss (PpLost) and the static
                                         // term (Ps) from CalculatePs.
-                                        calcDataById1.PpStart = calcDataById1.PpEnd + calcDataById1.PpLost + calcDataById1.Ps;
-                                        calcDataById1.IsCalculated = true;
+                                        calcData.PpStart = calcData.PpEnd + calcData.PpLost + calcData.Ps;
+                                        calcData.IsCalculated = true;
                                     }
-                                    bool flag2 = Globals.VerifyNode(calcDataById1.StartNumber);
-                                    double num1 = 0.0005;
+                                    double pressureStep = 0.0005;
                                     // At a branching node reached by more than one outgoing pipe,
                                     // the start pressures of the branches must agree to within
                                     // 0.0009. If they do not, the pressure at the chosen sprinkler
@@ -570,34 +569,34 @@ namespace SynoTro
                                     // recomputed, and the sweep restarts. With a gap of 0.004,
                                     // that takes about eight raises of 0.0005 before the gap falls
                                     // under 0.0009.
-                                    if (flag2 && Gh.slistEl[calcDataById1.StartID].Count > 1)
+                                    if (Globals.VerifyNode(calcData.StartNumber) && Gh.slistEl[calcData.StartID].Count > 1)
                                     {
-                                        List<CalcData> calcDataByStartId = Globals.GetCalcDataByStartId(calcDataById1.StartID);
+                                        List<CalcData> calcDataByStartId = Globals.GetCalcDataByStartId(calcData.StartID);
                                         if (calcDataByStartId.Count == 2)
                                         {
                                             // Only the first two branches are compared here. The
                                             // three-branch case below compares branches 0 and 1,
                                             // then branches 1 and 2.
-                                            double num2 = Math.Abs(calcDataByStartId[0].PpStart - calcDataByStartId[1].PpStart);
-                                            if (num2 > 0.0009)
+                                            double pressureGap = Math.Abs(calcDataByStartId[0].PpStart - calcDataByStartId[1].PpStart);
+                                            if (pressureGap > 0.0009)
                                             {
                                                 if (calcDataByStartId[0].PpStart > calcDataByStartId[1].PpStart)
                                                 {
                                                     Gh.FindSprinklerToChangeValue(calcDataByStartId[1].EndID);
-                                                    int maxSprinklerId = Globals.MaxSprinklerID;
-                                                    Gh.PointList[maxSprinklerId].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[maxSprinklerId].sSprinkler.CalculatedPressureAtSprinkler + num1;
-                                                    Gh.PointList[maxSprinklerId].sSprinkler.SetQt();
-                                                    if (num2 < 0.05)
-                                                        Print("R " + maxSprinklerId + " d= " + num2);
-                                                    flag = true;
+                                                    int secondSprinklerId = Globals.MaxSprinklerID;
+                                                    Gh.PointList[secondSprinklerId].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[secondSprinklerId].sSprinkler.CalculatedPressureAtSprinkler + pressureStep;
+                                                    Gh.PointList[secondSprinklerId].sSprinkler.SetQt();
+                                                    if (pressureGap < 0.05)
+                                                        Print("R " + secondSprinklerId + " d= " + pressureGap);
+                                                    repeatSweep = true;
                                                     break;
                                                 }
                                                 Gh.FindSprinklerToChangeValue(calcDataByStartId[0].EndID);
-                                                int maxSprinklerId1 = Globals.MaxSprinklerID;
-                                                Gh.PointList[maxSprinklerId1].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[maxSprinklerId1].sSprinkler.CalculatedPressureAtSprinkler + num1;
-                                                Gh.PointList[maxSprinklerId1].sSprinkler.SetQt();
-                                                Print("R1 " + maxSprinklerId1 + " d= " + Math.Abs(calcDataByStartId[0].PpStart - calcDataByStartId[1].PpStart));
-                                                flag = true;
+                                                int firstSprinklerId = Globals.MaxSprinklerID;
+                                                Gh.PointList[firstSprinklerId].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[firstSprinklerId].sSprinkler.CalculatedPressureAtSprinkler + pressureStep;
+                                                Gh.PointList[firstSprinklerId].sSprinkler.SetQt();
+                                                Print("R1 " + firstSprinklerId + " d= " + Math.Abs(calcDataByStartId[0].PpStart - calcDataByStartId[1].PpStart));
+                                                repeatSweep = true;
                                                 break;
                                             }
                                         }
@@ -608,19 +607,19 @@ namespace SynoTro
                                                 if (calcDataByStartId[0].PpStart > calcDataByStartId[1].PpStart)
                                                 {
                                                     Gh.FindSprinklerToChangeValue(calcDataByStartId[1].EndID);
-                                                    int maxSprinklerId = Globals.MaxSprinklerID;
-                                                    Gh.PointList[maxSprinklerId].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[maxSprinklerId].sSprinkler.CalculatedPressureAtSprinkler + num1;
-                                                    Gh.PointList[maxSprinklerId].sSprinkler.SetQt();
-                                                    Print("R3 " + maxSprinklerId + " d= " + Math.Abs(calcDataByStartId[0].PpStart - calcDataByStartId[1].PpStart));
-                                                    flag = true;
+                                                    int secondSprinklerId = Globals.MaxSprinklerID;
+                                                    Gh.PointList[secondSprinklerId].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[secondSprinklerId].sSprinkler.CalculatedPressureAtSprinkler + pressureStep;
+                                                    Gh.PointList[secondSprinklerId].sSprinkler.SetQt();
+                                                    Print("R3 " + secondSprinklerId + " d= " + Math.Abs(calcDataByStartId[0].PpStart - calcDataByStartId[1].PpStart));
+                                                    repeatSweep = true;
                                                     break;
                                                 }
                                                 Gh.FindSprinklerToChangeValue(calcDataByStartId[0].EndID);
-                                                int maxSprinklerId1 = Globals.MaxSprinklerID;
-                                                Gh.PointList[maxSprinklerId1].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[maxSprinklerId1].sSprinkler.CalculatedPressureAtSprinkler + num1;
-                                                Gh.PointList[maxSprinklerId1].sSprinkler.SetQt();
-                                                Print("R4 " + maxSprinklerId1 + " d= " + Math.Abs(calcDataByStartId[0].PpStart - calcDataByStartId[1].PpStart));
-                                                flag = true;
+                                                int firstSprinklerId = Globals.MaxSprinklerID;
+                                                Gh.PointList[firstSprinklerId].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[firstSprinklerId].sSprinkler.CalculatedPressureAtSprinkler + pressureStep;
+                                                Gh.PointList[firstSprinklerId].sSprinkler.SetQt();
+                                                Print("R4 " + firstSprinklerId + " d= " + Math.Abs(calcDataByStartId[0].PpStart - calcDataByStartId[1].PpStart));
+                                                repeatSweep = true;
                                                 break;
                                             }
                                             if (Math.Abs(calcDataByStartId[1].PpStart - calcDataByStartId[2].PpStart) > 0.0009)
@@ -631,19 +630,19 @@ namespace SynoTro
                                                 if (calcDataByStartId[1].PpStart > calcDataByStartId[2].PpStart)
                                                 {
                                                     Gh.FindSprinklerToChangeValue(calcDataByStartId[2].EndID);
-                                                    int maxSprinklerId = Globals.MaxSprinklerID;
-                                                    Gh.PointList[maxSprinklerId].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[maxSprinklerId].sSprinkler.CalculatedPressureAtSprinkler + num1;
-                                                    Gh.PointList[maxSprinklerId].sSprinkler.SetQt();
-                                                    Print("R5 " + maxSprinklerId + " d= " + Math.Abs(calcDataByStartId[1].PpStart - calcDataByStartId[2].PpStart));
-                                                    flag = true;
+                                                    int secondSprinklerId = Globals.MaxSprinklerID;
+                                                    Gh.PointList[secondSprinklerId].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[secondSprinklerId].sSprinkler.CalculatedPressureAtSprinkler + pressureStep;
+                                                    Gh.PointList[secondSprinklerId].sSprinkler.SetQt();
+                                                    Print("R5 " + secondSprinklerId + " d= " + Math.Abs(calcDataByStartId[1].PpStart - calcDataByStartId[2].PpStart));
+                                                    repeatSweep = true;
                                                     break;
                                                 }
                                                 Gh.FindSprinklerToChangeValue(calcDataByStartId[1].EndID);
-                                                int maxSprinklerId1 = Globals.MaxSprinklerID;
-                                                Gh.PointList[maxSprinklerId1].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[maxSprinklerId1].sSprinkler.CalculatedPressureAtSprinkler + num1;
-                                                Gh.PointList[maxSprinklerId1].sSprinkler.SetQt();
-                                                Print("R6 " + maxSprinklerId1 + " d= " + Math.Abs(calcDataByStartId[1].PpStart - calcDataByStartId[2].PpStart));
-                                                flag = true;
+                                                int firstSprinklerId = Globals.MaxSprinklerID;
+                                                Gh.PointList[firstSprinklerId].sSprinkler.CalculatedPressureAtSprinkler = Gh.PointList[firstSprinklerId].sSprinkler.CalculatedPressureAtSprinkler + pressureStep;
+                                                Gh.PointList[firstSprinklerId].sSprinkler.SetQt();
+                                                Print("R6 " + firstSprinklerId + " d= " + Math.Abs(calcDataByStartId[1].PpStart - calcDataByStartId[2].PpStart));
+                                                repeatSweep = true;
                                                 break;
                                             }
                                         }
@@ -675,49 +674,49 @@ namespace SynoTro
                         {
                             // Nodes can lie in other floor drawings. The matching file is opened
                             // and the calculation layer set before inserting.
-                            if (Gh.PointList[index].DWG != obj.ActiveDocument.Name)
+                            if (Gh.PointList[index].DWG != cadApp.ActiveDocument.Name)
                             {
                                 OpenFile(Gh.PointList[index].DWG);
                                 SetActiveLayer("RentaVio_spr_calculate");
                             }
                             if (Gh.PointList[index].Number > 0)
                             {
-                                Hashtable atrybuty0 = new Hashtable();
-                                atrybuty0["NO"] = Gh.PointList[index].Number.ToString();
+                                Hashtable attribs = new Hashtable();
+                                attribs["NO"] = Gh.PointList[index].Number.ToString();
                                 if (Gh.PointList[index].SubNumber > 0)
-                                    atrybuty0["SUB_NO"] = Gh.PointList[index].SubNumber.ToString();
+                                    attribs["SUB_NO"] = Gh.PointList[index].SubNumber.ToString();
                                 // Node-number blocks are scaled by drawing units: 0.8 by default,
                                 // 8.0 for metres and 0.007 for millimetres.
-                                double ScaleFactor = 0.8;
+                                double scaleFactor = 0.8;
                                 if (Globals.DwgUnits == Units.m)
-                                    ScaleFactor = 8.0;
+                                    scaleFactor = 8.0;
                                 if (Globals.DwgUnits == Units.mm)
-                                    ScaleFactor = 0.007;
-                                GcadBlockReference blockReference = InsertBlock(obj, numberBlockPath, new double[3]
+                                    scaleFactor = 0.007;
+                                GcadBlockReference blockReference = InsertBlock(cadApp, numberBlockPath, new double[3]
                                 {
                   Gh.PointList[index].X,
                   Gh.PointList[index].Y,
                   Gh.PointList[index].Z
                                 }, 0.0);
                                 if (blockReference != null)
-                                    blockReference.ScaleEntity(blockReference.InsertionPoint, ScaleFactor);
-                                SetupAttribs(blockReference, atrybuty0);
+                                    blockReference.ScaleEntity(blockReference.InsertionPoint, scaleFactor);
+                                SetupAttribs(blockReference, attribs);
                             }
                         }
                     }
                     if (Globals.CalculationData.Count > 2)
                     {
-                        int index = 1;
+                        int sourceRowIndex = 1;
                         // Total flow and pressure are taken from the row just after the last
                         // SOURCE row among the inner rows. If there is no SOURCE row, they come
                         // from row 2.
                         for (int i = 1; i < Globals.CalculationData.Count - 1; ++i)
                         {
                             if (Globals.CalculationData[i].ElemetType == ElemetType.Source)
-                                index = i;
+                                sourceRowIndex = i;
                         }
-                        Globals.TotalQ = Globals.CalculationData[index + 1].TotalQ;
-                        Globals.TotalP = Globals.CalculationData[index + 1].PpStart;
+                        Globals.TotalQ = Globals.CalculationData[sourceRowIndex + 1].TotalQ;
+                        Globals.TotalP = Globals.CalculationData[sourceRowIndex + 1].PpStart;
                     }
                 }
             }
@@ -727,28 +726,28 @@ namespace SynoTro
                 // graph. This is done only for modes 1 and 2.
                 if (connectGh.PipeList.Count == 0)
                 {
-                    double x1 = 0.0;
-                    double y1 = 0.0;
-                    double x2 = 0.0;
-                    double y2 = 0.0;
-                    for (int index1 = 0; index1 < connectGh.PointList.Count; ++index1)
+                    double startX = 0.0;
+                    double startY = 0.0;
+                    double endX = 0.0;
+                    double endY = 0.0;
+                    for (int pointIndex = 0; pointIndex < connectGh.PointList.Count; ++pointIndex)
                     {
                         try
                         {
-                            for (int index2 = 0; index2 < connectGh.slistEl[index1].Count; ++index2)
+                            for (int edgeIndex = 0; edgeIndex < connectGh.slistEl[pointIndex].Count; ++edgeIndex)
                             {
-                                x1 = connectGh.PointList[index1].X;
-                                y1 = connectGh.PointList[index1].Y;
-                                x2 = connectGh.slistEl[index1][index2].X;
-                                y2 = connectGh.slistEl[index1][index2].Y;
+                                startX = connectGh.PointList[pointIndex].X;
+                                startY = connectGh.PointList[pointIndex].Y;
+                                endX = connectGh.slistEl[pointIndex][edgeIndex].X;
+                                endY = connectGh.slistEl[pointIndex][edgeIndex].Y;
                                 if (mode == 1 || mode == 2)
                                 {
-                                    double dn = GetDN(obj, bl, x1, y1, x2, y2);
-                                    double z = GetZ(obj, bl, x1, y1, x2, y2);
+                                    double dn = GetDN(cadApp, blocks, startX, startY, endX, endY);
+                                    double z = GetZ(cadApp, blocks, startX, startY, endX, endY);
                                     if (dn != 0.0)
                                     {
-                                        connectGh.slistEl[index1][index2].DN = dn;
-                                        connectGh.PipeList.Add(new DataStructure.Line(x1, y1, x2, y2, dn, obj.ActiveDocument.Name, z));
+                                        connectGh.slistEl[pointIndex][edgeIndex].DN = dn;
+                                        connectGh.PipeList.Add(new DataStructure.Line(startX, startY, endX, endY, dn, cadApp.ActiveDocument.Name, z));
                                     }
                                 }
                             }
@@ -762,13 +761,13 @@ namespace SynoTro
                 if (mode == 0)
                 {
                     connectGh.SP_old(Globals.SourceID, sprinklerType);
-                    DrawCircle(obj, connectGh);
+                    DrawCircle(cadApp, connectGh);
                 }
                 if (mode == 1 || mode == 2)
                 {
                     connectGh.SP(Globals.SourceID, sprinklerType);
                     if (mode == 2)
-                        DrawCircle(obj, connectGh);
+                        DrawCircle(cadApp, connectGh);
                 }
                 if (mode == 0 || mode == 2)
                 {
@@ -776,16 +775,16 @@ namespace SynoTro
                     // and "rozp" is red. A type string that contains several of these gets several
                     // leaders.
                     if (sprinklerType.Contains("ESFR"))
-                        MakeLeader(obj, connectGh, GCAD_COLOR.gcGreen);
+                        MakeLeader(cadApp, connectGh, GCAD_COLOR.gcGreen);
                     if (sprinklerType.Contains("CMSA"))
-                        MakeLeader(obj, connectGh, GCAD_COLOR.gcCyan);
+                        MakeLeader(cadApp, connectGh, GCAD_COLOR.gcCyan);
                     if (sprinklerType.Contains("rozp"))
-                        MakeLeader(obj, connectGh, GCAD_COLOR.gcRed);
+                        MakeLeader(cadApp, connectGh, GCAD_COLOR.gcRed);
                 }
             }
-            string str1 = "GPD...END ";
+            string endMsg = "GPD...END ";
             now = DateTime.Now;
-            Print(str1 + now.ToString());
+            Print(endMsg + now.ToString());
         }
     }
 }
