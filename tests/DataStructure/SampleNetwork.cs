@@ -49,7 +49,7 @@ namespace Tests.DataStructure
 
         /// <summary>
         /// The job's entry: sets the globals the program sets before GPDNew, reads the network and
-        /// runs the calculation. Returns the directed calculation graph (gh4 in GPDNew).
+        /// runs the calculation. Returns the directed calculation graph (directedGh in GPDNew).
         /// </summary>
         public static Gh Calculate(ProjectData pd)
         {
@@ -94,8 +94,8 @@ namespace Tests.DataStructure
                 Globals.SprinklersToCalculate.Add(new Vertices(-1, v.X, v.Y, 0, Dwg) { sSprinkler = v.sSprinkler });
             }
 
-            Gh gh2 = new Gh(points);
-            gh2.LineList = lines.ToList();
+            Gh connectGh = new Gh(points);
+            connectGh.LineList = lines.ToList();
             foreach (Line l in lines)
             {
                 // AddPointsToGh: the points on one line, chained both ways in order along it.
@@ -103,57 +103,57 @@ namespace Tests.DataStructure
                     new[] { l.EndPointX, l.EndPointY }, new[] { p.X, p.Y }))
                     .OrderBy(p => System.Math.Abs(p.X - l.StartPointX) + System.Math.Abs(p.Y - l.StartPointY))
                     .Select(p => new Vertices(p.ID, p.X, p.Y, p.Z, Dwg) { Type = p.Type, W = p.W }).ToList();
-                for (int i = 0; i < onLine.Count - 1; i++) gh2.AddElement(onLine[i].ID, onLine[i + 1]);
-                for (int i = onLine.Count - 1; i > 0; i--) gh2.AddElement(onLine[i].ID, onLine[i - 1]);
+                for (int i = 0; i < onLine.Count - 1; i++) connectGh.AddElement(onLine[i].ID, onLine[i + 1]);
+                for (int i = onLine.Count - 1; i > 0; i--) connectGh.AddElement(onLine[i].ID, onLine[i - 1]);
             }
             // Mode 6 records the DN and Z of every edge.
-            for (int i = 0; i < gh2.PointList.Count; i++)
+            for (int i = 0; i < connectGh.PointList.Count; i++)
             {
-                foreach (Vertices e in gh2.slistEl[i])
+                foreach (Vertices e in connectGh.slistEl[i])
                 {
-                    Vertices s = gh2.PointList[i];
+                    Vertices s = connectGh.PointList[i];
                     e.DN = lines.First(l => Globals.IntersectWithPoint(new[] { l.StartPointX, l.StartPointY }, new[] { l.EndPointX, l.EndPointY }, new[] { s.X, s.Y })
                         && Globals.IntersectWithPoint(new[] { l.StartPointX, l.StartPointY }, new[] { l.EndPointX, l.EndPointY }, new[] { e.X, e.Y })).DN;
-                    gh2.PipeList.Add(new Line(s.X, s.Y, e.X, e.Y, e.DN, Dwg, 0));
+                    connectGh.PipeList.Add(new Line(s.X, s.Y, e.X, e.Y, e.DN, Dwg, 0));
                 }
             }
 
-            // From here on the calls are GPDNew's, mode 6, for one floor (ConnectDWG returns gh2).
-            Gh gh3 = new Gh(gh2.PointList);
-            for (int i = 0; i < gh2.slistEl.Count; i++)
-                gh3.slistEl[i].AddRange(gh2.slistEl[i]);
+            // From here on the calls are GPDNew's, mode 6, for one floor (ConnectDWG returns connectGh).
+            Gh ghNoDuplicates = new Gh(connectGh.PointList);
+            for (int i = 0; i < connectGh.slistEl.Count; i++)
+                ghNoDuplicates.slistEl[i].AddRange(connectGh.slistEl[i]);
             foreach (Vertices sv in Globals.SprinklersToCalculate)
             {
                 sv.ID = points.First(p => p.Compare(sv)).ID;
-                foreach (List<Vertices> list in gh2.slistEl)
+                foreach (List<Vertices> list in connectGh.slistEl)
                     foreach (Vertices e in list)
                         if (e.ID == sv.ID)
                             e.W = 2;
             }
             foreach (Vertices sv in Globals.SprinklersToCalculate)
-                gh2.SPPointToPoint(Globals.SourceID, sv.ID, false, true);
-            gh2.BforDiameter(Globals.SourceID);
-            gh2.DiGhConvert();
-            gh2.pointListToCheck.Reverse();
-            Gh gh4 = new Gh(gh2.dG.PointList);
-            gh4.slistEl = gh2.dG.slistEl;
-            gh4.LineList = gh2.LineList;
-            gh4.PipeList = gh2.PipeList;
-            gh3.RemoveDuplicatesFromList();
-            gh3.BforDiameter(Globals.SourceID);
-            gh4.RemoveDuplicatesFromList();
-            gh4.BforDiameter(Globals.SourceID, true, gh3, pd);
+                connectGh.SPPointToPoint(Globals.SourceID, sv.ID, false, true);
+            connectGh.BforDiameter(Globals.SourceID);
+            connectGh.DiGhConvert();
+            connectGh.pointListToCheck.Reverse();
+            Gh directedGh = new Gh(connectGh.dG.PointList);
+            directedGh.slistEl = connectGh.dG.slistEl;
+            directedGh.LineList = connectGh.LineList;
+            directedGh.PipeList = connectGh.PipeList;
+            ghNoDuplicates.RemoveDuplicatesFromList();
+            ghNoDuplicates.BforDiameter(Globals.SourceID);
+            directedGh.RemoveDuplicatesFromList();
+            directedGh.BforDiameter(Globals.SourceID, true, ghNoDuplicates, pd);
             int maxDN = 0;
             int.TryParse(pd.SectionItems.SectionList[Globals.CurrentSectionID].MaxDN.Replace("DN", ""), out maxDN);
-            foreach (Vertices p in gh4.PointList)
+            foreach (Vertices p in directedGh.PointList)
                 if (p.sSprinkler != null && Globals.SprinklersToCalculate.Any(sv => Globals.ComparePoints(p.X, p.Y, sv.X, sv.Y)))
                     p.sSprinkler.SetDefaultQtAndPressure();
             foreach (CalcData cd in Globals.CalculationData)
             {
-                cd.StartNumber = gh4.PointList[cd.StartID].Number;
-                PipeType pipeType = gh2.GetPipeType(gh4.PointList[cd.EndID].X, gh4.PointList[cd.EndID].Y,
-                    gh4.PointList[cd.StartID].X, gh4.PointList[cd.StartID].Y, cd.DWG);
-                cd.BlockName += cd.GetBlockShortName(gh4.PointList[cd.StartID].BlockName);
+                cd.StartNumber = directedGh.PointList[cd.StartID].Number;
+                PipeType pipeType = connectGh.GetPipeType(directedGh.PointList[cd.EndID].X, directedGh.PointList[cd.EndID].Y,
+                    directedGh.PointList[cd.StartID].X, directedGh.PointList[cd.StartID].Y, cd.DWG);
+                cd.BlockName += cd.GetBlockShortName(directedGh.PointList[cd.StartID].BlockName);
                 if (cd.BlockName == "")
                     cd.EL = 0.0;
                 Floor floor = pd.FloorItems.FloorList[pd.GetFloorIDByDwg(cd.DWG)];
@@ -167,9 +167,9 @@ namespace Tests.DataStructure
                 if (cd.Sprinkler != null)
                     cd.Sprinkler.SetDefaultQtAndPressure();
             }
-            int[,] paths = gh4.BforPath(Globals.SourceID);
-            gh4.RemoveDuplicatesFromList();
-            Globals.BalanceNode(gh4, paths, true);
+            int[,] paths = directedGh.BforPath(Globals.SourceID);
+            directedGh.RemoveDuplicatesFromList();
+            Globals.BalanceNode(directedGh, paths, true);
             foreach (CalcData cd in Globals.CalculationData)
             {
                 if (cd.Sprinkler != null)
@@ -181,7 +181,7 @@ namespace Tests.DataStructure
                 }
                 cd.CalculateV();
             }
-            return gh4;
+            return directedGh;
         }
 
         static Vertices AddPoint(List<Vertices> points, double x, double y)
