@@ -27,7 +27,7 @@ namespace TallaRio
         private static double GetRisersH(ProjectData pd, string dwg, double h)
         {
             // MaxValue means no higher floor was found, so the caller's h is kept.
-            double num = Double.MaxValue;
+            double minHeight = Double.MaxValue;
             var ind = pd.GetFloorIDByDwg(dwg);  
 
             foreach (var floor in pd.FloorItems.FloorList)
@@ -36,12 +36,12 @@ namespace TallaRio
                 double dw = floor.DefaultPipelineOrdinate + floor.OrdinateFloor - pd.FloorItems.FloorList[ind].OrdinateFloor - pd.FloorItems.FloorList[ind].DefaultPipelineOrdinate;
                 // Requiring dw > 0 skips the drawing's own floor (dw is 0) and every floor below
                 // it. The strict < keeps the first of equal heights.
-                if (dw > 0 && dw < num)
+                if (dw > 0 && dw < minHeight)
                 {
-                    num = dw;
+                    minHeight = dw;
                 }
             }
-            if (num != Double.MaxValue) { h = num; }
+            if (minHeight != Double.MaxValue) { h = minHeight; }
             return h;
         }
         /// <summary>
@@ -53,7 +53,7 @@ namespace TallaRio
         {
             foreach (var point in gr.PointList)
             {
-                int num = 0;
+                int outgoingCount = 0;
                 string key = "DN";
                 List<double> dnList = new List<double>();
                 // A negative result means the vertex has no predecessor. Then x and y stay 0, so
@@ -73,7 +73,7 @@ namespace TallaRio
                 }
                 foreach (var elem in gr.slistEl[point.ID])
                 {
-                    num++;
+                    outgoingCount++;
                     double dn = GetDN(acadApplication, blockList, point.X, point.Y, elem.X, elem.Y);
                     double angle = Globals.GetAngle(x, y, point.X, point.Y, elem.X, elem.Y);
 

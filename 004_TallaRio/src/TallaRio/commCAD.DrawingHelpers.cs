@@ -328,8 +328,8 @@ namespace TallaRio
         /// </summary>
         private bool Check(double[] X, double[] Y, double[] Z)
         {
-            double num = 1E-06;
-            return Math.Min(X[0], Y[0]) <= Z[0] + num && Z[0] <= Math.Max(X[0], Y[0]) + num && Math.Min(X[1], Y[1]) <= Z[1] + num && Z[1] <= Math.Max(X[1], Y[1] + num);
+            double tolerance = 1E-06;
+            return Math.Min(X[0], Y[0]) <= Z[0] + tolerance && Z[0] <= Math.Max(X[0], Y[0]) + tolerance && Math.Min(X[1], Y[1]) <= Z[1] + tolerance && Z[1] <= Math.Max(X[1], Y[1] + tolerance);
         }
 
         private bool Intersect(double[] A, double[] B, double[] C, double[] D)
@@ -374,10 +374,10 @@ namespace TallaRio
         /// </summary>
         private bool CheckPointExist(List<Vertices> lp, Vertices vTest)
         {
-            double num = 0.001;
+            double tolerance = 0.001;
             foreach (Vertices vertices in lp)
             {
-                if (Math.Abs(vertices.X - vTest.X) <= num && Math.Abs(vertices.Y - vTest.Y) <= num && Math.Abs(vertices.Z - vTest.Z) <= num && vertices.DWG == vTest.DWG)
+                if (Math.Abs(vertices.X - vTest.X) <= tolerance && Math.Abs(vertices.Y - vTest.Y) <= tolerance && Math.Abs(vertices.Z - vTest.Z) <= tolerance && vertices.DWG == vTest.DWG)
                 {
                     return true;
                 }
@@ -391,12 +391,12 @@ namespace TallaRio
         /// </summary>
         private bool CheckPointExistInG(Gh g, Vertices vTest)
         {
-            double num = 1E-05;
+            double tolerance = 1E-05;
             foreach (List<Vertices> list in g.slistEl)
             {
                 foreach (Vertices vertices in list)
                 {
-                    if (Math.Abs(vertices.X - vTest.X) <= num && Math.Abs(vertices.Y - vTest.Y) <= num)
+                    if (Math.Abs(vertices.X - vTest.X) <= tolerance && Math.Abs(vertices.Y - vTest.Y) <= tolerance)
                     {
                         return true;
                     }
@@ -407,14 +407,14 @@ namespace TallaRio
 
 		private int GetPointID(List<Vertices> lp, Vertices vTest)
 		{
-			double num = 0.001;
+			double tolerance = 0.001;
 			foreach (Vertices vertices in lp)
 			{
 				// An empty DWG on either vertex acts as a wildcard, so a point with no drawing
 				// name matches a vertex from any drawing.
 				if ((vertices.DWG == vTest.DWG || vertices.DWG == "") || (vTest.DWG == ""))
 				{
-					if (Math.Abs(vertices.X - vTest.X) <= num && Math.Abs(vertices.Y - vTest.Y) <= num && Math.Abs(vertices.Z - vTest.Z) <= num)
+					if (Math.Abs(vertices.X - vTest.X) <= tolerance && Math.Abs(vertices.Y - vTest.Y) <= tolerance && Math.Abs(vertices.Z - vTest.Z) <= tolerance)
 					{
 						return vertices.ID;
 					}
@@ -429,10 +429,10 @@ namespace TallaRio
         /// </summary>
         private int GetPointID(List<Vertices> lp, double x, double y, double z, string dwgName)
         {
-            double num = 0.001;
+            double tolerance = 0.001;
             foreach (Vertices vertices in lp)
             {
-                if (Math.Abs(vertices.X - x) <= num && Math.Abs(vertices.Y - y) <= num && Math.Abs(vertices.Z - z) <= num)
+                if (Math.Abs(vertices.X - x) <= tolerance && Math.Abs(vertices.Y - y) <= tolerance && Math.Abs(vertices.Z - z) <= tolerance)
                 {
                     if (vertices.DWG == dwgName)
                     {
