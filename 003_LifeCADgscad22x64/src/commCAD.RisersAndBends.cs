@@ -423,6 +423,20 @@ namespace LifeCADgscad22x64
                     string chamber = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" \"0\")\r\n", dwgRiser.Replace('\\', '/').Replace("\"", "\\\""));
 
                     SendCmd(chamber);
+                    // SendCmd returns before the user picks, so the entity count is polled as for
+                    // a bend, and then for as long as the insert command is still active.
+                    System.Threading.Thread.Sleep(200);
+                    if (before == g.ActiveDocument.ModelSpace.Count)
+                        System.Threading.Thread.Sleep(1500);
+
+                    if (before == g.ActiveDocument.ModelSpace.Count)
+                        System.Threading.Thread.Sleep(1500);
+
+                    if (before == g.ActiveDocument.ModelSpace.Count)
+                        System.Threading.Thread.Sleep(2500);
+
+                    while (before == g.ActiveDocument.ModelSpace.Count && Convert.ToInt32(g.ActiveDocument.GetVariable("CMDACTIVE")) != 0)
+                        System.Threading.Thread.Sleep(200);
                 }
                 else
                 {
@@ -656,8 +670,8 @@ namespace LifeCADgscad22x64
 
             SendCmd(chamber);
             // SendCmd returns before the user finishes the insert, so this polls the entity count
-            // with growing waits, about 5.7 s in total. After that an unchanged count is treated
-            // as cancelled.
+            // with growing waits, about 5.7 s in total, and then for as long as the insert command
+            // is still active. After that an unchanged count is treated as cancelled.
             System.Threading.Thread.Sleep(200);
             if (before == g.ActiveDocument.ModelSpace.Count)
                 System.Threading.Thread.Sleep(1500);
@@ -667,6 +681,9 @@ namespace LifeCADgscad22x64
 
             if (before == g.ActiveDocument.ModelSpace.Count)
                 System.Threading.Thread.Sleep(2500);
+
+            while (before == g.ActiveDocument.ModelSpace.Count && Convert.ToInt32(g.ActiveDocument.GetVariable("CMDACTIVE")) != 0)
+                System.Threading.Thread.Sleep(200);
 
             if (g.ActiveDocument.ModelSpace.Count == before)
             {
