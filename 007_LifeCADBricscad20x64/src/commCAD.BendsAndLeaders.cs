@@ -50,7 +50,8 @@ namespace LifeCADBricscad20x64
                             dwgBend.Replace('\\', '/'));
             
             // The LISP insert pauses for the user's point, and SendCmd does not wait for it, so
-            // the count is polled with growing sleeps, up to about 7 seconds.
+            // the count is polled with growing sleeps, about 7 seconds, and then for as long as
+            // the insert command is still active.
             SendCmd(cmdTemp);
             Thread.Sleep(1500);
 
@@ -60,8 +61,10 @@ namespace LifeCADBricscad20x64
                 Thread.Sleep(1500);
             if (countEntity == axApp.ActiveDocument.ModelSpace.Count)
                 Thread.Sleep(2500);
+            while (countEntity == axApp.ActiveDocument.ModelSpace.Count && System.Convert.ToInt32(axApp.ActiveDocument.GetVariable("CMDACTIVE")) != 0)
+                Thread.Sleep(200);
 
-            // No new entity means the user cancelled or did not finish in time.
+            // No new entity means the user cancelled.
             if (axApp.ActiveDocument.ModelSpace.Count == countEntity)
                 return null;
 

@@ -379,6 +379,17 @@ namespace LifeCADBricscad20x64
                 // insertion point, with scale 1,1 and rotation 0.
                 string cmd = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" \"0\")\r\n", dwgRiser.Replace('\\', '/'));
                 SendCmd(cmd);
+                // SendCmd returns before the pick, so the count is polled as for a bend, and then
+                // while the insert command is still active.
+                System.Threading.Thread.Sleep(1500);
+                if (a.ActiveDocument.ModelSpace.Count == currObjCnt)
+                    System.Threading.Thread.Sleep(1500);
+                if (a.ActiveDocument.ModelSpace.Count == currObjCnt)
+                    System.Threading.Thread.Sleep(1500);
+                if (a.ActiveDocument.ModelSpace.Count == currObjCnt)
+                    System.Threading.Thread.Sleep(2500);
+                while (a.ActiveDocument.ModelSpace.Count == currObjCnt && Convert.ToInt32(a.ActiveDocument.GetVariable("CMDACTIVE")) != 0)
+                    System.Threading.Thread.Sleep(200);
             }
             else
             {

@@ -403,6 +403,9 @@ namespace SynoTro
                 if (TryToInsert == g.ActiveDocument.ModelSpace.Count) { System.Threading.Thread.Sleep(1500); }
                 if (TryToInsert == g.ActiveDocument.ModelSpace.Count) { System.Threading.Thread.Sleep(1500); }
                 if (TryToInsert == g.ActiveDocument.ModelSpace.Count) { System.Threading.Thread.Sleep(2500); }
+                // A user slower than those waits is still picking while the insert command is
+                // active.
+                while (TryToInsert == g.ActiveDocument.ModelSpace.Count && Convert.ToInt32(g.ActiveDocument.GetVariable("CMDACTIVE")) != 0) { System.Threading.Thread.Sleep(200); }
             }
             else
             {
@@ -562,14 +565,15 @@ namespace SynoTro
             // backslashes in the path from being read as escapes.
             string insertBend = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" pause)\r\n", dwgBend.Replace('\\', '/'));
             SendCmd(insertBend);
-            // SendCmd returns before the user has finished the insert, so the code waits up to
-            // about 5.7 s in total (200+1500+1500+2500 ms) while watching for the model space
-            // count to grow. If the count has not changed by then, the insert is taken as
-            // cancelled.
+            // SendCmd returns before the user has finished the insert, so the code waits about
+            // 5.7 s in total (200+1500+1500+2500 ms) while watching for the model space count to
+            // grow, and then for as long as the insert command is still active. If the count has
+            // not changed by then, the insert is taken as cancelled.
             System.Threading.Thread.Sleep(200);
             if (TryToInsert == g.ActiveDocument.ModelSpace.Count) { System.Threading.Thread.Sleep(1500); }
             if (TryToInsert == g.ActiveDocument.ModelSpace.Count) { System.Threading.Thread.Sleep(1500); }
             if (TryToInsert == g.ActiveDocument.ModelSpace.Count) { System.Threading.Thread.Sleep(2500); }
+            while (TryToInsert == g.ActiveDocument.ModelSpace.Count && Convert.ToInt32(g.ActiveDocument.GetVariable("CMDACTIVE")) != 0) { System.Threading.Thread.Sleep(200); }
 
 
 

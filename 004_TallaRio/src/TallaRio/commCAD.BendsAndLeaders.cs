@@ -47,17 +47,18 @@ namespace TallaRio
             string comm = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" pause)\r\n", dwgBend.Replace('\\', '/'));
             SendCmd(comm);
             // SendCmd returns before the user finishes the insertion, so the ModelSpace count is
-            // polled with growing waits, about 7 seconds in all, to see whether a block was added.
+            // polled with growing waits, about 7 seconds in all, and then for as long as the insert
+            // command is still active, to see whether a block was added.
             Thread.Sleep(1500);
 
             if (i == gg.ActiveDocument.ModelSpace.Count) Thread.Sleep(1500);
 
             if (i == gg.ActiveDocument.ModelSpace.Count) Thread.Sleep(1500);
             if (i == gg.ActiveDocument.ModelSpace.Count) Thread.Sleep(2500);
+            while (i == gg.ActiveDocument.ModelSpace.Count && Convert.ToInt32(gg.ActiveDocument.GetVariable("CMDACTIVE")) != 0) Thread.Sleep(200);
 
 
-            // An unchanged count means the insertion was cancelled or not finished in time, and no
-            // bend is returned.
+            // An unchanged count means the insertion was cancelled, and no bend is returned.
             if (gg.ActiveDocument.ModelSpace.Count == i) return (Bend)null;
 
             // LASTPOINT holds the insertion point just picked and becomes the arrow end of the

@@ -413,13 +413,14 @@ namespace TallaRio
                 // escape inside LISP strings.
                 string commad = string.Format("(command \"_-insert\" \"{0}\" pause \"1\" \"1\" \"0\")\r\n", dwgRiser.Replace('\\', '/'));
                 // This returns before the user picks, so the model space count is polled with
-                // growing waits, as for a bend, before the check below shows whether the insert
-                // finished or was cancelled.
+                // growing waits, as for a bend, and then while the insert command is active, before
+                // the check below shows whether the insert finished or was cancelled.
                 this.SendCmd(commad);
                 System.Threading.Thread.Sleep(1500);
                 if (acApp.ActiveDocument.ModelSpace.Count == objectsCount) System.Threading.Thread.Sleep(1500);
                 if (acApp.ActiveDocument.ModelSpace.Count == objectsCount) System.Threading.Thread.Sleep(1500);
                 if (acApp.ActiveDocument.ModelSpace.Count == objectsCount) System.Threading.Thread.Sleep(2500);
+                while (acApp.ActiveDocument.ModelSpace.Count == objectsCount && Convert.ToInt32(acApp.ActiveDocument.GetVariable("CMDACTIVE")) != 0) System.Threading.Thread.Sleep(200);
             }
             else
             {
