@@ -45,12 +45,12 @@ namespace SynoTro
 
             // Drawing lengths are scaled toward millimetres before they are multiplied by mm²
             // areas. Volumes in mm³ are divided by 10^9 at the end.
-            if(Globals.DwgUnits == Units.m)
+            if(Globals.DwgUnits == Units.cm)
             {
                 unitScale = 10;
             }
 
-            if (Globals.DwgUnits == Units.mm)
+            if (Globals.DwgUnits == Units.m)
             {
                 unitScale = 1000;
             }

@@ -41,7 +41,8 @@ namespace TallaRio
 
             }
 
-            if (Globals.DwgUnits == Units.mm)
+            // Lengths are taken to millimetres, the unit of the areas below.
+            if (Globals.DwgUnits == Units.cm)
             {
                 multiFactor = 10;
             }
