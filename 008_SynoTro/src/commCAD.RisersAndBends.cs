@@ -409,11 +409,11 @@ namespace SynoTro
             }
             else
             {
-                // Scale for a riser placed at given coordinates: 1 for metres, 10 when the drawing
-                // is in mm and 0.01 when it is in cm.
-                double scalInserPoint = 1; // m
+                // Scale for a riser placed at given coordinates, as for the bridge's other symbols:
+                // 10 when the drawing is in mm, 0.01 when it is in m and 1 otherwise.
+                double scalInserPoint = 1;
                 if (Globals.DwgUnits == Units.mm) { scalInserPoint = 10; }
-                if (Globals.DwgUnits == Units.cm) { scalInserPoint = 0.01; }
+                if (Globals.DwgUnits == Units.m) { scalInserPoint = 0.01; }
 
                 double[] insertPoint = new double[3] { x, y, 0 };
                 g.ActiveDocument.ModelSpace.InsertBlock(insertPoint, dwgRiser.Replace('/', '\\'), scalInserPoint, scalInserPoint, scalInserPoint, 0);
