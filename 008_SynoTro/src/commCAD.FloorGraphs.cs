@@ -320,6 +320,7 @@ namespace SynoTro
                     // so it is the plan distance along the line.
                     for (int i = 0; i < selSetCount; i++)
                     {
+                        ent = sSet.Item(i) as GcadVbaLib.GcadLine;
                         double[] start = { line[i, 0, 0], line[i, 0, 1], 0 };
                         double[] end = { line[i, 1, 0], line[i, 1, 1], 0 };
 
@@ -343,7 +344,7 @@ namespace SynoTro
                                 }
                                 if (ent.Layer.Contains("_rozdzielcze"))
                                 {
-                                    v.PType = PipeType.Collectors;
+                                    v.PType = PipeType.Distribution;
                                 }
 
                                 points.Add(v);

@@ -354,7 +354,7 @@ namespace TallaRio
                                 }
                                 if (en.Layer.Contains("_rozdzielcze"))
                                 {
-                                    vp.PType = PipeType.Collectors;
+                                    vp.PType = PipeType.Distribution;
                                 }
                                 vl.Add(vp);
                             }
