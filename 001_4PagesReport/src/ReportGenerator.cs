@@ -230,7 +230,7 @@ namespace _4PagesReport
                 {
                     fs.Close();
                 }
-                return;
+                throw;
             }
             // A non-empty PageCounter other than "0" is what stops the recursion, so the second
             // call returns here without running a third time.

@@ -175,7 +175,7 @@ namespace _4PagesReport
             try
             {
                 // FileMode.Create truncates any existing file. If an exception is thrown before
-                // the closes at the end, the catch closes this stream before returning.
+                // the closes at the end, the catch closes this stream and passes the error on.
                 fs=new FileStream(pdfPathName, FileMode.Create);
 
                 // Code page CP1250 lets the built-in Helvetica render the Polish characters used
@@ -2407,7 +2407,7 @@ namespace _4PagesReport
 
                 // The pump curve page is added only when a pump name is set. The chart image must
                 // already exist in the application temp folder, or loading it throws and the catch
-                // below drops the whole report.
+                // below ends the whole report.
                 if(Globals.PumpName!="")
                 {
                     Image chart=Image.GetInstance(configData.GetAppTempPath()+"\\chart.png");
@@ -2454,7 +2454,7 @@ namespace _4PagesReport
                 {
                     fs.Close();
                 }
-                return;
+                throw;
             }
 
 
@@ -2462,7 +2462,7 @@ namespace _4PagesReport
             // counter is empty or "0", the file just written is read back, its page count is
             // stored in the report, and the method calls itself once more. On that second call the
             // counter is no longer empty, so the recursion stops after exactly one extra pass. If
-            // the first pass failed, the catch above has already returned, so no second pass
+            // the first pass failed, the catch above has already rethrown, so no second pass
             // happens.
             if(string.IsNullOrWhiteSpace(report.MainInformation.Details.PageCounter)||report.MainInformation.Details.PageCounter=="0")
             {

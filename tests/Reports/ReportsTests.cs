@@ -124,6 +124,15 @@ namespace Tests.Reports
         }
 
         [Fact]
+        public void CalculationReport_WithAPumpAndNoPumpChart_PassesTheErrorOn()
+        {
+            Globals.PumpName = "Pompa P1";
+            File.Delete(Path.Combine(configData.GetAppTempPath(), "chart.png"));
+
+            Assert.ThrowsAny<Exception>(() => new ReportGeneratorCalc().saveToPDF(NewReport(), NewProject(), "250", "3.5", "30", "72", "0.1", "40", "80", "Automatyczna", "6"));
+        }
+
+        [Fact]
         public void CalculationReport_MarksPumpAndBendSegmentsAndShowsPumpFlowOnSuctionPipe()
         {
             // The pump's entry names its node; the segment that starts there is the pump's.
