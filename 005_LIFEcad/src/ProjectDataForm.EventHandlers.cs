@@ -113,7 +113,7 @@ namespace LIFEcad
             SaveData();
             // SaveData has already copied textBoxName into projectData.Name, so the file is named
             // after the name the user just entered.
-            Serialize(projectData.Name);
+            bool saved = Serialize(projectData.Name);
             Cursor = Cursors.WaitCursor;
             // The drawing layers are rebuilt only after a colour, layer or overlay option has been
             // changed since the last successful rebuild.
@@ -165,7 +165,10 @@ namespace LIFEcad
                 logger.Error(exc.Message);
             }
             Cursor = Cursors.Default;
-            MessageBox.Show("Dane zostały zapisane.", "LIFEcad", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            if (saved)
+                MessageBox.Show("Dane zostały zapisane.", "LIFEcad", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            else
+                MessageBox.Show("Nie udało się zapisać danych.", "LIFEcad", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             Globals.FloorItems = projectData.FloorItems;
 
@@ -321,10 +324,10 @@ namespace LIFEcad
         #region Method Serialize
 
         /// <summary>
-        /// Writes projectData to the project file. If anything fails, the file is deleted rather
-        /// than left partly written. The failure is not reported to the caller.
+        /// Writes projectData to the project file. If anything fails, the error is logged, the file
+        /// is deleted rather than left partly written, and false is returned.
         /// </summary>
-        public void Serialize(string projectName)
+        public bool Serialize(string projectName)
         {
             try
             {
@@ -335,8 +338,9 @@ namespace LIFEcad
                     serializer.Serialize(writer, projectData);
                 }
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                logger.Error(exc.Message);
                 try
                 {
                     File.Delete(configData.GetProjectDataFile(projectName));
@@ -345,7 +349,9 @@ namespace LIFEcad
                 {
                     logger.Error(exc2.Message);
                 }
+                return false;
             }
+            return true;
         }
 
         #endregion

@@ -47,6 +47,22 @@ namespace Tests.LIFEcad
         }
 
         [Fact]
+        public void Save_WhenTheProjectFileCannotBeWritten_DoesNotSayItWasSaved()
+        {
+            using (var appData = new TempAppData())
+            using (var form = appData.OpenNewProject())
+            {
+                Dialogs.Get<TextBox>(form, "textBoxName").Text = "Hala";
+                Directory.Delete(Path.Combine(appData.AppFolder, "Projects"));
+
+                var shown = Dialogs.Answer(() => Dialogs.Click(form, "buttonSave"), dialog => dialog.Close());
+
+                // Mono's message box keeps its text in msgbox_text.
+                Assert.NotEqual("Dane zostały zapisane.", Dialogs.Get<string>(shown.Single(), "msgbox_text"));
+            }
+        }
+
+        [Fact]
         public void AddFloorAndSection_TakeTheNameGiven_AndRefuseAnEmptyOne()
         {
             using (var appData = new TempAppData())
