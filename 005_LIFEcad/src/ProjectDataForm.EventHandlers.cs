@@ -443,7 +443,7 @@ namespace LIFEcad
         /// <summary>
         /// Replaces projectData with the chosen XML file, then reinitialises the combos and reloads
         /// the form. If the dialog is cancelled, the form is still reloaded and saved from the
-        /// current data. Deserialization errors are not caught here.
+        /// current data. A file that is no project is reported and changes nothing.
         /// </summary>
         private void buttonImport_Click(object sender, EventArgs e)
         {
@@ -451,11 +451,20 @@ namespace LIFEcad
 
             if (openFileDialogSelectFile.ShowDialog() == DialogResult.OK && File.Exists(openFileDialogSelectFile.FileName))
             {
-                XmlSerializer serializer = new XmlSerializer(typeof(ProjectData));
-                TextReader reader = new StreamReader((openFileDialogSelectFile.FileName));
-                projectData = (ProjectData)serializer.Deserialize(reader);
-
-                reader.Close();
+                try
+                {
+                    XmlSerializer serializer = new XmlSerializer(typeof(ProjectData));
+                    using (TextReader reader = new StreamReader((openFileDialogSelectFile.FileName)))
+                    {
+                        projectData = (ProjectData)serializer.Deserialize(reader);
+                    }
+                }
+                catch (Exception exc)
+                {
+                    MessageBox.Show("Wprowadzono nieprawidłowe dane, sprawdź konfigurację projektu", "LIFEcad", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    logger.Error(exc.Message);
+                    return;
+                }
             }
 
             // Combos are rebuilt before LoadData, because LoadData selects items by index.

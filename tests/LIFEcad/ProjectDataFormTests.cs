@@ -118,15 +118,34 @@ namespace Tests.LIFEcad
                 Dialogs.Get<TextBox>(form, "textBoxName").Text = "Magazyn";
                 Dialogs.Get<TextBox>(form, "textBoxLocation").Text = "Gdańsk";
                 Dialogs.Get<SaveFileDialog>(form, "saveFileDialogExport").FileName = file;
-                Dialogs.Answer(() => Dialogs.Click(form, "buttonExport"), dialog => dialog.DialogResult = DialogResult.OK);
+                Dialogs.Answer(() => Dialogs.Click(form, "buttonExport"), dialog => ((Button)dialog.AcceptButton).PerformClick());
                 Dialogs.Get<TextBox>(form, "textBoxLocation").Text = "Kraków";
+                Project.Location = "Kraków";
 
                 Dialogs.Get<OpenFileDialog>(form, "openFileDialogSelectFile").FileName = file;
-                Dialogs.Answer(() => Dialogs.Click(form, "buttonImport"), dialog => dialog.DialogResult = DialogResult.OK);
+                Dialogs.Answer(() => Dialogs.Click(form, "buttonImport"), dialog => ((Button)dialog.AcceptButton).PerformClick());
 
                 Assert.Equal("Gdańsk", Dialogs.Get<TextBox>(form, "textBoxLocation").Text);
                 Assert.Equal("Gdańsk", Project.Location);
                 Assert.Equal("Gdańsk", Read(Path.Combine(appData.AppFolder, "Projects", "Magazyn.xml")).Location);
+            }
+        }
+
+        [Fact]
+        public void Import_OfAFileThatIsNoProject_WarnsAndKeepsTheProject()
+        {
+            using (var appData = new TempAppData())
+            using (var form = appData.OpenNewProject())
+            {
+                string file = Path.Combine(appData.Root, "inny.xml");
+                File.WriteAllText(file, "Hala A");
+                ProjectData before = Project;
+                Dialogs.Get<OpenFileDialog>(form, "openFileDialogSelectFile").FileName = file;
+
+                var shown = Dialogs.Answer(() => Dialogs.Click(form, "buttonImport"), dialog => ((Button)dialog.AcceptButton).PerformClick());
+
+                Assert.Equal(2, shown.Count);
+                Assert.Same(before, Project);
             }
         }
 
