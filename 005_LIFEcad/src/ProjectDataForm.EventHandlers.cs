@@ -394,10 +394,10 @@ namespace LIFEcad
                 try
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(ProjectData));
-                    TextReader reader = new StreamReader((configData.GetProjectDataFile(projectName)));
-                    projectData = (ProjectData)serializer.Deserialize(reader);
-
-                    reader.Close();
+                    using (TextReader reader = new StreamReader((configData.GetProjectDataFile(projectName))))
+                    {
+                        projectData = (ProjectData)serializer.Deserialize(reader);
+                    }
                 }
                 catch (Exception exc)
                 {
